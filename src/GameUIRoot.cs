@@ -1,0 +1,10 @@
+using UnityEngine;
+using belviren;
+
+public class GameUIRoot : MonoBehaviour {  
+    void Start () {  
+	}
+	
+	void Update () {
+	}
+}
