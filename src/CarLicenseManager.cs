@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public class CarLicenseManager : SingletonObject<CarLicenseManager>
 {
-    public Dictionary<string, Texture> licenseDic;
+    public Dictionary<string, Texture> licenseDic = new Dictionary<string, Texture>();
   
     void Start()
     {

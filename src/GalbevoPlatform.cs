@@ -64,7 +64,7 @@ public class GalbevoPlatform
     public static void Purchase(int id) {
         Adunion4Unity.Instance.Pay(id);
         // The pay callback is registered on every purchase and routed to UIManager.A_PayBack.
-        AdPayCallback.Instance.SetCallback(Singleton<UIManager>.Instance.A_PayBack);
+        AdPayCallback.Instance.SetCallback(SingletonObject<UIManager>.Instance.A_PayBack);
     }
 
     public static bool IsNetworkOk()

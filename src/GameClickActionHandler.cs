@@ -1,15 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Routes main-game clicks by the clicked object's name. Every name currently falls to the default
-/// branch.
+/// Routes main-game clicks by the clicked object's name: the result screen's buttons.
 /// </summary>
 public class GameClickActionHandler
 {
 	//主游戏界面
     public void HandleActionClick(NGUIClick uiEvent)
 	{
-		
+		handleConclusionAction(uiEvent);
 	}
 	
 	#region Racing
@@ -31,6 +30,16 @@ public class GameClickActionHandler
 	{
 		switch(uiEvent.gameObject.name)
 		{
+		case "conclusion_nestbtn":
+			SingletonObject<GameManager>.Instance.ReturnMainPageScene();
+			break;
+		case "conclusion_restartbtn":
+			Singleton<belviren.UIConclusion>.Instance.Hide();
+			SingletonObject<CarManager>.Instance.InitRacingCarInfo();
+			break;
+		case "conclusion_upgrade":
+			Singleton<belviren.UIConclusion>.Instance.OnUpgrade();
+			break;
 		default :
 			break;
 		}

@@ -107,6 +107,15 @@ public class UnityAdsHelper : SingletonObject<UnityAdsHelper>
     
     
     
+    /// <summary>
+    /// The result-screen video: pays the race total (AdPayCallback.doubleCoin) once more as cash.
+    /// </summary>
+    public static void DoubleRewardCallBack(string str)
+    {
+        DataManager.Instance.dataPlayerInfo.AddCash(AdPayCallback.doubleCoin);
+        AdPayCallback.doubleCoin = 0;
+    }
+
     public void UnityAdsStart(string str)
     {
     }

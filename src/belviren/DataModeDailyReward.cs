@@ -2,13 +2,16 @@ using UnityEngine;
 using Mono.Data.Sqlite;
 using System.Collections.Generic;
 namespace belviren{
-	/// <summary>
-	/// No constructor fills m_ModeDailyRewardAll here, so it stays null unless it is set elsewhere,
-	/// and m_ModeDailyRewardNow then throws.
-	/// </summary>
 	public class DataModeDailyReward:DataBase{
 		//数据
-		public Dictionary<int, DataModeDailyRewardOne> m_ModeDailyRewardAll;
+		public Dictionary<int, DataModeDailyRewardOne> m_ModeDailyRewardAll=new Dictionary<int, DataModeDailyRewardOne>();
+		public DataModeDailyReward (DbAccess db):base(db){
+			SqliteDataReader reader = _db.SelectAll ("Mode_DailyReward");
+			while(reader.Read()){
+				m_ModeDailyRewardAll.Add((int)reader["Day"],new DataModeDailyRewardOne(reader));
+			}
+			reader.Close();
+		}
 		//返回今天的连续奖励
 		public DataModeDailyRewardOne m_ModeDailyRewardNow{
 			get{

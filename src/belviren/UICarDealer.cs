@@ -8,15 +8,15 @@ namespace belviren
 	/// </summary>
 	public class UICarDealer : UIBase<UICarDealer>
 	{
-		private string[] ss;
-		private string[] buttonStr;
+		private string[] ss = { "D", "C", "B", "A", "S", "L" };
+		private string[] buttonStr = { "", "", "buy", "own", "started" };
 		private GameObject panel1;
 		private GameObject panel2;
 		private GameObject panel3;
-		private Dictionary<string, GameObject> carLevelSelectBtnDic;
-		private Dictionary<int, GameObject> carSeceltBtnDic;
-		private Dictionary<int, string> carIDList;
-		private Dictionary<string, GameObject> carStateDic;
+		private Dictionary<string, GameObject> carLevelSelectBtnDic = new Dictionary<string, GameObject>();
+		private Dictionary<int, GameObject> carSeceltBtnDic = new Dictionary<int, GameObject>();
+		private Dictionary<int, string> carIDList = new Dictionary<int, string>();
+		private Dictionary<string, GameObject> carStateDic = new Dictionary<string, GameObject>();
 		private string m_carLevel;
 		private int m_carIndex;
 		private UILabel unlock;

@@ -89,7 +89,7 @@ namespace belviren
             uiPanel.SetActiveRecursively(false);
         }
 
-        private void OnUpgrade() {
+        public void OnUpgrade() {
             SingletonObject<UIManager>.Instance.isNeedUpgrade = true;
             SingletonObject<GameManager>.Instance.ReturnMainPageScene();
         }

@@ -20,14 +20,14 @@ namespace belviren
 		/// assigns it, so the early-return cases leave the earlier value in place.
 		/// </summary>
 		private int selectBtnIndex;
-		private GameObject[] partBtnUnSelect;
-		private GameObject[] partBtnSelected;
-		private GameObject[] parts;
-		private GameObject[] buyBtnUnSelect;
-		private GameObject[] buyBtnSelected;
-		private GameObject[] ownStateBk;
-		private GameObject[] startStateBk;
-		private UILabel[] stateLabel;
+		private GameObject[] partBtnUnSelect = new GameObject[4];
+		private GameObject[] partBtnSelected = new GameObject[4];
+		private GameObject[] parts = new GameObject[4];
+		private GameObject[] buyBtnUnSelect = new GameObject[10];
+		private GameObject[] buyBtnSelected = new GameObject[10];
+		private GameObject[] ownStateBk = new GameObject[10];
+		private GameObject[] startStateBk = new GameObject[10];
+		private UILabel[] stateLabel = new UILabel[10];
 		private GameObject installBtnUI;
 		private GameObject buyBtnUI;
 		private UILabel cashNum;
@@ -42,7 +42,7 @@ namespace belviren
 		/// Equip and None make a click do nothing.
 		/// </summary>
 		private BuyBtnType buyType;
-		private UISprite[] hubSprites;
+		private UISprite[] hubSprites = new UISprite[5];
 		private bool isInFirstPage;
 		private enum BuyBtnType
 		{

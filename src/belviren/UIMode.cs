@@ -4,7 +4,7 @@ namespace belviren
 {
 	public class UIMode:UIBase<UIMode>
 	{
-		GameObject[] m_mode_pmode;
+		GameObject[] m_mode_pmode = new GameObject[5];
 		GameObject modepanel;
 		
 		private GameObject underground_toppanel; //游戏标题
@@ -25,8 +25,8 @@ namespace belviren
 
 		private GameObject _titleRace;
 		private GameObject _modeCareerProcess;
-		private GameObject[] _modeSetectTag;
-		private GameObject[] _regularProcess;
+		private GameObject[] _modeSetectTag = new GameObject[4];
+		private GameObject[] _regularProcess = new GameObject[5];
 		public RacingDifficulty racingDiff;
 
 		//modePanel上的总油表（蒙版）
@@ -34,7 +34,7 @@ namespace belviren
 		private UILabel carLevelNeed;
 		private GameObject mask;
 		private Color careerActiveColor;
-		private UISprite[] careerProcess;
+		private UISprite[] careerProcess = new UISprite[10];
 		private GameObject needNetTip;
 
 		private GameObject videoAds;

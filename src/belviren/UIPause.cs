@@ -138,7 +138,7 @@ namespace belviren
 
 		public void Awake()
 		{
-			pause = false;
+			AdPayCallback.pause = false;
 		}
     }
 }

@@ -23,10 +23,10 @@ public class UIRacing : UIBase<UIRacing>
     public GameObject N2oButton;
 	public GameObject button_gas;	
 	public GameObject button_gears;
-    private GameObject[] point_indicator;
+    private GameObject[] point_indicator = new GameObject[5];
     private GameObject top;
-    private GameObject[] shift;
-    private GameObject[] launch;			//0 good launch 1 perfect launch
+    private GameObject[] shift = new GameObject[4];
+    private GameObject[] launch = new GameObject[2];			//0 good launch 1 perfect launch
     private GameObject pauseContainer;
     
     private GameObject gearTip;
@@ -46,7 +46,7 @@ public class UIRacing : UIBase<UIRacing>
     public int k_PointIndicator;
 
     private GameObject m_DashBoardGroup;
-    private GameObject[] m_CountdownTime;
+    private GameObject[] m_CountdownTime = new GameObject[4];
     private GameObject m_CountdownGroup;
 	public GameObject label_ES;
 	public GameObject label_GL;

@@ -9,6 +9,8 @@ namespace belviren
     /// </summary>
     public class UIShop : UIBase<UIShop>
     {
+        public enum Category { Gold = 0, Cash = 1 }
+
         GameObject[] topTips = new GameObject[3];
         /// <summary>
         /// Indexes 2 and 3 both belong to the limited tab; 2 is used when Vehicle_13 is owned, 3

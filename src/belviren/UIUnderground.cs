@@ -10,17 +10,17 @@ namespace belviren
 {
 	public class UIUnderground : UIBase<UIUnderground>
 	{
-		private GameObject[] _playerContest;
+		private GameObject[] _playerContest = new GameObject[3];
 
-		private GameObject[] _propertyBufferPichs;
+		private GameObject[] _propertyBufferPichs = new GameObject[5];
 
-		private GameObject[] _propertyBufferFree;
+		private GameObject[] _propertyBufferFree = new GameObject[5];
 
-		private GameObject[] _propertyBufferGold;
+		private GameObject[] _propertyBufferGold = new GameObject[5];
 
-		private GameObject[] _propertyBufferGoldNum;
+		private GameObject[] _propertyBufferGoldNum = new GameObject[5];
 
-		private GameObject[] _itemBuyState;
+		private GameObject[] _itemBuyState = new GameObject[5];
 
 		private GameObject _accumulCash;
 

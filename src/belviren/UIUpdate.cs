@@ -5,7 +5,7 @@ namespace belviren
 {
 	public class UIUpdate : UIBase<UIUpdate>
 	{
-		GameObject[] panels;
+		GameObject[] panels = new GameObject[5];
 		GameObject panel1;
 		GameObject panel2;
 		GameObject panel3;
@@ -23,7 +23,7 @@ namespace belviren
 		int selectLevel;
 		int needCash = 0;
 		int needGold = 0;
-		int[] partNumMax;
+		int[] partNumMax = new int[6];
 		GameObject maxLabel;
 
 		GameObject videoAds;

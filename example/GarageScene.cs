@@ -1,0 +1,74 @@
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// The garage scene's root objects, as the scene file would hold them: the managers (those a
+/// previous scene kept alive are reused), the garage camera, "UI Root" with one panel per screen,
+/// MainRoot and UIManager with their panels wired.
+/// </summary>
+public static class GarageScene
+{
+	public static void Build()
+	{
+		Keep<UnityHandler>();
+		Keep<UnityAdsHelper>();
+		AudioManager audio = Keep<AudioManager>();
+		foreach (FieldInfo f in typeof(AudioManager).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+		{
+			if (f.FieldType == typeof(AudioSource) && (AudioSource)f.GetValue(audio) == null)
+			{
+				GameObject source = new GameObject(f.Name);
+				source.transform.parent = audio.transform;
+				f.SetValue(audio, source.AddComponent<AudioSource>());
+			}
+		}
+		Keep<ServerManager>();
+		Keep<LocalDataManager>();
+		Keep<CarLicenseManager>();
+		Keep<GameManager>();
+		Keep<CarFlash>();
+		CameraControlGarage camera = Keep<CameraControlGarage>();
+		camera.gameObject.AddComponent<Camera>();
+		camera.transform.parent = new GameObject("CameraRig").transform;
+		Keep<CarManager>().m_Camera = camera.gameObject;
+
+		Transform uiRoot = new GameObject("UI Root").transform;
+		MainRoot mainRoot = new GameObject("MainRoot").AddComponent<MainRoot>();
+		mainRoot.m_MainPagepanel = Panel(uiRoot, "UIMainPage");
+		mainRoot.m_CarDealerpanel = Panel(uiRoot, "UICarDealer");
+		mainRoot.m_CarPropertiespanel = Panel(uiRoot, "UICarProperties");
+		mainRoot.m_CustomizeAllpanel = Panel(uiRoot, "UICustomize");
+		mainRoot.m_Garagepanel = Panel(uiRoot, "UIGarage");
+		mainRoot.m_Mode = Panel(uiRoot, "UIMode");
+		UIManager ui = Keep<UIManager>();
+		ui.m_MainRoot = mainRoot;
+		ui.m_TopPanel = Panel(uiRoot, "UITop");
+		ui.m_UpdatePanel = Panel(uiRoot, "UIUpdate");
+		ui.m_UndergroundPanel = Panel(uiRoot, "UIUnderground");
+		ui.m_RankPanel = Panel(uiRoot, "UIRank");
+		ui.m_AssistantPanel = Panel(uiRoot, "UIAssistant");
+		ui.m_AchievementPanel = Panel(uiRoot, "UIAchievement");
+		ui.m_ShopPanel = Panel(uiRoot, "UIShop");
+		ui.m_OnetimeOfferPanel = Panel(uiRoot, "UIOnetimeOffer");
+		ui.m_PromptPanel = Panel(uiRoot, "UIPrompt");
+		ui.m_CarInfoPanel = Panel(uiRoot, "UICarInfo");
+		ui.m_CoursePanel = Panel(uiRoot, "UICourse");
+		ui.m_ExitGamePanel = Panel(uiRoot, "UIExitGame");
+		// The row templates the achievement and rank lists are cloned from.
+		Panel(ui.m_AchievementPanel.transform.Find("Achievement_Achievement_b/Achievement_Ach_b_4/ScrollView/Table"), "AchievementItem").AddComponent<AchievementItem>();
+		Panel(ui.m_RankPanel.transform.Find("underground_top_mut_b/RankArea/ScrollView/Table"), "RankItem");
+	}
+
+	static T Keep<T>() where T : Component
+	{
+		T kept = (T)Object.FindObjectOfType(typeof(T));
+		return kept != null ? kept : new GameObject(typeof(T).Name).AddComponent<T>();
+	}
+
+	static GameObject Panel(Transform parent, string name)
+	{
+		GameObject panel = new GameObject(name);
+		panel.transform.parent = parent;
+		return panel;
+	}
+}

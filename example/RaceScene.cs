@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// The race scenes' root objects ("CityScene", "DesertScene"): the UI Root with the race screens'
+/// panels, the scene's UIManager wired to them, and CarManager with the race controller, the two
+/// car roots and the camera, which rides on the player's car.
+/// </summary>
+public static class RaceScene
+{
+    public static void Build(string sceneName)
+    {
+        Transform uiRoot = new GameObject("UI Root").transform;
+        UIManager ui = new GameObject("UIManager").AddComponent<UIManager>();
+        ui.m_RacingPanel = Panel(uiRoot, "UIRacing");
+        ui.m_PausePanel = Panel(uiRoot, "UIPause");
+        ui.m_ConclusionPanel = Panel(uiRoot, "UIConclusion");
+        ui.m_LoadingPanel = Panel(uiRoot, "UILoading");
+        ui.m_CoursePanel = Panel(uiRoot, "UICourse");
+        ui.m_PromptPanel = Panel(uiRoot, "UIPrompt");
+
+        GameObject manager = new GameObject("CarManager");
+        CarManager cars = manager.AddComponent<CarManager>();
+        manager.AddComponent<CarMove>();
+        cars.m_PlayerCar = new GameObject("PlayerCar");
+        cars.m_CompetitorCar = new GameObject("CompetitorCar");
+        cars.m_CompetitorCar.transform.localPosition = new Vector3(0, 0, 4);
+        GameObject rig = new GameObject("CameraRig");
+        rig.transform.parent = cars.m_PlayerCar.transform;
+        rig.transform.localPosition = new Vector3(-6, 2, -2);
+        cars.m_Camera = new GameObject("Main Camera");
+        cars.m_Camera.AddComponent<Camera>();
+        cars.m_Camera.transform.parent = rig.transform;
+        cars.m_Camera.transform.localPosition = Vector3.zero;
+    }
+
+    static GameObject Panel(Transform uiRoot, string name)
+    {
+        GameObject panel = new GameObject(name);
+        panel.transform.parent = uiRoot;
+        return panel;
+    }
+}
