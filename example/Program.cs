@@ -3,7 +3,7 @@
 //   click NAME | press NAME | release NAME | drag DX DY | type NAME TEXT | key NAME | wait SECONDS | show | quit
 // Each command then runs one frame. A click on an inactive object, or on one whose collider is
 // disabled (a disabled button), is refused. `show` prints "path: text" per active UILabel and
-// "path [sprite]" per active UISprite on stdout; the game's log goes to stderr.
+// "path [sprite]" per active UISprite on stdout, then "--"; the game's log goes to stderr.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -62,6 +62,7 @@ static class Program
 						if (l.enabled) Console.WriteLine(EngineHost.Path(l.transform) + ": " + (l.text ?? "").Replace("\n", "\\n"));
 					foreach (UISprite s in EngineHost.Components(typeof(UISprite), false))
 						if (s.enabled) Console.WriteLine(EngineHost.Path(s.transform) + " [" + s.spriteName + "]");
+					Console.WriteLine("--");
 					EngineHost.Step();
 					break;
 				case "quit":

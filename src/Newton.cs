@@ -2,22 +2,29 @@ using UnityEngine;
 using belviren;
 
 /// <summary>
-/// Engine and speed model of a car, from its vehicle row. RPM = speed (m/s) x gear ratio x
-/// RPM_PER_MS (ratios are overall ratios x10 on 0.3 m wheels). Power rises with RPM squared to
-/// m_Power (W) at m_Rmax, so the drive force is m_Power x ratio x RPM_PER_MS x rpm / m_Rmax^2.
-/// Drive above m_Grip (N) slips and keeps SLIP of the grip; wind drag is m_Windage x AIR x v^2;
-/// nitro adds m_Nitro m/s^2; a shift takes m_ShiftTime ms without drive. VG is the launch RPM
-/// whose first-gear force equals the grip.
+/// Engine and speed model of a car. Power, weight, grip and shift time are the car's upgraded
+/// figures when carInfo is the same vehicle, else the vehicle row's. RPM = speed (m/s) x gear
+/// ratio x RPM_PER_MS (ratios are overall ratios x10 on 0.3 m wheels). The engine gives
+/// m_Power (W) x (1 + rpm / m_Rmax) / 2, pushing with power / speed; the tyres carry
+/// m_Grip x GRIP (N), beyond that they slip and carry SLIP of it. At launch the clutch holds
+/// the launch RPM, pushing with the tyres' limit x rpm / VG. Wind drag is m_Windage x AIR x v^2,
+/// nitro adds m_Nitro m/s^2, a shift takes m_ShiftTime ms without drive.
 /// </summary>
 public class Newton
 {
     private const float RPM_PER_MS = 60f / (2f * 3.14159265f * 0.3f) / 10f;
-    private const float AIR = 4f;
+    private const float GRIP = 3f;
     private const float SLIP = 0.8f;
+    private const float AIR = 4f;
+    private const float LAUNCH = 0.75f;
     private const float REV_UP = 4000f;
     private const float REV_DOWN = 3000f;
 
     private DataVehicleOne m_Attrib;
+    private float m_Power;
+    private float m_Weight;
+    private float m_Grip;
+    private float m_ShiftTime;
     private int m_Gear;
     private float m_Rpm;
     private float m_LaunchRpm;
@@ -30,13 +37,13 @@ public class Newton
     public Newton(DataVehicleOne carAttrib, DataCarInfoOne carInfo)
     {
         m_Attrib = carAttrib;
-        VG = Mathf.Clamp(carAttrib.m_Grip / DriveForce(1, carAttrib.m_Rmax) * carAttrib.m_Rmax, carAttrib.m_Rmin, carAttrib.m_Rmax);
+        bool own = carInfo.m_Vehicle_ID == carAttrib.m_Vehicle_ID;
+        m_Power = own ? carInfo.m_P : carAttrib.m_Power;
+        m_Weight = own ? carInfo.m_M : carAttrib.m_Weight;
+        m_Grip = (own ? carInfo.m_S : carAttrib.m_Grip) * GRIP;
+        m_ShiftTime = (own ? carInfo.m_C : carAttrib.m_ShiftTime) / 1000f;
+        VG = carAttrib.m_Rmin + LAUNCH * (carAttrib.m_Rmax - carAttrib.m_Rmin);
         Reset();
-    }
-
-    private float DriveForce(int gear, float rpm)
-    {
-        return m_Attrib.m_Power * m_Attrib.m_GK[gear - 1] * RPM_PER_MS * rpm / ((float)m_Attrib.m_Rmax * m_Attrib.m_Rmax);
     }
 
     public void Reset()
@@ -53,13 +60,13 @@ public class Newton
     public void updateRPM(bool gasPressed)
     {
         m_Rpm = Mathf.Clamp(m_Rpm + (gasPressed ? REV_UP : -REV_DOWN) * Time.deltaTime, m_Attrib.m_Rmin, m_Attrib.m_Rmax);
-        m_Slip = DriveForce(1, m_Rpm) > m_Attrib.m_Grip;
+        m_Slip = m_Rpm > VG;
     }
 
     public void incrRPM(int delta)
     {
         m_Rpm = Mathf.Min(m_Rpm + delta, m_Attrib.m_Rmax);
-        m_Slip = DriveForce(1, m_Rpm) > m_Attrib.m_Grip;
+        m_Slip = m_Rpm > VG;
     }
 
     public int getCurrentRPM()
@@ -108,19 +115,23 @@ public class Newton
         {
             m_ShiftLeft -= deltaTime;
         }
+        else if (m_Gear == 1 && wheelRpm < m_LaunchRpm)
+        {
+            m_Rpm = m_LaunchRpm;
+            force = m_Grip * m_LaunchRpm / VG;
+        }
         else if (wheelRpm < m_Attrib.m_Rmax)
         {
-            // In first gear the clutch holds the launch RPM until the wheels catch up.
-            m_Rpm = Mathf.Max(wheelRpm, m_Gear == 1 ? m_LaunchRpm : m_Attrib.m_Rmin);
-            force = DriveForce(m_Gear, m_Rpm);
+            m_Rpm = Mathf.Max(wheelRpm, m_Attrib.m_Rmin);
+            force = m_Power * (1 + m_Rpm / m_Attrib.m_Rmax) / 2 / Mathf.Max(m_Speed, 2);
         }
         m_Rpm = Mathf.Clamp(Mathf.Max(m_Rpm, wheelRpm), m_Attrib.m_Rmin, m_Attrib.m_Rmax);
-        m_Slip = force > m_Attrib.m_Grip;
+        m_Slip = force > m_Grip;
         if (m_Slip)
         {
-            force = m_Attrib.m_Grip * SLIP;
+            force = m_Grip * SLIP;
         }
-        float accel = (force - m_Attrib.m_Windage * AIR * m_Speed * m_Speed) / m_Attrib.m_Weight + (nitroActive ? m_Attrib.m_Nitro : 0);
+        float accel = (force - m_Attrib.m_Windage * AIR * m_Speed * m_Speed) / m_Weight + (nitroActive ? m_Attrib.m_Nitro : 0);
         m_Speed = Mathf.Max(0, m_Speed + accel * deltaTime);
         m_MaxSpeed = Mathf.Max(m_MaxSpeed, m_Speed);
         if (m_ShiftLeft > 0)
@@ -152,7 +163,7 @@ public class Newton
     public int Accelerate()
     {
         m_Gear++;
-        m_ShiftLeft = m_Attrib.m_ShiftTime / 1000f;
+        m_ShiftLeft = m_ShiftTime;
         return m_Gear;
     }
 

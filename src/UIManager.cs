@@ -33,7 +33,6 @@ public class UIManager : SingletonObject<UIManager>
 	GarageClickActionHandler m_garage;
 	GameClickActionHandler m_game;
 	int m_payId;
-	bool m_shopByTop;
 	// The click that opened the shop because the player was short; it is replayed once paid.
 	NGUIClick m_waitClick;
 
@@ -57,6 +56,14 @@ public class UIManager : SingletonObject<UIManager>
 
 	void Start()
 	{
+		SetUp();
+	}
+
+	// Runs once, at Start or at a click that comes before it in the scene's first frame.
+	void SetUp()
+	{
+		if (m_garage != null || m_game != null)
+			return;
 		UICamera.fallThrough = gameObject;
 		if (m_MainRoot != null)
 		{
@@ -116,9 +123,15 @@ public class UIManager : SingletonObject<UIManager>
 	/// </summary>
 	public void OnClick(NGUIClick click)
 	{
+		SetUp();
+		// A purchase waits only while the shop it opened is up.
 		bool shop = m_ShopPanel != null && UIShop.Instance.active;
 		if (!shop)
+		{
 			m_waitClick = null;
+			DataManager.Instance.ReSetCashPurchaseState();
+			DataManager.Instance.ReSetGoldPurchaseState();
+		}
 		List<Action<NGUIClick>> to = new List<Action<NGUIClick>>();
 		for (int i = 0; i < m_shown.Count; i++)
 		{
@@ -126,21 +139,13 @@ public class UIManager : SingletonObject<UIManager>
 				to.Add(m_click[i]);
 		}
 		foreach (Action<NGUIClick> handle in to)
-		{
-			// A click that loads another scene ends here.
-			if (this == null)
-				return;
 			handle(click);
-		}
-		if (this == null)
-			return;
 		if (m_garage != null)
 			m_garage.HandleActionClick(click);
 		else
 			m_game.HandleActionClick(click);
-		if (!shop && m_ShopPanel != null && UIShop.Instance.active && !m_shopByTop && click.gameObject.name != "MainPage_TopPanle_sale")
+		if (!shop && (DataManager.Instance.isCashPurchaseInWait || DataManager.Instance.isGoldPurchaseInWait))
 			m_waitClick = click;
-		m_shopByTop = false;
 	}
 
 	public void OnPress(GameObject button, bool pressed)
@@ -233,7 +238,6 @@ public class UIManager : SingletonObject<UIManager>
 	public void ShowShopPanel(int tab)
 	{
 		UIShop.Instance.Show(tab);
-		m_shopByTop = true;
 	}
 
 	public void ShowSettingPanel()
@@ -307,6 +311,10 @@ public class UIManager : SingletonObject<UIManager>
 		}
 	}
 
+	/// <summary>
+	/// Nothing to do here: the pause menu's Quit then sets RacingState.None, which ends the race
+	/// as a quit (CarMove.RacingState).
+	/// </summary>
 	public void OnQuitGame()
 	{
 	}
