@@ -8,6 +8,24 @@ using UnityEngine;
 /// </summary>
 public static class GarageScene
 {
+	// Buttons inside groups their screens show and hide, which the screens never look up.
+	static readonly string[] Buttons =
+	{
+		"UIUpdate/Update_UF/Update_upgrade/Update_b_upgrade",
+		"UIUpdate/Update_UF/Update_finishnow/Update_b_finishnow",
+		"UICarDealer/CarDealer_CarDealer_02/CarDealer_CarDealer_02_1/CarDealer_CarDealer_02_103",
+		"UICarDealer/CarDealer_CarDealer_02/CarDealer_CarDealer_02_2/CarDealer_CarDealer_02_203",
+		"UICarDealer/CarDealer_CarDealer_02/CarDealer_CarDealer_02_3/CarDealer_CarDealer_02_303",
+		"UICarDealer/CarDealer_CarDealer_02/CarDealer_CarDealer_02_4/CarDealer_CarDealer_02_403",
+		"UICarDealer/CarDealer_CarDealer_03/CarDealer_CarDealer_buy/CarDealer_CarDealer_cash/CarDealer_CarDealer_cash_01",
+		"UICarDealer/CarDealer_CarDealer_03/CarDealer_CarDealer_buy/CarDealer_CarDealer_gold/CarDealer_CarDealer_gold_01",
+		"UICarDealer/CarDealer_CarDealer_03/CarDealer_CarDealer_own/CarDealer_CarDealer_start_bt",
+		"UICustomize/customize_all_customize_buy/customize_all_paint_buy/customize_all_paint_buy_b",
+		"UIAssistant/mode_assistant_agent/mode_assistant_agent_gold1/mode_assistant_agent_gold1_bt",
+		"UIAssistant/mode_assistant_agent/mode_assistant_agent_gold2/mode_assistant_agent_gold2_bt",
+		"UIAssistant/mode_assistant_agent/mode_assistant_agent_gold3/mode_assistant_agent_gold3_bt"
+	};
+
 	public static void Build()
 	{
 		Keep<UnityHandler>();
@@ -57,6 +75,8 @@ public static class GarageScene
 		// The row templates the achievement and rank lists are cloned from.
 		Panel(ui.m_AchievementPanel.transform.Find("Achievement_Achievement_b/Achievement_Ach_b_4/ScrollView/Table"), "AchievementItem").AddComponent<AchievementItem>();
 		Panel(ui.m_RankPanel.transform.Find("underground_top_mut_b/RankArea/ScrollView/Table"), "RankItem");
+		foreach (string button in Buttons)
+			uiRoot.Find(button);
 	}
 
 	static T Keep<T>() where T : Component

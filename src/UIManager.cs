@@ -301,8 +301,6 @@ public class UIManager : SingletonObject<UIManager>
 			DataManager.Instance.dataPlayerInfo.AddCash(DataManager.Instance.dataShop.shopDic["CASH_0" + id].m_Count);
 		else
 			DataManager.Instance.dataPlayerInfo.AddGold(DataManager.Instance.dataShop.shopDic["Golds_0" + (id - (int)PurchaseType.Cash99_99)].m_Count);
-		DataManager.Instance.ReSetCashPurchaseState();
-		DataManager.Instance.ReSetGoldPurchaseState();
 		NGUIClick wait = m_waitClick;
 		if (wait != null && wait.gameObject.activeInHierarchy)
 		{
