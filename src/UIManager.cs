@@ -56,14 +56,6 @@ public class UIManager : SingletonObject<UIManager>
 
 	void Start()
 	{
-		SetUp();
-	}
-
-	// Runs once, at Start or at a click that comes before it in the scene's first frame.
-	void SetUp()
-	{
-		if (m_garage != null || m_game != null)
-			return;
 		UICamera.fallThrough = gameObject;
 		if (m_MainRoot != null)
 		{
@@ -123,7 +115,6 @@ public class UIManager : SingletonObject<UIManager>
 	/// </summary>
 	public void OnClick(NGUIClick click)
 	{
-		SetUp();
 		// A purchase waits only while the shop it opened is up.
 		bool shop = m_ShopPanel != null && UIShop.Instance.active;
 		if (!shop)

@@ -6,7 +6,7 @@
 //   EngineHost.Roots / Components(type, includeInactive) / Find(name, includeInactive) / Path(t)
 //   EngineHost.PressKey(k), SubmitKeyboard(text): Input and TouchScreenKeyboard as a player sees them
 //   EngineHost.errors: exceptions thrown by game callbacks (logged and swallowed, as Unity does)
-// Frame order: SDK answers, input, Start, FixedUpdate, Update, coroutines, LateUpdate, OnGUI, end-of-frame
+// Frame order: Start, SDK answers, input, Start (of what input added), FixedUpdate, Update, coroutines, LateUpdate, OnGUI, end-of-frame
 // coroutines, deferred Destroy, deferred LoadLevel.
 using System;
 using System.Collections;
@@ -39,10 +39,11 @@ namespace UnityEngine
 			s_inFrame = true;
 			Time.frameCount++; Time.time += kStep * Time.timeScale; Time.realtimeSinceStartup += kStep;
 			Input.s_down = Input.s_next; Input.s_next = new HashSet<KeyCode>();
+			Starts();
 			var later = s_later.ToArray(); s_later.Clear();
 			foreach (var a in later) Run(a);
 			Run(input);
-			foreach (var m in Running()) if (!m.m_started) { m.m_started = true; Call(m, "Start"); }
+			Starts();
 			while (s_fixed + kStep <= Time.time + 1e-4f) { s_fixed += kStep; Each("FixedUpdate"); }
 			Each("Update");
 			Tick(false);
@@ -54,6 +55,7 @@ namespace UnityEngine
 			if (s_level != null) { var l = s_level; s_level = null; Load(l); }
 		}
 
+		static void Starts() { foreach (var m in Running()) if (!m.m_started) { m.m_started = true; Call(m, "Start"); } }
 		static void Run(Action a) { try { a?.Invoke(); } catch (Exception e) { LogException(e); } }
 		// Runs a at the start of the next frame (SDK answers arrive so).
 		internal static void NextFrame(Action a) { s_later.Add(a); }
