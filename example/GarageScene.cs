@@ -23,7 +23,27 @@ public static class GarageScene
 		"UICustomize/customize_all_customize_buy/customize_all_paint_buy/customize_all_paint_buy_b",
 		"UIAssistant/mode_assistant_agent/mode_assistant_agent_gold1/mode_assistant_agent_gold1_bt",
 		"UIAssistant/mode_assistant_agent/mode_assistant_agent_gold2/mode_assistant_agent_gold2_bt",
-		"UIAssistant/mode_assistant_agent/mode_assistant_agent_gold3/mode_assistant_agent_gold3_bt"
+		"UIAssistant/mode_assistant_agent/mode_assistant_agent_gold3/mode_assistant_agent_gold3_bt",
+		"UIShop/Shop_shoptop/Shop_shoptop_l/Limit_bt",
+		"UIPrompt/Promp_1_VideoAD/adsRewardBtn",
+		"UIPrompt/PromptOneTimeOfferTip/Enter",
+		"UIPrompt/PromptOneTimeOfferTip/Leave"
+	};
+
+	// Sprites the screens switch on and off without reading them: red dots, settings rows, the exit dialog.
+	static readonly string[] Sprites =
+	{
+		"UIMainPage/MainPage_MainPage/MainPage_achieve/RED1",
+		"UIMainPage/MainPage_MainPage/MainPage_moregame/Red",
+		"UIPrompt/Promp_1_prompt_setting/Promp_1_prompt_setting_bt1/Promp_1_prompt_setting_bt1_on",
+		"UIPrompt/Promp_1_prompt_setting/Promp_1_prompt_setting_bt1/Promp_1_prompt_setting_bt1_off",
+		"UIPrompt/Promp_1_prompt_setting/Promp_1_prompt_setting_bt2/Promp_1_prompt_setting_bt2_on",
+		"UIPrompt/Promp_1_prompt_setting/Promp_1_prompt_setting_bt2/Promp_1_prompt_setting_bt2_off",
+		"UIPrompt/Promp_1_prompt_setting/Promp_1_prompt_setting_bt3/Promp_1_prompt_setting_bt3_on",
+		"UIPrompt/Promp_1_prompt_setting/Promp_1_prompt_setting_bt3/Promp_1_prompt_setting_bt3_off",
+		"UIExitGame/Yes",
+		"UIExitGame/No",
+		"UIExitGame/MoreGame"
 	};
 
 	public static void Build()
@@ -77,6 +97,8 @@ public static class GarageScene
 		Panel(ui.m_RankPanel.transform.Find("underground_top_mut_b/RankArea/ScrollView/Table"), "RankItem");
 		foreach (string button in Buttons)
 			uiRoot.Find(button);
+		foreach (string sprite in Sprites)
+			uiRoot.Find(sprite).gameObject.AddComponent<UISprite>();
 	}
 
 	static T Keep<T>() where T : Component

@@ -7,6 +7,19 @@ using UnityEngine;
 /// </summary>
 public static class RaceScene
 {
+    // Sprites the race screens switch on and off without reading them: shift lights, countdown,
+    // toasts, the result and its buttons, the exit dialog.
+    static readonly string[] Sprites =
+    {
+        "UIRacing/Racing-lauch_countdown321/Racing-lauch_countdown_", "1", "2", "3", "go",
+        "UIRacing/Racing-lauch_ybp/Racing-lauch_ybplight/Racing-lauch_ybplight1/Racing-lauch_ybplight10", "1", "2", "3", "4", "5",
+        "UIRacing/Racing-lauch_lauch_prompt/Racing-lauch_", "early_shift", "good_shift", "perfect_shift", "late_shift", "good_launch", "perfect_launch",
+        "UIRacing/", "GearTip",
+        "UIConclusion/conclusion_bc_panle_04/conclusion_panleyou", "win", "lose",
+        "UIConclusion/conclusion_bc_panle01/conclusion_", "nestbtn", "restartbtn", "upgrade",
+        "UIExitGame/", "Yes", "No", "MoreGame"
+    };
+
     public static void Build(string sceneName)
     {
         Transform uiRoot = new GameObject("UI Root").transform;
@@ -17,6 +30,15 @@ public static class RaceScene
         ui.m_LoadingPanel = Panel(uiRoot, "UILoading");
         ui.m_CoursePanel = Panel(uiRoot, "UICourse");
         ui.m_PromptPanel = Panel(uiRoot, "UIPrompt");
+        ui.m_ExitGamePanel = Panel(uiRoot, "UIExitGame");
+        string prefix = null;
+        foreach (string s in Sprites)
+        {
+            if (s.Contains("/"))
+                prefix = s;
+            else
+                uiRoot.Find(prefix + s).gameObject.AddComponent<UISprite>();
+        }
 
         GameObject manager = new GameObject("CarManager");
         CarManager cars = manager.AddComponent<CarManager>();

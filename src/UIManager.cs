@@ -90,6 +90,9 @@ public class UIManager : SingletonObject<UIManager>
 			UITop.Instance.Show();
 			OpenPage(isNeedUpgrade ? UIPage.UpGradePage : UIPage.MainPage);
 			isNeedUpgrade = false;
+			// A career row in offer state 1 offers a car on each garage start until it is bought or left (state 2).
+			if (DataManager.Instance.dataPlayerInfo.m_IsFinishCourse && DataManager.Instance.dataModeCareer.m_ModeCareerNow.m_OneTimeOfferState == 1)
+				UIPrompt.Instance.ShowPromptOneTimeOfferTip();
 		}
 	}
 

@@ -5,6 +5,8 @@ namespace belviren
 		void OnMoreGame()
 		{
 			LocalDataManager.Instance.ClickMoreGame = 1;
+			if (UIMainPage.Instance.active)
+				UITool.FindChild(UIMainPage.Instance.uiPanel, "MainPage_MainPage/MainPage_moregame/Red").gameObject.active = false;
 			GalbevoPlatform.MoreGames();
 		}
 	}

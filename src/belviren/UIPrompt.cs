@@ -419,7 +419,7 @@ public class UIPrompt : UIBase<UIPrompt> {
 		// is hidden.
 		if(AndroidManager.Instance.IsHigherThan23()){
 			if(SingletonObject<LocalDataManager>.Instance.FixSpeedCount >= 3){
-				videoAds.SetActiveRecursively(true);
+				videoAds.SetActiveRecursively(false);
 			}else{
 				// While speed-ups remain, the wait button is hidden so the ad offer is the choice
 				// shown.

@@ -2,7 +2,7 @@
 // (src/RacingClient/AsyncTcpRequest.cs). It keeps the users and cars clients register and upload, matches a
 // player with 3 other players, ranks everyone by RP in seasons and pays season rewards from its own tier table.
 // It starts with a few other players, as a live server has them.
-// Run: dotnet run --project stubs/GameServer [port] (default env GAME_SERVER_PORT, else 7600).
+// Run: dotnet run --project stubs/GameServer [port [season seconds]] (port: env GAME_SERVER_PORT, else 7600).
 // In-process: Server s = GameServerHost.Start(port); ... s.EndSeason(); ... s.Stop();
 using System;
 using System.Collections.Generic;
@@ -24,7 +24,8 @@ namespace GameServer
 			if (args.Length == 0 || !int.TryParse(args[0], out port))
 				if (!int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out port))
 					port = 7600;
-			Server s = Start(port);
+			int season;
+			Server s = args.Length > 1 && int.TryParse(args[1], out season) ? Start(port, season) : Start(port);
 			Console.WriteLine("game server stand-in listening on port " + s.Port);
 			Thread.Sleep(Timeout.Infinite);
 		}
