@@ -19,6 +19,7 @@ public class ServerManager : SingletonObject<ServerManager>
 		// Use this for initialization
 		void Start()
 		{
+				DontDestroyOnLoad(gameObject);
 		}
 		private RewardHelper rewardHelp;
 

@@ -1,9 +1,7 @@
 using System;
-using UnityEngine;
 
 /// <summary>
-/// Application-wide instance, created on the first read. For a T that is a scene component,
-/// Instance is the one SingletonObject finds or makes.
+/// Application-wide instance, created on the first read.
 /// </summary>
 public class Singleton<T>
 {
@@ -13,8 +11,6 @@ public class Singleton<T>
 	{
 		get
 		{
-			if (typeof(Component).IsAssignableFrom(typeof(T)))
-				return (T)typeof(SingletonObject<>).MakeGenericType(typeof(T)).GetProperty("Instance").GetValue(null);
 			if (s_instance == null)
 				s_instance = Activator.CreateInstance<T>();
 			return s_instance;

@@ -1,5 +1,6 @@
 // Stand-in for the ad and billing SDK (not available here). Banners, the video icon and
-// full-screen ads only record that they are shown. A video ad reports that it was watched to the
+// full-screen ads only record that they are shown; the video icon is a root object "VideoIcon" that a
+// click turns into a video ad. A video ad reports that it was watched to the
 // AdVedioCallBack callback on the next frame. A payment answers AdPayCallback on the next frame,
 // always UNPAID unless a test has called AdPayCallback.PayNextForTest().
 using System;
@@ -16,8 +17,9 @@ public class Adunion4Unity
 
 	public void ShowBanner(string placeId) { bannerShown = true; }
 	public void CloseBanner() { bannerShown = false; }
-	public void ShowVideoIcon() { videoIconShown = true; }
-	public void HiddenVideoIcon() { videoIconShown = false; }
+	GameObject m_icon;
+	public void ShowVideoIcon() { videoIconShown = true; if (m_icon == null) (m_icon = new GameObject("VideoIcon")).AddComponent<VideoIcon>(); }
+	public void HiddenVideoIcon() { videoIconShown = false; if (m_icon != null) UnityEngine.Object.Destroy(m_icon); }
 	public void ShowFullScreenAd(string placeId) { fullScreenAdsShown++; }
 	public void DoScreenAd(string placeId) { fullScreenAdsShown++; }
 	public void ShowVideoAd(string placeId) { EngineHost.NextFrame(() => AdVedioCallBack.Instance.m_callback?.Invoke(placeId)); }
@@ -33,6 +35,12 @@ public class Adunion4Unity
 	}
 
 	public void SetTime() { PlayerPrefs.SetString(TimeKey, DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)); }
+}
+
+// The SDK's floating video icon: a tap plays a video ad.
+public class VideoIcon : MonoBehaviour
+{
+	void OnClick() { Adunion4Unity.Instance.ShowVideoAd("14"); }
 }
 
 public class AdVedioCallBack

@@ -363,7 +363,7 @@ INSERT INTO Achievement VALUES
 ('ach_04','CUMULATIVE_EQUIP','Good as new','Repair your car at the mechanic','ac_fix>=1','Gold',5,0);
 CREATE TABLE Mode_Career (Mode_ID int primary key, OneTimeOfferState int, Mode_level text, Mode_Scene text, Mode_length int, IsRaced int, Vehicle_id text, Score int, Color_main text, Hub text, Tail text, License text, License_text text, Time real, Prize int, PerfectLaunch int, PerfectShift int, GoodShift int, Victory_exp int, Failure_exp int, Character_ID text);
 INSERT INTO Mode_Career VALUES
-(1,0,'D','DesertScene',400,0,'Vehicle_01',110,'BK','Hub_03','Tail_01','License_03','RIVAL1',14.7,220,20,10,5,110,30,'Character_02'),
+(1,0,'D','DesertScene',400,0,'Vehicle_01',110,'BK','Hub_03','Tail_01','License_03','RIVAL1',14.75,220,20,10,5,110,30,'Character_02'),
 (2,0,'D','CityScene',800,0,'Vehicle_02',135,'PK','Hub_04','Tail_01','License_04','RIVAL2',22.944,240,20,10,5,120,30,'Character_02'),
 (3,0,'D','DesertScene',400,0,'Vehicle_03',160,'RD','Hub_05','Tail_01','License_05','RIVAL3',14.26,260,20,10,5,130,30,'Character_02'),
 (4,0,'D','CityScene',800,0,'Vehicle_04',185,'VT','Hub_01','Tail_01','License_06','RIVAL4',22.688,280,20,10,5,140,30,'Character_02'),
@@ -425,13 +425,13 @@ INSERT INTO Mode_Career VALUES
 (60,0,'L','CityScene',800,0,'Vehicle_18',700,'GN','Hub_05','Tail_01','License_10','RIVAL60',13.12,3400,120,60,30,450,80,'Character_07');
 CREATE TABLE Mode_Daily (Mode_ID int primary key, Mode_Scene text, Mode_length int, Condition text, Vehicle_id text, Color_main text, Color_sub text, Hub text, Tail text, License text, License_text text, Vehicle_id_OP text, Color_main_OP text, Color_sub_OP text, Hub_OP text, Tail_OP text, License_OP text, License_text_OP text, Time real);
 INSERT INTO Mode_Daily VALUES
-(1,'DesertScene',400,'Class D','Vehicle_01','BK','BK','Hub_03','Tail_01','License_03','DAILY1','Vehicle_04','VT','WH','Hub_01','Tail_01','License_06','RIVAL',14.6),
+(1,'DesertScene',400,'Class D','Vehicle_01','BK','BK','Hub_03','Tail_01','License_03','DAILY1','Vehicle_04','VT','WH','Hub_01','Tail_01','License_06','RIVAL',14.65),
 (2,'CityScene',800,'Class C','Vehicle_05','PB','BK','Hub_02','Tail_01','License_07','DAILY2','Vehicle_07','GY','WH','Hub_04','Tail_01','License_09','RIVAL',20.64),
 (3,'DesertScene',400,'Class B','Vehicle_08','GN','BK','Hub_05','Tail_01','License_10','DAILY3','Vehicle_10','BU','WH','Hub_02','Tail_01','License_02','RIVAL',11.8),
 (4,'CityScene',800,'Class A','Vehicle_11','BK','BK','Hub_03','Tail_01','License_03','DAILY4','Vehicle_13','RD','WH','Hub_05','Tail_01','License_05','RIVAL',17.12),
 (5,'DesertScene',400,'Class S','Vehicle_14','VT','BK','Hub_01','Tail_01','License_06','DAILY5','Vehicle_17','GY','WH','Hub_04','Tail_01','License_09','RIVAL',9.6),
 (6,'CityScene',800,'Class L','Vehicle_18','GN','BK','Hub_05','Tail_01','License_10','DAILY6','Vehicle_20','BU','WH','Hub_02','Tail_01','License_02','RIVAL',13.6),
-(7,'DesertScene',400,'Class D','Vehicle_01','BK','BK','Hub_03','Tail_01','License_03','DAILY7','Vehicle_04','VT','WH','Hub_01','Tail_01','License_06','RIVAL',14.6);
+(7,'DesertScene',400,'Class D','Vehicle_01','BK','BK','Hub_03','Tail_01','License_03','DAILY7','Vehicle_04','VT','WH','Hub_01','Tail_01','License_06','RIVAL',14.65);
 CREATE TABLE Mode_DailyReward (Day int primary key, Reward_type text, Count int);
 INSERT INTO Mode_DailyReward VALUES
 (1,'Cash',200),
