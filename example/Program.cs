@@ -45,7 +45,7 @@ static class Program
 					EngineHost.Step(() =>
 					{
 						go.SendMessage("OnSelect", true);
-						foreach (var c in text) go.SendMessage("OnInput", c.ToString());
+						go.SendMessage("OnInput", text);
 						go.SendMessage("OnSelect", false);
 					});
 					break;

@@ -154,14 +154,14 @@ namespace belviren
 			CameraControlGarage.Instance.OnDrag (delta);
 		}
 		/// <summary>
-		/// The label only takes the typed characters while it holds fewer than 7. The garage car
+		/// The label only takes the new text while it holds fewer than 7 characters. The garage car
 		/// is refreshed with whatever the label holds, even when the input was not taken.
 		/// </summary>
 		private void HandleActionInput(GameObject go,string text)
 		{
 			if (licenseText.text.Length < 7)
 			{
-				licenseText.text += text;
+				licenseText.text = text;
 			}
 			CarManager.Instance.garageCar.ChangeLicenceText (licenseText.text);
 		}
