@@ -27,10 +27,16 @@ public static class GarageScene
 		"UIShop/Shop_shoptop/Shop_shoptop_l/Limit_bt",
 		"UIPrompt/Promp_1_VideoAD/adsRewardBtn",
 		"UIPrompt/PromptOneTimeOfferTip/Enter",
-		"UIPrompt/PromptOneTimeOfferTip/Leave"
+		"UIPrompt/PromptOneTimeOfferTip/Leave",
+		"UIUpdate/VideoAD/VideoAdsUpdateF",
+		"UIAssistant/VideoAD/VideoAdsAssitF",
+		"UIPrompt/Maintain/VideoAD/VideoAdsPromptAssitF",
+		"UIMode/mode2panel/mode2_mode_share/mode2_ticket_share/mode2_mode2_ticket",
+		"UIMode/mode2panel/mode2_mode_share/mode2_race_share/mode2_mode2_race",
+		"UIUnderground/mode_underground_underground2/mode_underground_u2_race/mode_underground_u2_race_bt"
 	};
 
-	// Sprites the screens switch on and off without reading them: red dots, settings rows, the exit dialog.
+	// Sprites the screens switch on and off without reading them: red dots, settings rows, the exit dialog, the network tips, the boost marks.
 	static readonly string[] Sprites =
 	{
 		"UIMainPage/MainPage_MainPage/MainPage_achieve/RED1",
@@ -43,7 +49,14 @@ public static class GarageScene
 		"UIPrompt/Promp_1_prompt_setting/Promp_1_prompt_setting_bt3/Promp_1_prompt_setting_bt3_off",
 		"UIExitGame/Yes",
 		"UIExitGame/No",
-		"UIExitGame/MoreGame"
+		"UIExitGame/MoreGame",
+		"UIMode/mode2panel/mode2_mode_share/mode2_NEEDNETWORK",
+		"UIPrompt/Promp_1_prompt_error",
+		"UIUnderground/mode_underground_underground2/mode_underground_u2_01/mode_underground_u2_pitchon01",
+		"UIUnderground/mode_underground_underground2/mode_underground_u2_02/mode_underground_u2_pitchon02",
+		"UIUnderground/mode_underground_underground2/mode_underground_u2_03/mode_underground_u2_pitchon03",
+		"UIUnderground/mode_underground_underground2/mode_underground_u2_04/mode_underground_u2_pitchon04",
+		"UIUnderground/mode_underground_underground2/mode_underground_u2_05/mode_underground_u2_pitchon005"
 	};
 
 	public static void Build()

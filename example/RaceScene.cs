@@ -15,6 +15,7 @@ public static class RaceScene
         "UIRacing/Racing-lauch_ybp/Racing-lauch_ybplight/Racing-lauch_ybplight1/Racing-lauch_ybplight10", "1", "2", "3", "4", "5",
         "UIRacing/Racing-lauch_lauch_prompt/Racing-lauch_", "early_shift", "good_shift", "perfect_shift", "late_shift", "good_launch", "perfect_launch",
         "UIRacing/", "GearTip",
+        "UIPause/pause_prompt_pause_", "t1", "bt_continue", "bt_restart", "bt_quit",
         "UIConclusion/conclusion_bc_panle_04/conclusion_panleyou", "win", "lose",
         "UIConclusion/conclusion_bc_panle01/conclusion_", "nestbtn", "restartbtn", "upgrade",
         "UIExitGame/", "Yes", "No", "MoreGame"

@@ -45,22 +45,20 @@ public class CarMove : MonoBehaviour
     private bool m_Course;
     private bool m_NitroGuide;
 
-    /// <summary>
-    /// Setting None during a race (pause, quit) ends it as a quit.
-    /// </summary>
     public RacingState RacingState
     {
         get { return m_State; }
-        set
+        set { m_State = value; }
+    }
+
+    /// <summary>
+    /// Ends a race that is still on as a quit (the pause menu's Quit, through UIManager.OnQuitGame).
+    /// </summary>
+    public void Quit()
+    {
+        if (m_State != RacingState.None && m_State != RacingState.Concllusion)
         {
-            if (value == RacingState.None && m_State != RacingState.None && m_State != RacingState.Concllusion)
-            {
-                EndRace(RacingConclusion.Quit);
-            }
-            else
-            {
-                m_State = value;
-            }
+            EndRace(RacingConclusion.Quit);
         }
     }
 

@@ -7,8 +7,9 @@ using belviren;
 /// ratio x RPM_PER_MS (ratios are overall ratios x10 on 0.3 m wheels). The engine gives
 /// m_Power (W) x (1 + rpm / m_Rmax) / 2, pushing with power / speed; the tyres carry
 /// m_Grip x GRIP (N), beyond that they slip and carry SLIP of it. At launch the clutch holds
-/// the launch RPM, pushing with the tyres' limit x rpm / VG. Wind drag is m_Windage x AIR x v^2,
-/// nitro adds m_Nitro m/s^2, a shift takes m_ShiftTime ms without drive.
+/// the launch RPM, pushing with the tyres' limit x rpm / (VG + PERFECT), the top of the perfect
+/// launch band. Wind drag is m_Windage x AIR x v^2, nitro adds m_Nitro m/s^2, a shift takes
+/// m_ShiftTime ms without drive.
 /// </summary>
 public class Newton
 {
@@ -19,6 +20,7 @@ public class Newton
     private const float LAUNCH = 0.75f;
     private const float REV_UP = 4000f;
     private const float REV_DOWN = 3000f;
+    private const float PERFECT = 250f;
 
     private DataVehicleOne m_Attrib;
     private float m_Power;
@@ -60,13 +62,13 @@ public class Newton
     public void updateRPM(bool gasPressed)
     {
         m_Rpm = Mathf.Clamp(m_Rpm + (gasPressed ? REV_UP : -REV_DOWN) * Time.deltaTime, m_Attrib.m_Rmin, m_Attrib.m_Rmax);
-        m_Slip = m_Rpm > VG;
+        m_Slip = m_Rpm > VG + PERFECT;
     }
 
     public void incrRPM(int delta)
     {
         m_Rpm = Mathf.Min(m_Rpm + delta, m_Attrib.m_Rmax);
-        m_Slip = m_Rpm > VG;
+        m_Slip = m_Rpm > VG + PERFECT;
     }
 
     public int getCurrentRPM()
@@ -118,7 +120,7 @@ public class Newton
         else if (m_Gear == 1 && wheelRpm < m_LaunchRpm)
         {
             m_Rpm = m_LaunchRpm;
-            force = m_Grip * m_LaunchRpm / VG;
+            force = m_Grip * m_LaunchRpm / (VG + PERFECT);
         }
         else if (wheelRpm < m_Attrib.m_Rmax)
         {

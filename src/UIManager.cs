@@ -304,10 +304,10 @@ public class UIManager : SingletonObject<UIManager>
 	}
 
 	/// <summary>
-	/// Nothing to do here: the pause menu's Quit then sets RacingState.None, which ends the race
-	/// as a quit (CarMove.RacingState).
+	/// The pause menu's Quit: the race ends as a quit and its result shows.
 	/// </summary>
 	public void OnQuitGame()
 	{
+		SingletonObject<CarManager>.Instance.GetCarMove.Quit();
 	}
 }

@@ -27,7 +27,7 @@ public sealed class Play
 	}
 
 	/// What each `show` printed, in order.
-	public string[] Shows(params string[] commands) => Run(commands).Split("--\n");
+	public string[] Shows(params string[] commands) => Run(commands).Split("\n--\n");
 
 	/// A returning player: the first start made the database; the tutorial is behind them and they own a car.
 	public Play Returning(int cash = 50000, int gold = 500)

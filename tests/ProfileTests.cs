@@ -6,6 +6,7 @@ public class ProfileTests
 	const string Rename = "click Achievement_Ach_rename", Setting = "click TopPanle_TopPanle_setbtn",
 		Music = "click Promp_1_prompt_setting_bt1_b", Sound = "click Promp_1_prompt_setting_bt2_b";
 
+
 	static string Condition(Play p, string id) => p.Value("SELECT Condition FROM Achievement WHERE AchievementInfo='" + id + "'").ToString();
 
 	[Fact]
@@ -29,6 +30,7 @@ public class ProfileTests
 	public void AnAchievementCompletesWhenItsConditionHoldsAndStaysDone()
 	{
 		var play = new Play().Returning();
+		play.Run();
 		play.Sql("UPDATE PlayerInfo SET PerDay_Reward_States='2,2,1,0,0,0,0'");
 		string s = play.Run("wait 1", "click MainPage_TopPanle_achieve3", "show");
 		Assert.Contains("Promp_1_prompt_top_t01: Achievement complete: Regular", s);

@@ -50,8 +50,9 @@ public class ShopTests
 	public void AnExpiredOfferIsClearedAndItsTabAndTagHidden()
 	{
 		var p = Offer(-TimeSpan.TicksPerSecond);
-		string o = p.Run("show", "click TopPanle_moneyGoldBtn", "wait 1", "click Limit_bt");
+		string o = p.Run("show", "click TopPanle_moneyGoldBtn", "wait 1", "click Limit_bt", "click Shop_sign_R_3", "click Shop_sign_R_3", "show");
 		Assert.DoesNotContain("MainPage_TopPanle_sale", o);
+		Assert.DoesNotContain("Shop_LimitTime", o);
 		Assert.Contains("refused: Limit_bt is inactive", o);
 		Assert.Equal(0L, Convert.ToInt64(p.Value("SELECT LimitTime FROM PlayerInfo")));
 	}

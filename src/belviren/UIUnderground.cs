@@ -399,6 +399,8 @@ namespace belviren
 				{
 					DataManager.Instance.dataPlayerInfo.m_Player_itemAll = 1;
 					DataManager.Instance.dataPlayerInfo.DataPlayerInfoUpdate("Player_itemAll", DataManager.Instance.dataPlayerInfo.m_Player_itemAll.ToString());
+					DataManager.Instance.dataPlayerInfo.m_Player_itemTime = SingletonObject<LocalDataManager>.Instance.UTCTime + 864000000000L;
+					DataManager.Instance.dataPlayerInfo.UpdatemPlayerItemTimeAll();
 				}
 				else if (DataManager.Instance.dataPlayerInfo.m_Player_itemAll == 0)
 				{
