@@ -5,7 +5,9 @@
 // disabled (a disabled button), is refused. `show` prints "path: text" per active UILabel and
 // "path [sprite]" per active UISprite on stdout, then "--"; the game's log goes to stderr.
 using System;
+using System.Diagnostics;
 using System.Globalization;
+using System.Threading;
 using UnityEngine;
 
 static class Program
@@ -54,7 +56,15 @@ static class Program
 					EngineHost.Step();
 					break;
 				case "wait":
-					EngineHost.RunFrames((int)Math.Round(double.Parse(arg, CultureInfo.InvariantCulture) * 30));
+					// The frames keep pace with the clock, as on a phone: the game's timers read the real time.
+					var clock = Stopwatch.StartNew();
+					int frames = (int)Math.Round(double.Parse(arg, CultureInfo.InvariantCulture) / EngineHost.kStep);
+					for (int i = 1; i <= frames && !EngineHost.quit; i++)
+					{
+						EngineHost.Step();
+						int ahead = (int)(i * EngineHost.kStep * 1000 - clock.ElapsedMilliseconds);
+						if (ahead > 0) Thread.Sleep(ahead);
+					}
 					EngineHost.Step();
 					break;
 				case "show":

@@ -26,7 +26,6 @@ namespace RacingClient
 		Task queue = Task.CompletedTask;
 		TcpClient client;
 		NetworkStream stream;
-		internal volatile bool offline;
 
 		public RegisterHelper signUp(string playerName)
 		{
@@ -147,7 +146,6 @@ namespace RacingClient
 		void Send(byte kind, FlatBufferBuilder fb, BasicClient helper, Func<List<ByteBuffer>, BasicClient.RequestStats> read, int replies = 1)
 		{
 			byte[] body = fb.SizedByteArray();
-			helper.owner = this;
 			lock (gate)
 				queue = queue.ContinueWith(t => {
 					BasicClient.RequestStats status;
@@ -193,7 +191,6 @@ namespace RacingClient
 				}
 				catch (Exception e) when (!(e is InvalidDataException) && DateTime.UtcNow < end)
 				{
-					offline = true;
 					Disconnect();
 					Thread.Sleep(500);
 				}
@@ -211,7 +208,6 @@ namespace RacingClient
 				throw new TimeoutException();
 			client.ReceiveTimeout = client.SendTimeout = TimeoutMs;
 			stream = client.GetStream();
-			offline = false;
 		}
 
 		byte[] ReadAll(int n)

@@ -1,6 +1,5 @@
 // Request state the game polls each frame while the request runs on a worker thread.
 using System.Collections.Generic;
-using System.Threading;
 using com.galbevo.request;
 
 namespace RacingClient
@@ -9,21 +8,12 @@ namespace RacingClient
 	{
 		public enum RequestStats { Connecting, Complete, NoResult, Failed }
 
-		internal AsyncTcpRequest owner;
 		volatile bool connecting = true;
 		volatile bool complete;
 		public volatile RequestStats Status = RequestStats.Connecting;
 
-		public bool isConnecting { get { Settle(); return connecting; } }
-		public bool hasComplete { get { Settle(); return complete; } }
-
-		// A poll gives a reachable server up to 1 s to answer, so its reply shows at that poll whatever
-		// the frame rate; while the server cannot be reached polls answer at once.
-		void Settle()
-		{
-			if (connecting && owner != null)
-				SpinWait.SpinUntil(() => !connecting || owner.offline, 1000);
-		}
+		public bool isConnecting { get { return connecting; } }
+		public bool hasComplete { get { return complete; } }
 
 		// Results are written before this, and connecting is cleared last.
 		internal void Finish(RequestStats status)
