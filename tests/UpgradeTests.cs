@@ -38,11 +38,7 @@ public class UpgradeTests
 	public void J10_AnInstallFinishesByWaitingThenAnotherByGold()
 	{
 		var p = Player(1000, 10);
-		p.Run(Upgrade, Buy);
-		var t = Q(p, "PartTime").Split(',');
-		t[1] = (long.Parse(t[1]) - 60 * TimeSpan.TicksPerSecond).ToString();
-		p.Sql("UPDATE CarInfo SET PartTime='" + string.Join(",", t) + "'");
-		var s = p.Shows(Upgrade, "wait 1", "show", Gearbox, Buy, Gold, "wait 1", "show");
+		var s = p.Shows(Upgrade, Buy, "wait 61", "show", Gearbox, Buy, Gold, "wait 1", "show");
 		Assert.Contains("Update_tire_S1 [grade]", s[0]);
 		Assert.Contains("TopPanle_car_name_number: 108", s[0]);
 		Assert.Contains("Update_gearbox_S1 [grade]", s[1]);
