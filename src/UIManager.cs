@@ -241,6 +241,9 @@ public class UIManager : SingletonObject<UIManager>
 
 	public void ShwoAssistantPanel()
 	{
+		// Opening the repairman ends the assistant guide.
+		if (UICourse.Instance.isInAssistentGuid)
+			SingletonObject<LocalDataManager>.Instance.IsFinishAssistGuid = true;
 		UIAssistant.Instance.Show();
 	}
 

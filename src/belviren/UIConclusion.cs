@@ -175,10 +175,18 @@ namespace belviren
             if (SingletonObject<LocalDataManager>.Instance.IsFinishRegularModeGuid == 2 && SingletonObject<GameManager>.Instance.raceMode == RacingMode.Regular) {
                 SingletonObject<LocalDataManager>.Instance.IsFinishRegularModeGuid = 3;
                 restartBtn.SetActiveRecursively(false);
+                // The upgrade and nitro guide (course steps 17, 18) and the daily guide come next.
+                SingletonObject<LocalDataManager>.Instance.IsFinishNtoGuid = 2;
+                SingletonObject<LocalDataManager>.Instance.IsFinishDailyModeGuid = 2;
             }
 
             if (SingletonObject<LocalDataManager>.Instance.IsFinishDailyModeGuid == 2 && SingletonObject<GameManager>.Instance.raceMode == RacingMode.Daily) {
                 SingletonObject<LocalDataManager>.Instance.IsFinishDailyModeGuid = 3;
+                SingletonObject<LocalDataManager>.Instance.IsFinishUndergroundModeGuid = 2;
+            }
+
+            if (SingletonObject<LocalDataManager>.Instance.IsFinishUndergroundModeGuid == 2 && SingletonObject<GameManager>.Instance.raceMode == RacingMode.Underground) {
+                SingletonObject<LocalDataManager>.Instance.IsFinishUndergroundModeGuid = 3;
             }
 
             // While the course is unfinished, index 15 marks it finished and saves it. Restart is
@@ -189,6 +197,8 @@ namespace belviren
                     DataManager.Instance.dataPlayerInfo.m_IsFinishCourse = true;
                     SingletonObject<GameManager>.Instance.isShowMainPageAds = true;
                     DataManager.Instance.dataPlayerInfo.UpdateIsFinishCourse();
+                    // Finishing the course starts the regular guide (course step 16).
+                    SingletonObject<LocalDataManager>.Instance.IsFinishRegularModeGuid = 2;
                 }
                 if (DataManager.Instance.dataPlayerInfo.m_CourseIndex < 8) {
                     restartBtn.SetActiveRecursively(false);

@@ -172,6 +172,7 @@ namespace belviren{
 				
 				case "MainPage_TopPanle_sale":
 				{
+					Singleton<UICourse>.Instance.HideSale();
                     Singleton<UIShop>.Instance.Show(2);
 					Debug.Log("+++  UimainPage  4");
 				}
@@ -288,6 +289,20 @@ namespace belviren{
 			
 			InitVideoState();
 			InitState();
+			// Course steps 13-14 once the car is bought, then the upgrade guide, then step 19 (after
+			// the nitro guide) starts the limited-time offer once, for 24 hours.
+			if(!DataManager.Instance.dataPlayerInfo.m_IsFinishCourse && DataManager.Instance.dataPlayerInfo.m_CourseIndex > 12)
+				Singleton<UICourse>.Instance.ShowCourse();
+			else if(SingletonObject<LocalDataManager>.Instance.IsFinishNtoGuid == 2)
+				Singleton<UICourse>.Instance.ShowEnterUpgradePageCourse();
+			else if(SingletonObject<LocalDataManager>.Instance.IsFinishNtoGuid == Racing_N2OGuid.NtoRacingGuidStep4 && DataManager.Instance.dataPlayerInfo.m_CourseIndex < 19)
+			{
+				DataManager.Instance.dataPlayerInfo.m_CourseIndex = 19;
+				DataManager.Instance.dataPlayerInfo.UpdateCourseIndex();
+				DataManager.Instance.dataPlayerInfo.m_LimitTime = SingletonObject<LocalDataManager>.Instance.UTCTime + System.TimeSpan.TicksPerDay;
+				DataManager.Instance.dataPlayerInfo.UpdateLimitTime();
+				Singleton<UICourse>.Instance.ShowSale();
+			}
 		}
 		
 		void InitState()

@@ -822,6 +822,9 @@ namespace belviren
 			// The update hook added in Show must be removed here, or updateUI would keep running
 			// while the screen is hidden.
 			SingletonObject<UIManager>.Instance.remove_k_onUiUpdate(updateUI);
+			Singleton<UICourse>.Instance.IsShowRegularModeGuid(false);
+			Singleton<UICourse>.Instance.IsShowDailyModeGuid(false);
+			Singleton<UICourse>.Instance.IsShowUndergroundModeGuid(false);
 
 			base.Hide ();
 		}
@@ -891,6 +894,9 @@ namespace belviren
 				uiPanel.transform.Find("mode1panel/mode1_mode1_underground").gameObject.SetActiveRecursively(false);
 
 				uiPanel.transform.Find("mode1panel/mode1_mode1_repairman01").gameObject.SetActiveRecursively(false);
+				// Course step 14 (race) leads on to 15 (career) here.
+				if(DataManager.Instance.dataPlayerInfo.m_CourseIndex == 14)
+					Singleton<UICourse>.Instance.ShowNextCourse();
 			}
 		}
 
@@ -915,6 +921,7 @@ namespace belviren
 					SingletonObject<GameManager>.Instance.m_reqularDegree = 1;
 					
 					this.RefreshRacingDate(RacingMode.Regular);
+					Singleton<UICourse>.Instance.IsShowRegularModeGuid(SingletonObject<LocalDataManager>.Instance.IsFinishRegularModeGuid == 2);
 
 				}
 				
@@ -923,6 +930,7 @@ namespace belviren
 					
 					this.OnSelectRacingMode(RacingMode.Daily);
 					this.RefreshRacingDate(RacingMode.Daily);
+					Singleton<UICourse>.Instance.IsShowDailyModeGuid(true);
 				}
 				
 				if(SingletonObject<LocalDataManager>.Instance.IsFinishRegularModeGuid == 3 &&
@@ -931,6 +939,7 @@ namespace belviren
 					
 					this.OnSelectRacingMode(RacingMode.Underground);
 					this.RefreshRacingDate(RacingMode.Underground);
+					Singleton<UICourse>.Instance.IsShowUndergroundModeGuid(true);
 				}
 
 			}else{

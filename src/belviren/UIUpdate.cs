@@ -220,6 +220,7 @@ namespace belviren
 				button_f.SetActiveRecursively(false);
 				button_u.SetActiveRecursively(true);
 				(button.transform.Find("Update_t_UF").gameObject as GameObject).GetComponent<UILabel>().text = "Free";
+				Singleton<UICourse>.Instance.ShowUpgradeNitroByCashBtnCourse();
 			}
 
 			if( Application.loadedLevelName == "garage" )
@@ -520,6 +521,7 @@ namespace belviren
 				// Moves the guide past its free-upgrade step, so Show stops forcing the free nitro
 				// upgrade.
 				SingletonObject<LocalDataManager>.Instance.IsFinishNtoGuid = 3;
+				Singleton<UICourse>.Instance.ShowCareerTipAfterUpdate();
 				
 				if( DataManager.Instance.dataPlayerInfo.costCash(0) )
 				{
