@@ -120,7 +120,7 @@ public static class GarageScene
 		return kept != null ? kept : new GameObject(typeof(T).Name).AddComponent<T>();
 	}
 
-	static GameObject Panel(Transform parent, string name)
+	internal static GameObject Panel(Transform parent, string name)
 	{
 		GameObject panel = new GameObject(name);
 		panel.transform.parent = parent;

@@ -25,13 +25,13 @@ public static class RaceScene
     {
         Transform uiRoot = new GameObject("UI Root").transform;
         UIManager ui = new GameObject("UIManager").AddComponent<UIManager>();
-        ui.m_RacingPanel = Panel(uiRoot, "UIRacing");
-        ui.m_PausePanel = Panel(uiRoot, "UIPause");
-        ui.m_ConclusionPanel = Panel(uiRoot, "UIConclusion");
-        ui.m_LoadingPanel = Panel(uiRoot, "UILoading");
-        ui.m_CoursePanel = Panel(uiRoot, "UICourse");
-        ui.m_PromptPanel = Panel(uiRoot, "UIPrompt");
-        ui.m_ExitGamePanel = Panel(uiRoot, "UIExitGame");
+        ui.m_RacingPanel = GarageScene.Panel(uiRoot, "UIRacing");
+        ui.m_PausePanel = GarageScene.Panel(uiRoot, "UIPause");
+        ui.m_ConclusionPanel = GarageScene.Panel(uiRoot, "UIConclusion");
+        ui.m_LoadingPanel = GarageScene.Panel(uiRoot, "UILoading");
+        ui.m_CoursePanel = GarageScene.Panel(uiRoot, "UICourse");
+        ui.m_PromptPanel = GarageScene.Panel(uiRoot, "UIPrompt");
+        ui.m_ExitGamePanel = GarageScene.Panel(uiRoot, "UIExitGame");
         string prefix = null;
         foreach (string s in Sprites)
         {
@@ -54,12 +54,5 @@ public static class RaceScene
         cars.m_Camera.AddComponent<Camera>();
         cars.m_Camera.transform.parent = rig.transform;
         cars.m_Camera.transform.localPosition = Vector3.zero;
-    }
-
-    static GameObject Panel(Transform uiRoot, string name)
-    {
-        GameObject panel = new GameObject(name);
-        panel.transform.parent = uiRoot;
-        return panel;
     }
 }

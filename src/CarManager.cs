@@ -75,10 +75,9 @@ public class GarageCar
 
     public void ChangeHub(string hubId)
     {
-        string[] tires = new string[4] { "Tire_LB", "Tire_LF", "Tire_RB", "Tire_RF" };
-        for (int i = 0; i < tires.Length; i++)
+        for (int i = 0; i < CarShapeBase.Tires.Length; i++)
         {
-            ShowOnly(m_Shape.Car.transform.Find(tires[i]), hubId);
+            ShowOnly(m_Shape.Car.transform.Find(CarShapeBase.Tires[i]), hubId);
         }
     }
 

@@ -7,6 +7,8 @@ using belviren;
 /// </summary>
 public class CarShapeBase
 {
+    public static readonly string[] Tires = { "Tire_LB", "Tire_LF", "Tire_RB", "Tire_RF" };
+    static readonly string[] s_nitrogenEffects = { "Nitrogen_L", "Nitrogen_R", "Light_BL/Effects_Light_lines", "Light_BR/Effects_Light_lines" };
     private GameObject m_Car;
     private GameObject m_Smoke;
     private float m_TireAngle;
@@ -34,19 +36,17 @@ public class CarShapeBase
     public void RotatioTire(float speed)
     {
         m_TireAngle = (m_TireAngle + speed * Time.deltaTime / 0.3f * 57.29578f) % 360f;
-        string[] tires = new string[4] { "Tire_LB", "Tire_LF", "Tire_RB", "Tire_RF" };
-        for (int i = 0; i < tires.Length; i++)
+        for (int i = 0; i < Tires.Length; i++)
         {
-            m_Car.transform.Find(tires[i]).localEulerAngles = new Vector3(0, 0, m_TireAngle);
+            m_Car.transform.Find(Tires[i]).localEulerAngles = new Vector3(0, 0, m_TireAngle);
         }
     }
 
     public void ShowNitrogenEffect(bool on)
     {
-        string[] effects = new string[4] { "Nitrogen_L", "Nitrogen_R", "Light_BL/Effects_Light_lines", "Light_BR/Effects_Light_lines" };
-        for (int i = 0; i < effects.Length; i++)
+        for (int i = 0; i < s_nitrogenEffects.Length; i++)
         {
-            Transform effect = m_Car.transform.Find(effects[i]);
+            Transform effect = m_Car.transform.Find(s_nitrogenEffects[i]);
             if (effect != null && effect.gameObject.active != on)
             {
                 effect.gameObject.SetActiveRecursively(on);

@@ -79,7 +79,6 @@ public class GameManager : SingletonObject<GameManager>
             scene = DataManager.Instance.dataModeDaily.m_ModeDailyNow.m_Mode_Scene;
         }
         m_currentScene = scene != null && scene.Contains("Desert") ? GameScene.DesertScene : GameScene.CityScene;
-        m_gameInfo = new GameInfo();
         Application.LoadLevel(m_currentScene.ToString());
         SingletonObject<AudioManager>.Instance.onEnterScene(m_currentScene);
         StartCoroutine(StartRace());

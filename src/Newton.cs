@@ -21,6 +21,7 @@ public class Newton
     private const float REV_UP = 4000f;
     private const float REV_DOWN = 3000f;
     private const float PERFECT = 250f;
+    private static readonly int[] s_lightSteps = { 250, -250, -1250, -2250, -3250 };
 
     private DataVehicleOne m_Attrib;
     private float m_Power;
@@ -141,10 +142,9 @@ public class Newton
             return -1;
         }
         float offset = wheelRpm - (m_Attrib.m_Rmax - 500);
-        int[] range = new int[5] { 250, -250, -1250, -2250, -3250 };
-        for (int i = 0; i < range.Length; i++)
+        for (int i = 0; i < s_lightSteps.Length; i++)
         {
-            if (offset > range[i])
+            if (offset > s_lightSteps[i])
             {
                 return 5 - i;
             }

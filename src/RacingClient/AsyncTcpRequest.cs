@@ -159,7 +159,7 @@ namespace RacingClient
 						Disconnect();
 						status = BasicClient.RequestStats.Failed;
 					}
-					helper.Finish(status);
+					helper.Status = status;
 				}, TaskScheduler.Default);
 		}
 

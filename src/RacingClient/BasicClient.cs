@@ -8,20 +8,11 @@ namespace RacingClient
 	{
 		public enum RequestStats { Connecting, Complete, NoResult, Failed }
 
-		volatile bool connecting = true;
-		volatile bool complete;
+		// Set last, once the results are written.
 		public volatile RequestStats Status = RequestStats.Connecting;
 
-		public bool isConnecting { get { return connecting; } }
-		public bool hasComplete { get { return complete; } }
-
-		// Results are written before this, and connecting is cleared last.
-		internal void Finish(RequestStats status)
-		{
-			Status = status;
-			complete = status == RequestStats.Complete;
-			connecting = false;
-		}
+		public bool isConnecting { get { return Status == RequestStats.Connecting; } }
+		public bool hasComplete { get { return Status == RequestStats.Complete; } }
 	}
 
 	public class RegisterHelper : BasicClient

@@ -30,11 +30,9 @@ namespace belviren{
 		public DataModeDailyReward dataModeDailyReward;
 		public DataModeRegular dataModeRegular;
 		public DataModeUnderground dataModeUnderground;
-		//钱不够去商店时记下的购买原因
+		//钱不够去商店时记下的待购买
 		public bool isGoldPurchaseInWait;
-		public UseGoldReason goldPurchaseReason;
 		public bool isCashPurchaseInWait;
-		public PurchaseCashReason cashPurchaseReason;
 		DataManager(){
 			//表的构造会用到 Instance，所以先赋值
 			instance = this;
@@ -42,7 +40,7 @@ namespace belviren{
 			dataPlayerInfo = new DataPlayerInfo(db);
 			dataVehcile = new DataVehicle(db);
 			dataUpgrad = new DataUpgrad(db);
-			partManager = new PartManager(db);
+			partManager = new PartManager();
 			dataCarInfo = new DataCarInfo(db);
 			dataCoolDown = new DataCoolDown(db);
 			dataDamage = new DataDamage(db);
@@ -63,11 +61,9 @@ namespace belviren{
 		}
 		public void SetGoldPurchaseStateInWait(UseGoldReason reason){
 			isGoldPurchaseInWait = true;
-			goldPurchaseReason = reason;
 		}
 		public void SetCashPurchaseStateInWait(PurchaseCashReason reason){
 			isCashPurchaseInWait = true;
-			cashPurchaseReason = reason;
 		}
 		public void ReSetGoldPurchaseState(){
 			isGoldPurchaseInWait = false;

@@ -36,7 +36,7 @@ namespace belviren{
 			return (vehicleLevel + partName).GetHashCode() ^ level;
 		}
 	}
-	public class DataUpgradOne{
+	public class DataUpgradOne:onePart{
 		public int m_Price_cash;
 		public int m_Score;
 		public float m_Damage;
@@ -47,24 +47,15 @@ namespace belviren{
 			m_Score = (int)data["Score"];
 			m_Damage = (float)data["Damage"];
 			m_powerup = new float[]{(float)data["Weight"], (float)data["Power"], (float)data["Grip"], (float)data["ShiftTime"]};
+			m_Instal_time = (int)data["Instal_time"];
 		}
 	}
 	/// <summary>
-	/// Install times of the upgrade levels (same Upgrade table).
+	/// Install times of the upgrade levels (the rows of DataUpgrad).
 	/// </summary>
-	public class PartManager:DataBase{
-		Dictionary<car_part_level, onePart> parts = new Dictionary<car_part_level, onePart>();
-		public PartManager(DbAccess db):base(db){
-			SqliteDataReader reader = _db.SelectAll("Upgrade");
-			while(reader.Read()){
-				onePart one = new onePart();
-				one.m_Instal_time = (int)reader["Instal_time"];
-				parts.Add(new car_part_level((string)reader["Vehicle_level"], (string)reader["Part"], (int)reader["Level"]), one);
-			}
-			reader.Close();
-		}
+	public class PartManager{
 		public onePart getOnePart(string vehicleLevel, string partName, int level){
-			return parts[new car_part_level(vehicleLevel, partName, level)];
+			return DataManager.Instance.dataUpgrad.upgradInfo[new car_part_level(vehicleLevel, partName, level)];
 		}
 	}
 	public class onePart{

@@ -1,11 +1,11 @@
 // Stand-in for the Unity engine's player loop (not available here). A host or a test drives it:
 //   Application.onLoadScene = name => { ...build that scene's root objects... };
 //   Application.LoadLevel("garage");      // builds the first scene
-//   EngineHost.Step();  EngineHost.RunFrames(n);   // one / n frames of 1/30 s
+//   EngineHost.Step();   // one frame of 1/30 s
 //   EngineHost.Step(() => go.SendMessage("OnClick"));  // input delivered at the start of a frame
 //   EngineHost.Roots / Components(type, includeInactive) / Find(name, includeInactive) / Path(t)
 //   EngineHost.PressKey(k), SubmitKeyboard(text): Input and TouchScreenKeyboard as a player sees them
-//   EngineHost.errors: exceptions thrown by game callbacks (logged and swallowed, as Unity does)
+//   Exceptions thrown by game callbacks are logged and swallowed, as Unity does.
 // Frame order: Start, SDK answers, input, Start (of what input added), FixedUpdate, Update, coroutines, LateUpdate, OnGUI, end-of-frame
 // coroutines, deferred Destroy, deferred LoadLevel.
 using System;
@@ -18,7 +18,6 @@ namespace UnityEngine
 	public static class EngineHost
 	{
 		public const float kStep = 1f / 30f;
-		public static readonly List<Exception> errors = new List<Exception>();
 		public static bool quit;
 		internal static readonly List<GameObject> s_roots = new List<GameObject>();
 		static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
@@ -31,8 +30,6 @@ namespace UnityEngine
 		static float s_fixed;
 
 		public static GameObject[] Roots { get { return s_roots.ToArray(); } }
-
-		public static void RunFrames(int n) { for (int i = 0; i < n && !quit; i++) Step(); }
 
 		public static void Step(Action input = null)
 		{
@@ -97,11 +94,7 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { LogException(e.InnerException); }
 		}
 
-		public static void LogException(Exception e)
-		{
-			errors.Add(e);
-			Console.Error.WriteLine(e);
-		}
+		static void LogException(Exception e) { Console.Error.WriteLine(e); }
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator it)
 		{

@@ -135,7 +135,6 @@ namespace UnityEngine
 		static readonly System.Random s_r = new System.Random(1);
 		public static int Range(int min, int max) { return max > min ? s_r.Next(min, max) : min; }
 		public static float Range(float min, float max) { return min + (float)s_r.NextDouble() * (max - min); }
-		public static float value { get { return (float)s_r.NextDouble(); } }
 	}
 
 	public class YieldInstruction { }

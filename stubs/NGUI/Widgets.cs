@@ -1,6 +1,6 @@
 // Stand-in for the NGUI user-interface library (not available here): widgets keep the text,
 // sprite, fill and colour the game sets (nothing is drawn); UIEventListener turns the messages the
-// host sends (OnClick, OnPress, OnSelect, OnInput, OnDrag) into its delegates.
+// host sends (OnSelect, OnInput) into its delegates.
 using UnityEngine;
 
 public class UIRect : MonoBehaviour
@@ -79,20 +79,13 @@ public class UICamera : MonoBehaviour
 
 public class UIEventListener : MonoBehaviour
 {
-	public delegate void VoidDelegate(GameObject go);
 	public delegate void BoolDelegate(GameObject go, bool state);
 	public delegate void StringDelegate(GameObject go, string text);
-	public delegate void VectorDelegate(GameObject go, Vector2 delta);
-	public VoidDelegate onClick;
-	public BoolDelegate onPress, onSelect;
+	public BoolDelegate onSelect;
 	public StringDelegate onInput;
-	public VectorDelegate onDrag;
 
-	void OnClick() { onClick?.Invoke(gameObject); }
-	void OnPress(bool isPressed) { onPress?.Invoke(gameObject, isPressed); }
 	void OnSelect(bool selected) { onSelect?.Invoke(gameObject, selected); }
 	void OnInput(string text) { onInput?.Invoke(gameObject, text); }
-	void OnDrag(Vector2 delta) { onDrag?.Invoke(gameObject, delta); }
 
 	public static UIEventListener Get(GameObject go)
 	{
