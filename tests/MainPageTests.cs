@@ -14,7 +14,20 @@ public class MainPageTests
 	}
 
 	[Fact]
-	public void J4_CarInfoShowsTheStatsAndJ2_BackReturnsToTheMainPage()
+	public void J2_BackLeavesTheDealerForTheMainPageAndTheCarInUseButNotWithoutACar()
+	{
+		var play = new Play().Returning();
+		var s = play.Shows("wait 1", "click MainPage_garage03", "click CarDealer_CarDealer_02_203", "show", "click TopPanle_TopPanle_backbtn", "show");
+		Assert.Contains("TopPanle_car_name: Pebble", s[0]);
+		Assert.Contains("TopPanle_car_name: Sparrow", s[1]);
+		Assert.Contains("UI Root/UIMainPage/", s[1]);
+		Assert.DoesNotContain("UICarDealer", s[1]);
+		play.Sql("UPDATE PlayerInfo SET Vehicle_Collection=0");
+		Assert.Contains("UI Root/UICarDealer/", play.Shows("wait 1", "click MainPage_garage03", "click TopPanle_TopPanle_backbtn", "show")[0]);
+	}
+
+	[Fact]
+	public void J4_CarInfoShowsTheStatsUntilBack()
 	{
 		var play = new Play().Returning();
 		var s = play.Shows("wait 1", "click MainPage_TopPanle_achieve2", "show", "click TopPanle_TopPanle_backbtn", "show");
