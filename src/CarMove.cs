@@ -371,7 +371,14 @@ public class CarMove : MonoBehaviour
             player.m_WinCount += win ? 1 : 0;
             player.DataPlayerInfoUpdate("WinCount", player.m_WinCount);
             player.m_Player_exp += win ? m_WinExp : m_LoseExp;
+            // A full level bar (level x 1000) raises the level, while Regular has races for the next one.
+            while (player.m_Player_exp >= player.m_Player_level * 1000 && data.dataModeRegular.m_ModeRegularAll.ContainsKey(new KeyValuePair<int, int>(player.m_Player_level + 1, 0)))
+            {
+                player.m_Player_exp -= player.m_Player_level * 1000;
+                player.m_Player_level++;
+            }
             player.DataPlayerInfoUpdate("Player_exp", player.m_Player_exp);
+            player.DataPlayerInfoUpdate("Player_level", player.m_Player_level);
             bool quarter = m_Length == 400;
             float best = quarter ? player.m_BestTime_1_4 : player.m_BestTime_1_2;
             if (best < 0 || m_PlayerTime < best)

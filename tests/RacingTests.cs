@@ -49,12 +49,14 @@ public class RacingTests
 	}
 
 	[Fact]
-	public void J14_RegularWinAdvancesTheChosenDifficultyOnly()
+	public void J14_RegularWinAdvancesTheChosenDifficultyOnlyAndAFullBarRaisesTheLevel()
 	{
 		var p = new Play().Returning(1000, 0);
+		p.Sql("UPDATE PlayerInfo SET Player_exp=990");
 		var s = p.Shows(Race("mode1_mode1_ragular06", "mode2_easy_button").Concat(Drive).ToArray());
 		Assert.Contains("itotalcash01: 240", s[0]);
 		Assert.Equal("1 0 0 10.0", Q(p, "Player_easy || ' ' || Player_normal || ' ' || Player_hard || ' ' || Damage"));
+		Assert.Equal("2 70", Q(p, "Player_level || ' ' || Player_exp"));
 	}
 
 	[Fact]
