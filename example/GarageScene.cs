@@ -40,6 +40,7 @@ public static class GarageScene
 	static readonly string[] Sprites =
 	{
 		"UIMainPage/MainPage_MainPage/MainPage_achieve/RED1",
+		"UIMainPage/MainPage_MainPage/MainPage_achieve/RED2",
 		"UIMainPage/MainPage_MainPage/MainPage_moregame/Red",
 		"UIPrompt/Promp_1_prompt_setting/Promp_1_prompt_setting_bt1/Promp_1_prompt_setting_bt1_on",
 		"UIPrompt/Promp_1_prompt_setting/Promp_1_prompt_setting_bt1/Promp_1_prompt_setting_bt1_off",

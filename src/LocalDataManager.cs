@@ -57,9 +57,11 @@ public class LocalDataManager : SingletonObject<LocalDataManager> {
 	public int FreeGold{
 		get
 		{
-			// The getter always returns 1 and never reads the stored "FreeGold" value the setter
-			// writes.
-			return 1;
+			if (!PlayerPrefs.HasKey("FreeGold"))
+			{
+				PlayerPrefs.SetInt("FreeGold",0);
+			}
+			return PlayerPrefs.GetInt("FreeGold");
 		}
 		set{ 
 

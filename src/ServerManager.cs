@@ -236,16 +236,9 @@ public class ServerManager : SingletonObject<ServerManager>
     /// </summary>
     public void UpdataCarInfoToServer()
     {
-        int updateCarID = 0;
         string carId = belviren.DataManager.Instance.dataPlayerInfo.m_Car_ID;
-        // Only the last character of the id is used, and '0' maps to 10, so "Vehicle_03" gives 3
-        // and "Vehicle_10" gives 10. Two-digit ids ending in another digit lose their first digit.
-        string updateCarId = carId.Substring(carId.Length - 1, 1);
-        // int.Parse throws if the last character is not a digit.
-        if (int.Parse(updateCarId) == 0)
-            updateCarID = 10;
-        else
-            updateCarID = int.Parse(updateCarId);
+        // The whole number after "Vehicle_", so "Vehicle_03" gives 3 and "Vehicle_12" gives 12.
+        int updateCarID = int.Parse(carId.Substring("Vehicle_".Length));
 
         //score
         belviren.DataVehicleOne carScoreById = belviren.DataManager.Instance.dataVehcile.getOneVehicle(carId);
@@ -357,15 +350,15 @@ public class ServerManager : SingletonObject<ServerManager>
 	{
 		int score= matcherRace.Car.Score;
 		float needTime = 0;
-		// Both branches subtract the root of the distance from 200. At score 288: sqrt(88/22)=2,
-		// giving 13.95; score 112 also gives 13.95.
+		// The time falls by the root of the distance above 200 and grows by the root of the
+		// distance below it. At score 288: sqrt(88/22)=2, giving 13.95; score 112 gives 17.95.
 		if(score>= 200.0f)
 		{
 			needTime = -Mathf.Sqrt((score -200)/22.0f) + 15.95f;
 		}
 		else
 		{
-			needTime = -Mathf.Sqrt((200 -score)/22.0f) + 15.95f;
+			needTime = Mathf.Sqrt((200 -score)/22.0f) + 15.95f;
 		}
 
 

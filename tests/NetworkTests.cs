@@ -2,6 +2,10 @@ extern alias server;
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
+using com.galbevo.request;
+using FlatBuffers;
+using RaceMessage = com.galbevo.request.Race;
 using server::GameServer;
 using Xunit;
 
@@ -57,9 +61,48 @@ public class NetworkTests : IDisposable
 		var names = Enumerable.Range(1, 3).Select(i => Label(s[1], "mode_underground_u1_player" + i)).ToArray();
 		Assert.Equal(3, names.Distinct().Count());
 		Assert.Equal(names[2], Label(s[2], "conclusion_CompetitorName"));
+		Assert.Contains("conclusion_bgiconcar01 [Vehicle_14]", s[2]);
 		Assert.Equal(1, Db(p, "Player_underNum"));
 		Assert.Equal(long.Parse(Label(s[2], "conclusion_itotalcash01")), Db(p, "Player_underCash"));
 		Assert.True(Db(p, "Player_underCash") > 0);
+	}
+
+	[Fact]
+	public void J16_OthersMeetThePlayerInTheCarUploaded()
+	{
+		Server alone = GameServerHost.Start(0, withOtherPlayers: false);
+		var other = new Play().Returning();
+		other.Sql("UPDATE CarInfo SET have=1 WHERE Vehicle_ID='Vehicle_12'; UPDATE PlayerInfo SET Car_ID='Vehicle_12'");
+		other.ServerPort = alone.Port;
+		other.Run("wait 4");
+		var p = Online();
+		p.ServerPort = alone.Port;
+		SetPref(p, "IsFirstUnderground", "0");
+		string s = p.Run(Steps(ToMode, "click mode2_mode2_ticket", "wait 2", "click ChangeNameOK", "show"));
+		alone.Stop();
+		Assert.Contains("mode_underground_u1_car1 [Vehicle_12]", s);
+	}
+
+	// The matched rival's race time from its score: 15.95 s at 200, less above, more below.
+	static float MatchTime(int score)
+	{
+		var b = new FlatBufferBuilder(64);
+		Car.StartCar(b);
+		Car.AddScore(b, score);
+		Offset<Car> car = Car.EndCar(b);
+		RaceMessage.StartRace(b);
+		RaceMessage.AddCar(b, car);
+		b.Finish(RaceMessage.EndRace(b).Value);
+		var manager = (ServerManager)RuntimeHelpers.GetUninitializedObject(typeof(ServerManager));
+		manager.matcherRace = RaceMessage.GetRootAsRace(new ByteBuffer(b.SizedByteArray()));
+		return manager.GetMatchPlayerRacingTime();
+	}
+
+	[Fact]
+	public void AWeakerRivalTakesLonger()
+	{
+		Assert.True(MatchTime(100) > MatchTime(200));
+		Assert.True(MatchTime(200) > MatchTime(300));
 	}
 
 	[Fact]

@@ -65,7 +65,7 @@ public class ShopTests
 		var s = p.Shows("click Enter", "show", "click OnetimeOfferPurchase", "wait 1", "show");
 		Assert.Contains("OnetimeOffer_OnetimeOffer_gold2: 72", s[0]);
 		Assert.Contains("OldNum: 80", s[0]);
-		Assert.Contains("OnetimeOffer_n1: 90%OFF", s[0]);
+		Assert.Contains("OnetimeOffer_n1: 10%OFF", s[0]);
 		Assert.Contains("TopPanle_car_name: Quill", s[1]);
 		Assert.Contains("TopPanle_TopPanle_money02: 428", s[1]);
 		Assert.Equal("Vehicle_07", p.Value("SELECT Car_ID FROM PlayerInfo"));
@@ -87,20 +87,28 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J26_WatchingAVideoAddsFiveGold()
+	public void J26_AVideoAddsFiveGoldThreeTimesADayThenTwoHundredCash()
 	{
-		var p = new Play().Returning(gold: 10);
-		var s = p.Shows("click VideoAdsMainPageF", "wait 1", "show", "click adsRewardBtn", "wait 1", "show");
+		var p = new Play().Returning(cash: 1000, gold: 10);
+		string[] video = { "click VideoAdsMainPageF", "wait 1", "show", "click adsRewardBtn", "wait 1", "show" };
+		var s = p.Shows(video.Concat(video).Concat(video).Concat(video).ToArray());
 		Assert.Contains("Promp_1_VideoAD/num: X5", s[0]);
 		Assert.Contains("TopPanle_TopPanle_money02: 15", s[1]);
-		Assert.Equal(15, Int(p, "Player_gold"));
+		Assert.Contains("VideoAD/nob: +200", s[5]);
+		Assert.Equal((1200, 25), (Int(p, "Player_cash"), Int(p, "Player_gold")));
+		LastLogin(p, 1);
+		Assert.Contains("VideoAD/nob: +5", p.Run(video));
+		Assert.Equal(30, Int(p, "Player_gold"));
 	}
 
 	[Fact]
 	public void J27_LoginBonusPaysOnANewDay()
 	{
 		var p = new Play().Returning(cash: 1000);
-		Assert.Contains("Promp_1_prompt_daily_02_t2: +300", p.Run("click MainPage_TopPanle_achieve3", "show"));
+		var s = p.Shows("show", "click MainPage_TopPanle_achieve3", "show", "click Promp_1_prompt_daily_close_bt", "show");
+		Assert.Contains("MainPage_achieve/RED2", s[0]);
+		Assert.Contains("Promp_1_prompt_daily_02_t2: +300", s[1]);
+		Assert.DoesNotContain("RED2", s[2]);
 		Assert.Equal(1200, Int(p, "Player_cash"));
 		LastLogin(p, 1);
 		p.Run("click MainPage_TopPanle_achieve3");

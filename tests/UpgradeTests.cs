@@ -83,11 +83,13 @@ public class UpgradeTests
 	{
 		var p = Player(1000, 0);
 		p.Sql("UPDATE CarInfo SET PartNow='0,3,0,0,0,0'");
-		var s = p.Shows(Upgrade, "show", Gearbox, Buy, "click Update_update_engine_bt", "show", Buy);
+		var s = p.Shows(Upgrade, "show", Gearbox, Buy, "click Update_update_engine_bt", "show", Buy, "click Update_update_tire_bt", "show");
 		Assert.DoesNotContain("Update_t_UF", s[0]);
 		Assert.Contains("Update_t_InstalGearboxTime", s[1]);
 		Assert.Contains("Update_t_UF: 2", s[1]);
 		Assert.Contains("refused: Update_b_upgrade is inactive", s[2]);
+		Assert.Contains("Update_t_InstalGearboxTime", s[2]);
+		Assert.Contains("Update_t_UF: 2", s[2]);
 		Assert.Equal("700|0,3,0,0,0,0", Q(p, "Player_cash||'|'||PartNow"));
 	}
 
@@ -133,5 +135,8 @@ public class UpgradeTests
 		Assert.Contains("refused: VideoAdsPromptAssitF is inactive", s[1]);
 		Assert.Equal("0,1,0,0,0,0|50.0", Q(p, "PartNow||'|'||Damage"));
 		Assert.NotEqual("0", Q(p, "Damage_time"));
+		p.Sql("UPDATE CarInfo SET PartTime='0,0," + DateTime.UtcNow.Ticks + ",0,0,0'");
+		File.AppendAllText(Path.Combine(p.Data, "playerprefs.txt"), Adunion4Unity.TimeKey + "\t" + DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd") + "\n");
+		Assert.DoesNotContain("refused", p.Run("wait 1", Upgrade, "click VideoAdsUpdateF"));
 	}
 }

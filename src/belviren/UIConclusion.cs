@@ -343,15 +343,13 @@ namespace belviren
 
             GameDefine.RePlayTweenAnim(rewardAll.transform.parent.gameObject);
 
-            // The sprites are set crosswise: the player slot gets otherCarId and the other slot
-            // gets playerCarId.
             GameObject playerGo = uiPanel.transform.Find("conclusion_bc_panle_02/conclusion_panle02_01/conclusion_bgiconcar01").gameObject;
-            playerGo.GetComponent<UISprite>().spriteName = otherCarId;
+            playerGo.GetComponent<UISprite>().spriteName = playerCarId;
             GameDefine.RePlayTweenAnim(playerGo);
             RePlayAudiosource(playerGo);
 
             GameObject otherGo = uiPanel.transform.Find("conclusion_bc_panle_02/conclusion_panle02_01/conclusion_bgiconcar02").gameObject;
-            otherGo.GetComponent<UISprite>().spriteName = playerCarId;
+            otherGo.GetComponent<UISprite>().spriteName = otherCarId;
             GameDefine.RePlayTweenAnim(otherGo);
             RePlayAudiosource(otherGo);
 

@@ -370,6 +370,9 @@ namespace belviren
 				
 					go.active = false;
 				}
+				// A car without a spoiler offers none to buy, so both action panels are hidden.
+				buyBtnUI.SetActiveRecursively (false);
+				installBtnUI.SetActiveRecursively (false);
 				return;
 			}//19
 			else if(selectPartIndex==0&&DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle_ID=="Vehicle_19")

@@ -287,8 +287,8 @@ namespace belviren{
 			// and is not added twice across Show calls.
 			SingletonObject<UIManager>.Instance.onUiUpdate+=updateUI;
 			
-			InitVideoState();
 			InitState();
+			InitVideoState();
 			// Course steps 13-14 once the car is bought, then the upgrade guide, then step 19 (after
 			// the nitro guide) starts the limited-time offer once, for 24 hours.
 			if(!DataManager.Instance.dataPlayerInfo.m_IsFinishCourse && DataManager.Instance.dataPlayerInfo.m_CourseIndex > 12)
@@ -337,8 +337,8 @@ namespace belviren{
 			int backid = Adunion4Unity.Instance.Backid();
 			Debug.Log("OnGetServerTime|time="+time+",backid="+backid);
 			// backid picks the daily-bonus action: 0 or less only records the time, 1 advances the
-			// seven-day cycle, and 2 or more restarts the cycle at day one and resets the daily
-			// counters.
+			// seven-day cycle, and 2 or more restarts the cycle at day one; 1 or more (a new day)
+			// resets the daily counters.
 			if(backid  <= 0)
 			{
 				SingletonObject<LocalDataManager>.Instance.DailyBonusLocalTime = time;
@@ -388,7 +388,9 @@ namespace belviren{
 				SingletonObject<LocalDataManager>.Instance.DailyBonusLocalTime = time;
 				Adunion4Unity.Instance.SetTime();
 				DataManager.Instance.dataPlayerInfo.UpdatePerDay_Reward_State();
-				
+			}
+			
+			if(backid >= 1){
 				SingletonObject<LocalDataManager>.Instance.FreeGold = 0;
 				SingletonObject<LocalDataManager>.Instance.UpgradeSpeedCount = 0;
 				SingletonObject<LocalDataManager>.Instance.FixSpeedCount = 0;
@@ -408,6 +410,7 @@ namespace belviren{
 		
 		public void InitDailyRewardState()
 		{
+			dayRewardTip.active = System.Array.IndexOf(DataManager.Instance.dataPlayerInfo.m_PerDay_Reward_States, 1) >= 0;
 		}
 		
 		void InitMoreGameState()

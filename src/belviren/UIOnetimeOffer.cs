@@ -131,11 +131,11 @@ namespace belviren
 			
 			transform.Find("OnetimeOffer_OnetimeOffer_gold/OnetimeOffer_OnetimeOffer_gold2").GetComponent<UILabel>().text = this.goldCal.ToString();
 			transform.Find("OnetimeOffer_OnetimeOffer_gold_old/OldNum").GetComponent<UILabel>().text = shopPrice.ToString();
-			// For example, an offer of 300 against a shop price of 1000 gives a rate of 0.3, and
-			// the label shows "30%OFF". The int cast truncates the percentage.
-			var rate = this.goldCal * 1.0f / shopPrice;
+			// For example, an offer of 300 against a shop price of 1000 gives a rate of 0.7, and
+			// the label shows "70%OFF". The int division truncates the percentage.
+			var rate = (shopPrice - this.goldCal) * 100 / shopPrice;
 			label = this.uiPanel.transform.Find("OnetimeOffer_n1").GetComponent<UILabel>();
-			label.text = ((int) (rate * 100)) + "%OFF";
+			label.text = rate + "%OFF";
 			
 			oneCar = DataManager.Instance.dataCarInfo.getOneCar(this.targetVehicle.m_Vehicle_ID);
 			SingletonObject<CarManager>.Instance.garageCar.RebuildGatageCar(oneCar.m_carShapeData);

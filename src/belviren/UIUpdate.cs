@@ -347,35 +347,31 @@ namespace belviren
 			if(m_iselectPart != 0)
 			{
 				maxLabel.active = false;
-				// A part at its table maximum shows the max label and no buttons. needFinishPart
-				// is cleared here even if another part's timer is running.
-				if(DataManager.Instance.dataCarInfo.carInfoNow.m_PartNow[m_iselectPart] >= partNumMax[m_iselectPart])
+				// Only one part can be under construction. Any part with a running timer takes
+				// the button, even if another part is selected or at its maximum, and the player
+				// sees Finish Now instead of Upgrade.
+				bool b = true;
+				for(int i = 1; i <= 5; i++ )
+				{
+					if(DataManager.Instance.dataCarInfo.carInfoNow.m_PartTime[i] != 0)
+					{
+						needFinishPart = i;
+						setButtonShow(1);
+						b=false;
+						break;
+					}
+				}
+				// Otherwise a part at its table maximum shows the max label and no buttons.
+				if(b && DataManager.Instance.dataCarInfo.carInfoNow.m_PartNow[m_iselectPart] >= partNumMax[m_iselectPart])
 				{
 					setButtonShow(0);
 					needFinishPart = 0;
 					maxLabel.active = true;
 				}
-				else
+				else if(b)
 				{
-					// Only one part can be under construction. Any part with a running timer takes
-					// the button, even if another part is selected, and the player sees Finish Now
-					// instead of Upgrade.
-					bool b = true;
-					for(int i = 1; i <= 5; i++ )
-					{
-						if(DataManager.Instance.dataCarInfo.carInfoNow.m_PartTime[i] != 0)
-						{
-							needFinishPart = i;
-							setButtonShow(1);
-							b=false;
-							break;
-						}
-					}
-					if(b)
-					{
-						needFinishPart = 0;
-						setButtonShow(2);
-					}
+					needFinishPart = 0;
+					setButtonShow(2);
 				}
 			}
 			// All timers are hidden first, then only the pending part's timer is shown again.
