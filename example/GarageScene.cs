@@ -33,7 +33,19 @@ public static class GarageScene
 		"UIPrompt/Maintain/VideoAD/VideoAdsPromptAssitF",
 		"UIMode/mode2panel/mode2_mode_share/mode2_ticket_share/mode2_mode2_ticket",
 		"UIMode/mode2panel/mode2_mode_share/mode2_race_share/mode2_mode2_race",
-		"UIUnderground/mode_underground_underground2/mode_underground_u2_race/mode_underground_u2_race_bt"
+		"UIUnderground/mode_underground_underground2/mode_underground_u2_race/mode_underground_u2_race_bt",
+		"UIMode/mode1panel/mode1_mode1_career/mode1_mode1_career02",
+		"UIMode/mode1panel/mode1_mode1_ragular/mode1_mode1_ragular06",
+		"UIMode/mode1panel/mode1_mode1_daily/mode1_mode1_daily_02",
+		"UIMode/mode1panel/mode1_mode1_underground/mode1_mode1_underground06",
+		"UIMainPage/MainPage_MainPage/MainPage_race/MainPage_race02",
+		"UIMainPage/MainPage_MainPage/MainPage_garage/MainPage_garage03",
+		"UIMainPage/MainPage_MainPage/MainPage_upgrade/MainPage_upgrade03",
+		"UIMainPage/MainPage_MainPage/MainPage_customize/MainPage_customize03",
+		"UIMainPage/MainPage_MainPage/MainPage_moregame/MainPage_moregame03",
+		"UIMainPage/MainPage_MainPage/MainPage_achieve/MainPage_TopPanle_achieve1",
+		"UIMainPage/MainPage_MainPage/MainPage_achieve/MainPage_TopPanle_achieve2",
+		"UIMainPage/MainPage_MainPage/MainPage_achieve/MainPage_TopPanle_achieve3"
 	};
 
 	// Sprites the screens switch on and off without reading them: red dots, settings rows, the exit dialog, the network tips, the boost marks.

@@ -38,9 +38,10 @@ public class CourseTests
 	public void FinishingTheCourseStartsTheRegularGuideWhoseResultStartsTheFreeNitroAndDailyGuides()
 	{
 		var p = Player("CourseIndex=14");
-		var s = p.Shows(new[] { "wait 1", "click MainPage_race02", "click mode1_mode1_career02" }.Concat(QuitRace).Concat(new[] { "click MainPage_race02", "show" }).Concat(QuitRace)
+		var s = p.Shows(new[] { "wait 1", "click MainPage_race02", "click mode1_mode1_career02" }.Concat(QuitRace).Concat(new[] { "click MainPage_race02", "show", "click mode1_mode1_daily_02" }).Concat(QuitRace)
 			.Concat(new[] { "show", "click MainPage_upgrade03", "show", "click Update_b_upgrade", "click TopPanle_TopPanle_backbtn", "click MainPage_race02", "show" }).ToArray());
 		Assert.Contains("Course_RegularMode/", s[0]);
+		Assert.Contains("refused: mode1_mode1_daily_02 is inactive", s[1]);
 		Assert.Contains("Course_UpgradeCourse/", s[1]);
 		Assert.Contains("Update_t_UF: Free", s[2]);
 		Assert.Contains("Course_DailyMode/", s[3]);

@@ -17,7 +17,8 @@ public class MainPageTests
 	public void J2_BackLeavesTheDealerForTheMainPageAndTheCarInUseButNotWithoutACar()
 	{
 		var play = new Play().Returning();
-		var s = play.Shows("wait 1", "click MainPage_garage03", "click CarDealer_CarDealer_02_203", "show", "click TopPanle_TopPanle_backbtn", "show");
+		var s = play.Shows("wait 1", "click MainPage_garage03", "click MainPage_race02", "click CarDealer_CarDealer_02_203", "show", "click TopPanle_TopPanle_backbtn", "show");
+		Assert.Contains("refused: MainPage_race02 is inactive", s[0]);
 		Assert.Contains("TopPanle_car_name: Pebble", s[0]);
 		Assert.Contains("TopPanle_car_name: Sparrow", s[1]);
 		Assert.Contains("UI Root/UIMainPage/", s[1]);

@@ -29,10 +29,11 @@ public sealed class Play
 	/// What each `show` printed, in order.
 	public string[] Shows(params string[] commands) => Run(commands).Split("\n--\n");
 
-	/// A returning player: the first start made the database; the tutorial is behind them and they own a car.
+	/// A returning player: the first start made the database; the tutorial and the mode guides are behind them and they own a car.
 	public Play Returning(int cash = 50000, int gold = 500)
 	{
 		Run();
+		File.AppendAllText(Path.Combine(Data, "playerprefs.txt"), "IsFinishRegularModeGuid\t3\nIsFinishDailyModeGuid\t3\nIsFinishUndergroundModeGuid\t3\n");
 		Sql("UPDATE PlayerInfo SET IsFinishCourse=1, CourseIndex=21, Car_ID='Vehicle_01', Vehicle_Collection=1, Player_cash=" + cash + ", Player_gold=" + gold);
 		Sql("UPDATE CarInfo SET have=1 WHERE Vehicle_ID='Vehicle_01'");
 		return this;

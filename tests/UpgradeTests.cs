@@ -126,7 +126,7 @@ public class UpgradeTests
 		var p = Player(1000, 0, 50, "UpgradeSpeedCount\t2\nFixSpeedCount\t3\n");
 		var s = p.Shows(Upgrade, Buy, "click VideoAdsUpdateF", "wait 1", Gearbox, Buy, "click VideoAdsUpdateF",
 			Mechanic, Cash, "wait 1", "click VideoAdsAssitF", "click Close", "click TopPanle_TopPanle_backbtn", "click MainPage_race02",
-			"click mode2_mode2_race", "wait 1", "show", "click VideoAdsPromptAssitF");
+			"click mode1_mode1_career02", "click mode2_mode2_race", "wait 1", "show", "click VideoAdsPromptAssitF");
 		Assert.Contains("refused: VideoAdsUpdateF is inactive", s[0]);
 		Assert.Contains("refused: VideoAdsAssitF is inactive", s[0]);
 		Assert.Contains("Maintain/Maintain_time", s[0]);

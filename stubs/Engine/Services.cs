@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's static services (not available here): Time (fixed 1/30 s frames),
 // Application (scenes, data path), PlayerPrefs (a file under persistentDataPath), Resources (blank
 // placeholders), Input and TouchScreenKeyboard (fed by the host through EngineHost), Debug (stderr,
-// so stdout carries only what the host prints), Random (fixed seed, so runs repeat), yields, attributes.
+// so stdout carries only what the host prints), Random (seeded per run, so each run draws
+// differently, as the engine does), yields, attributes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -132,7 +133,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static readonly System.Random s_r = new System.Random(1);
+		static readonly System.Random s_r = new System.Random();
 		public static int Range(int min, int max) { return max > min ? s_r.Next(min, max) : min; }
 		public static float Range(float min, float max) { return min + (float)s_r.NextDouble() * (max - min); }
 	}
