@@ -156,6 +156,12 @@ public class CarMove : MonoBehaviour
             m_CompetitorStart = cars.m_CompetitorCar.transform.localPosition;
             m_BaseFov = cars.m_Camera.GetComponent<Camera>().fieldOfView;
             m_Car = new Usercar(cars.m_PlayerCar, cars.m_Camera, shape, vehicle, data.dataCarInfo.carInfoNow);
+            if (game.raceMode == RacingMode.Underground)
+            {
+                // The all-boost, while it runs, turns on all four.
+                bool all = player.m_Player_itemAll == 1;
+                m_Car.getPhysics().Boost(all || player.m_Player_item1 == 1, all || player.m_Player_item2 == 1, all || player.m_Player_item3 == 1, all || player.m_Player_item4 == 1);
+            }
             m_Competitor = new CarShapeBase(cars.m_CompetitorCar, match, cars.m_Camera, false, true);
         }
         cars.m_PlayerCar.transform.localPosition = m_PlayerStart;
@@ -351,9 +357,20 @@ public class CarMove : MonoBehaviour
                     {
                         player.m_Player_underCash += prize;
                         player.m_Player_underNum++;
-                        player.DataPlayerInfoUpdate("Player_underCash", player.m_Player_underCash);
-                        player.DataPlayerInfoUpdate("Player_underNum", player.m_Player_underNum);
                     }
+                    else
+                    {
+                        // A lost or quit race ends the run: the wins, the unbanked winnings and the ticket go.
+                        player.m_Player_underCash = player.m_Player_underNum = player.m_Player_underTicket = 0;
+                        player.refreshUndergroundTicket();
+                    }
+                    player.DataPlayerInfoUpdate("Player_underCash", player.m_Player_underCash);
+                    player.DataPlayerInfoUpdate("Player_underNum", player.m_Player_underNum);
+                    // The single boosts are used up by the race they ran in.
+                    player.m_Player_item1 = UseUp(player, "Player_item1", player.m_Player_item1);
+                    player.m_Player_item2 = UseUp(player, "Player_item2", player.m_Player_item2);
+                    player.m_Player_item3 = UseUp(player, "Player_item3", player.m_Player_item3);
+                    player.m_Player_item4 = UseUp(player, "Player_item4", player.m_Player_item4);
                     break;
             }
             if (!quit && game.raceMode != RacingMode.Daily)
@@ -404,6 +421,17 @@ public class CarMove : MonoBehaviour
         {
             Singleton<UICourse>.Instance.ShowNextCourse();
         }
+    }
+
+    // An active boost (state 1) goes back to its gold price (state 0), saved.
+    private static int UseUp(DataPlayerInfo player, string column, int state)
+    {
+        if (state != 1)
+        {
+            return state;
+        }
+        player.DataPlayerInfoUpdate(column, 0);
+        return 0;
     }
 
     public void onGasPressed(bool state)

@@ -21,6 +21,7 @@ public class Newton
     private const float REV_UP = 4000f;
     private const float REV_DOWN = 3000f;
     private const float PERFECT = 250f;
+    private const float BOOST = 0.1f;
     private static readonly int[] s_lightSteps = { 250, -250, -1250, -2250, -3250 };
 
     private DataVehicleOne m_Attrib;
@@ -47,6 +48,18 @@ public class Newton
         m_ShiftTime = (own ? carInfo.m_C : carAttrib.m_ShiftTime) / 1000f;
         VG = carAttrib.m_Rmin + LAUNCH * (carAttrib.m_Rmax - carAttrib.m_Rmin);
         Reset();
+    }
+
+    /// <summary>
+    /// The Underground boosts: each one on improves its figure by BOOST, more power and grip, less
+    /// weight and shift time.
+    /// </summary>
+    public void Boost(bool power, bool weight, bool grip, bool shift)
+    {
+        m_Power *= power ? 1 + BOOST : 1;
+        m_Weight *= weight ? 1 - BOOST : 1;
+        m_Grip *= grip ? 1 + BOOST : 1;
+        m_ShiftTime *= shift ? 1 - BOOST : 1;
     }
 
     public void Reset()

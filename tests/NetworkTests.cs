@@ -74,7 +74,7 @@ public class NetworkTests : IDisposable
 		var other = new Play().Returning();
 		other.Sql("UPDATE CarInfo SET have=1 WHERE Vehicle_ID='Vehicle_12'; UPDATE PlayerInfo SET Car_ID='Vehicle_12'");
 		other.ServerPort = alone.Port;
-		other.Run("wait 4");
+		other.Run("wait 6");
 		var p = Online();
 		p.ServerPort = alone.Port;
 		SetPref(p, "IsFirstUnderground", "0");
@@ -115,6 +115,35 @@ public class NetworkTests : IDisposable
 		Assert.Matches("u2_limits: 23:59:\\d\\d", s[0]);
 		Assert.Equal(1, Db(p, "Player_item1"));
 		Assert.Equal(1, Db(p, "Player_itemAll"));
+	}
+
+	[Fact]
+	public void J17_ActiveBoostsMakeTheRaceFasterAndSingleOnesAreUsedUp()
+	{
+		(Play, float) Drive(string items)
+		{
+			var p = Online("UPDATE PlayerInfo SET Player_underTicket=1, " + items);
+			string s = p.Run(Steps(Steps(ToMode, "click mode2_mode2_race", "wait 2", "click mode_underground_u1_bt1"), Race));
+			return (p, float.Parse(Label(s, "conclusion_ourpart01")));
+		}
+		var (singles, boosted) = Drive("Player_item1=1, Player_item2=1, Player_item3=1, Player_item4=1");
+		var (all, allBoosted) = Drive("Player_item2=1, Player_itemAll=1, Player_itemTime=" + DateTime.UtcNow.AddHours(2).Ticks);
+		Assert.True(boosted < Drive("Player_item1=0").Item2);
+		Assert.Equal(boosted, allBoosted);
+		Assert.Equal("0 0 0 0", $"{singles.Value("SELECT Player_item1 || ' ' || Player_item2 || ' ' || Player_item3 || ' ' || Player_item4 FROM PlayerInfo")}");
+		Assert.Equal("-1 0 1", $"{all.Value("SELECT Player_item1 || ' ' || Player_item2 || ' ' || Player_itemAll FROM PlayerInfo")}");
+	}
+
+	[Fact]
+	public void J16_J18_ALostOrQuitRaceEndsTheRunAndTheBankedCashStays()
+	{
+		var p = Online("UPDATE PlayerInfo SET Player_underTicket=1, Player_underNum=2, Player_underCash=3000");
+		var s = p.Shows(Steps(ToMode, "click mode2_mode2_race", "wait 2", "click mode_underground_u1_bt1", "click mode_underground_u2_race_bt", "wait 2",
+			"click Racing-lauch_ybp_Pause", "click pause_prompt_pause_bt_quit", "wait 1", "show", "click conclusion_nestbtn", "wait 1", "click MainPage_race02", "click mode1_mode1_underground06", "wait 2", "show"));
+		Assert.Contains("conclusion_panleyoulose", s[0]);
+		Assert.Contains("mode2_ticketnumber", s[1]);
+		Assert.Equal(0, Db(p, "Player_underNum") + Db(p, "Player_underCash") + Db(p, "Player_underTicket"));
+		Assert.Equal(50000, Db(p, "Player_cash"));
 	}
 
 	[Fact]

@@ -108,15 +108,17 @@ public class RacingTests
 	public void J22_ALossOffersRestartUpgradeAndOneDoubleRewardVideo()
 	{
 		var p = new Play().Returning(1000, 0);
-		var s = p.Shows(Race("mode1_mode1_career02").Concat(new[] { "wait 34", "show", "click VideoIcon", "wait 1", "click VideoIcon", "wait 1", "click conclusion_restartbtn", "wait 1", "show", "wait 34", "click conclusion_upgrade", "wait 1", "show" }).ToArray());
+		var s = p.Shows(Race("mode1_mode1_career02").Concat(new[] { "wait 4.6", Gas, "wait 30", "show", "click VideoIcon", "wait 1", "click VideoIcon", "wait 1", "click conclusion_restartbtn", "wait 1", "show", "wait 34", "show", "click conclusion_upgrade", "wait 1", "show" }).ToArray());
 		Assert.Contains("conclusion_panleyoulose", s[0]);
 		Assert.Contains("conclusion_restartbtn", s[0]);
 		Assert.Contains("conclusion_upgrade", s[0]);
 		Assert.Contains("itotalcash01: 0", s[0]);
+		Assert.Contains("itotalcash02: 20", s[0]);
 		Assert.Contains("itotalcash06: 20", s[0]);
 		Assert.Equal("0.000", Clock(s[1]));
-		Assert.Contains("Update_t_UF", s[2]);
-		Assert.Equal("1060 0 2 20.0", Q(p, "Player_cash || ' ' || Player_chapter || ' ' || RaceCount || ' ' || Damage"));
+		Assert.Contains("itotalcash06: 0", s[2]);
+		Assert.Contains("Update_t_UF", s[3]);
+		Assert.Equal("1040 0 2 20.0", Q(p, "Player_cash || ' ' || Player_chapter || ' ' || RaceCount || ' ' || Damage"));
 	}
 
 	// The starter car's figures, as plain values.
