@@ -99,6 +99,13 @@ public class ShopTests
 		LastLogin(p, 1);
 		Assert.Contains("VideoAD/nob: +5", p.Run(video));
 		Assert.Equal(30, Int(p, "Player_gold"));
+		// The day after day 7 was left claimable: the counters reset once, not on every main page show.
+		p.Sql("UPDATE PlayerInfo SET PerDay_Reward_States='2,2,2,2,2,2,1', Player_cash=1000, Player_gold=10");
+		LastLogin(p, 1);
+		string[] trip = { "click VideoAdsMainPageF", "wait 1", "show", "click adsRewardBtn", "wait 1", "click MainPage_race02", "click TopPanle_TopPanle_backbtn" };
+		s = p.Shows(trip.Concat(trip).Concat(trip).Concat(trip).ToArray());
+		Assert.Equal(new[] { "X5", "X5", "X5", "X200" }, s.Take(4).Select(t => t.Split("Promp_1_VideoAD/num: ")[1].Split('\n')[0]));
+		Assert.Equal((1200, 25), (Int(p, "Player_cash"), Int(p, "Player_gold")));
 	}
 
 	[Fact]

@@ -338,7 +338,7 @@ namespace belviren{
 			Debug.Log("OnGetServerTime|time="+time+",backid="+backid);
 			// backid picks the daily-bonus action: 0 or less only records the time, 1 advances the
 			// seven-day cycle, and 2 or more restarts the cycle at day one; 1 or more (a new day)
-			// resets the daily counters.
+			// resets the daily counters once and stores the day.
 			if(backid  <= 0)
 			{
 				SingletonObject<LocalDataManager>.Instance.DailyBonusLocalTime = time;
@@ -394,6 +394,7 @@ namespace belviren{
 				SingletonObject<LocalDataManager>.Instance.FreeGold = 0;
 				SingletonObject<LocalDataManager>.Instance.UpgradeSpeedCount = 0;
 				SingletonObject<LocalDataManager>.Instance.FixSpeedCount = 0;
+				Adunion4Unity.Instance.SetTime();
 			}
 			
 			InitDailyRewardState();
