@@ -196,8 +196,7 @@ public class AudioManager : SingletonObject<AudioManager>
             return;
         }
         
-        // With sound off, this returns before stopping. FX_UI_buy is not among the sources
-        // SetPlaySound disables.
+        // With sound off, this returns before stopping; SetPlaySound has disabled FX_UI_buy then.
         if (FX_UI_buy.isPlaying)
         {
             FX_UI_buy.Stop();
@@ -548,9 +547,8 @@ public class AudioManager : SingletonObject<AudioManager>
     /// </summary>
     public void SetPlaySound(bool value)
     {
-        // Disabling an AudioSource also stops it if it is playing. FX_UI_button, FX_UI_buy,
-        // FX_UI_CarUsed, FX_UI_modeselect and exhaust are not toggled here; they rely only on
-        // isOpenSound.
+        // Disabling an AudioSource also stops it if it is playing. FX_UI_button, FX_UI_CarUsed,
+        // FX_UI_modeselect and exhaust are not toggled here; they rely only on isOpenSound.
         isOpenSound = value;
         PlayerPrefs.SetInt("IsOpenSound", value ? 1 : 0);
 
@@ -568,6 +566,7 @@ public class AudioManager : SingletonObject<AudioManager>
         FX_UI_Conclusion.enabled = value;
         FX_UI_Upgrade.enabled = value;
         FX_UI_startrace.enabled = value;
+        FX_UI_buy.enabled = value;
     }
 
     /// <summary>

@@ -23,15 +23,16 @@ public class CreateCubemap : MonoBehaviour
 
     IEnumerator UpdateCubeMap()
     {
+        // One texture is read into every frame.
+        Texture2D tex = new Texture2D(64, 64, TextureFormat.ARGB32, false);
         while (true)
         {
             // ReadPixels must run after rendering finishes, so the copy waits for end of frame.
             yield return new WaitForEndOfFrame();
 
-            // A new texture is created each frame and not reused.
-            Texture2D tex = new Texture2D(64, 64, TextureFormat.ARGB32, false);
             tex.ReadPixels(rectPic, 0, 0);
             cubemap.SetPixels(tex.GetPixels(), CubemapFace.PositiveZ);
+            cubemap.Apply();
         }
     }
 }

@@ -41,8 +41,9 @@ public class FrameBufferObject : SingletonObject<FrameBufferObject>
     /// <param name="obj">Object.</param>
     public void InitRenderObjOnRacing(GameObject obj) {
         fboTargetObj = obj;
-        // Only the material is cached; the render texture is not assigned to it here.
+        // The target's material shows the camera's render texture, as on the main page.
         _mat = fboTargetObj.GetComponent<MeshRenderer>().material;
+        _mat.SetTexture("_MainTex", this.camera.targetTexture);
     }
 
     public void RenderCarInfoToPanel()

@@ -23,8 +23,8 @@ public class LocationColor : MonoBehaviour
         {
             LocationColor locationColor = sLocationColors[i];
 
-            // Only x distance counts. Right only ever takes a marker that was the nearest when
-            // visited, so its value depends on list order.
+            // Only x distance counts. Left is the nearest marker and right the second nearest,
+            // whatever the list order.
             if (left == null || (Mathf.Abs(position.x - left.transform.position.x) > Mathf.Abs(position.x - locationColor.transform.position.x)))
             {
                 if (right == null || Mathf.Abs(position.x - right.transform.position.x) > Mathf.Abs(position.x - left.transform.position.x))
@@ -33,6 +33,10 @@ public class LocationColor : MonoBehaviour
                 }
 
                 left = locationColor;
+            }
+            else if (right == null || Mathf.Abs(position.x - right.transform.position.x) > Mathf.Abs(position.x - locationColor.transform.position.x))
+            {
+                right = locationColor;
             }
         }
 

@@ -57,9 +57,8 @@ public class ServerManager : SingletonObject<ServerManager>
 	/// </summary>
 	public IEnumerator UpdateReward() 
 	{
-		// This yield only skips one frame and does not end the coroutine, so the reward request
-		// still goes out with an empty id.
-		if (playerUuid == string.Empty) {
+		// A registration still under way is waited out, so the request carries its id.
+		while (playerUuid == string.Empty && register != null && register.isConnecting) {
 			yield return null;
 		}
         yield return new WaitForSeconds (1.0f);
@@ -139,11 +138,14 @@ public class ServerManager : SingletonObject<ServerManager>
 		/// </summary>
 		private IEnumerator MatchPlayer() 
 		{
-			if (playerUuid == string.Empty) {
-				yield return null;
-			}
 				raceMatchHelper = null;
                 ResetConnectTime();
+			// A registration still under way is waited out, within the same time limit, so the
+			// request carries its id.
+			while (playerUuid == string.Empty && register != null && register.isConnecting && waitTimeToConnectNet < waitTime) {
+				waitTimeToConnectNet += Time.deltaTime;
+				yield return null;
+			}
 				raceMatchHelper = request.getMatch(playerUuid);
 		
 			// After the timeout isConnectTest is false, so the loop ends even though the request

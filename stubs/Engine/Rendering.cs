@@ -29,6 +29,7 @@ namespace UnityEngine
 	{
 		readonly Dictionary<CubemapFace, Color[]> m_faces = new Dictionary<CubemapFace, Color[]>();
 		public void SetPixels(Color[] colors, CubemapFace face) { m_faces[face] = colors; }
+		public void Apply() { }
 	}
 
 	public class Material : Object
