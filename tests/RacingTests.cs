@@ -57,6 +57,8 @@ public class RacingTests
 		Assert.Contains("itotalcash01: 240", s[0]);
 		Assert.Equal("1 0 0 10.0", Q(p, "Player_easy || ' ' || Player_normal || ' ' || Player_hard || ' ' || Damage"));
 		Assert.Equal("2 70", Q(p, "Player_level || ' ' || Player_exp"));
+		p.Sql("UPDATE PlayerInfo SET Player_day=3");
+		Assert.Contains("mode2_prize_text: Prize:", p.Run("wait 1", "click MainPage_race02", "click mode1_mode1_ragular06", "click mode2_normal_button", "click mode1_mode1_daily_02", "click mode1_mode1_ragular06", "show"));
 	}
 
 	[Fact]
@@ -93,14 +95,15 @@ public class RacingTests
 	{
 		var p = new Play().Returning(1000, 0);
 		var s = p.Shows(Race("mode1_mode1_career02").Concat(new[] { "wait 7", Pause, "show", "wait 2", "show", "click pause_prompt_pause_bt_continue", "wait 1", "show",
-			Pause, "click pause_prompt_pause_bt_restart", "wait 0.5", "show", Pause, "click pause_prompt_pause_bt_quit", "wait 1", "show" }).ToArray());
+			Pause, "click pause_prompt_pause_bt_restart", "wait 0.5", "show", Pause, "show", "wait 1", Pause, "click pause_prompt_pause_bt_quit", "wait 1", "show" }).ToArray());
 		Assert.Contains("pause_prompt_pause_bt_quit", s[0]);
 		Assert.Equal(Clock(s[0]), Clock(s[1]));
 		Assert.True(float.Parse(Clock(s[2])) > float.Parse(Clock(s[1])) + 0.9f);
 		Assert.DoesNotContain("pause_prompt", s[2]);
 		Assert.Equal("0.000", Clock(s[3]));
-		Assert.Contains("ourpart01: ---", s[4]);
-		Assert.Contains("conclusion_panleyoulose", s[4]);
+		Assert.DoesNotContain("pause_prompt", s[4]);
+		Assert.Contains("ourpart01: ---", s[5]);
+		Assert.Contains("conclusion_panleyoulose", s[5]);
 		Assert.Equal("1000 0 0 0.0", Q(p, "Player_cash || ' ' || Player_chapter || ' ' || RaceCount || ' ' || Damage"));
 	}
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Mono.Data.Sqlite;
 using System.Collections.Generic;
+using System.Globalization;
 namespace belviren{
 	/// <summary>
 	/// Data vehicle.保存车辆数据
@@ -202,12 +203,12 @@ namespace belviren{
 			m_Rmax=(int)data["REV_max"];
 			m_GMax=(int)data["Top_gear"];
 			string gerStr = (string)data["Gear"];
-			// Gear holds comma separated ratios; "3.2,2.1,1.5" gives m_GK of length 3. float.Parse
-			// uses the current culture, so a comma decimal culture changes how each part parses.
+			// Gear holds comma separated ratios; "3.2,2.1,1.5" gives m_GK of length 3, read with a
+			// dot as the decimal point whatever the device's culture.
 			string[] split=gerStr.Split(',');
 			m_GK=new float[split.Length];
 			for (int i = 0; i < split.Length; i++) {
-				m_GK[i] = float.Parse(split[i]);
+				m_GK[i] = float.Parse(split[i], CultureInfo.InvariantCulture);
 			}
 			m_Weight=(float)data["Weight"];
 			m_Power=(float)data["Power"];
@@ -250,7 +251,7 @@ namespace belviren{
 			string[] split=gerStr.Split(',');
 			m_GK=new float[split.Length];
 			for (int i = 0; i < split.Length; i++) {
-				m_GK[i] = float.Parse(split[i]);
+				m_GK[i] = float.Parse(split[i], CultureInfo.InvariantCulture);
 			}
 			m_Weight=SingletonObject<GameManager>.Instance.playerDataCourseInfo.Weight;
 			m_Power=SingletonObject<GameManager>.Instance.playerDataCourseInfo.Power;

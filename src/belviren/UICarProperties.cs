@@ -311,25 +311,25 @@ namespace belviren
             if (d == 0)
             {
                 panelWeight.transform.Find("Car_Properties_weight_a").GetComponent<UILabel>().text=string.Empty;
-                panelWeight.transform.Find("Car_Properties_weight_yellow").GetComponent<UISprite>().fillAmount = (value + d) / maxWeight;
-                panelWeight.transform.Find("Car_Properties_weight_green").GetComponent<UISprite>().fillAmount = (value) / maxWeight;
+                panelWeight.transform.Find("Car_Properties_weight_yellow").GetComponent<UISprite>().fillAmount = (value + d - 750) / maxWeight;
+                panelWeight.transform.Find("Car_Properties_weight_green").GetComponent<UISprite>().fillAmount = (value - 750) / maxWeight;
                 panelWeight.transform.Find("Car_Properties_weight_red").GetComponent<UISprite>().fillAmount = 0;
             }
             //当d为负数时，现实状态为 现有值+d与d应显示颜色为下降状态
             else if (d < 0)
             {
                 panelWeight.transform.Find("Car_Properties_weight_a").GetComponent<UILabel>().text=(d).ToString();
-                panelWeight.transform.Find("Car_Properties_weight_yellow").GetComponent<UISprite>().fillAmount = (value + d) / maxWeight;
-                panelWeight.transform.Find("Car_Properties_weight_green").GetComponent<UISprite>().fillAmount = (value) / maxWeight;
+                panelWeight.transform.Find("Car_Properties_weight_yellow").GetComponent<UISprite>().fillAmount = (value + d - 750) / maxWeight;
+                panelWeight.transform.Find("Car_Properties_weight_green").GetComponent<UISprite>().fillAmount = (value - 750) / maxWeight;
                 panelWeight.transform.Find("Car_Properties_weight_red").GetComponent<UISprite>().fillAmount = 0;
             }
             //当d为正数时，现实状态为 现有值与d应显示颜色为现有於现有值＋ｄ
             else
             {
                 panelWeight.transform.Find("Car_Properties_weight_a").GetComponent<UILabel>().text= "+" + (d).ToString();
-                panelWeight.transform.Find("Car_Properties_weight_yellow").GetComponent<UISprite>().fillAmount = value / maxWeight;
+                panelWeight.transform.Find("Car_Properties_weight_yellow").GetComponent<UISprite>().fillAmount = (value - 750) / maxWeight;
                 panelWeight.transform.Find("Car_Properties_weight_green").GetComponent<UISprite>().fillAmount = 0;
-                panelWeight.transform.Find("Car_Properties_weight_red").GetComponent<UISprite>().fillAmount = (value + d) / maxWeight;
+                panelWeight.transform.Find("Car_Properties_weight_red").GetComponent<UISprite>().fillAmount = (value + d - 750) / maxWeight;
             }
 
             if (d == 0)

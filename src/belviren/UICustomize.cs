@@ -154,12 +154,12 @@ namespace belviren
 			CameraControlGarage.Instance.OnDrag (delta);
 		}
 		/// <summary>
-		/// The label only takes the new text while it holds fewer than 7 characters. The garage car
-		/// is refreshed with whatever the label holds, even when the input was not taken.
+		/// The label only takes a new text of at most 7 characters. The garage car is refreshed with
+		/// whatever the label holds, even when the input was not taken.
 		/// </summary>
 		private void HandleActionInput(GameObject go,string text)
 		{
-			if (licenseText.text.Length < 7)
+			if (text.Length <= 7)
 			{
 				licenseText.text = text;
 			}

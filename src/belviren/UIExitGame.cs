@@ -55,12 +55,12 @@ namespace belviren
 			UITool.FindChild(uiPanel,"Statement").GetComponent<TweenAnchor>().ResetToBeginning();
 			UITool.FindChild(uiPanel,"Statement").GetComponent<TweenAnchor>().enabled=false;
 
+			// The exit ad is shown only to a player who still sees ads, and only when it is ready.
 			if(LocalDataManager.Instance.IsNotNeedShowAds||!GalbevoPlatform.IsFullScreenSmallIsReady())
 			{
 				Debug.Log("+++");	
 			}
-				// The exit ad is shown whether or not the condition above holds; the branch only
-				// logs.
+			else
 				GalbevoPlatform.ShowExitAds();
 			
 			// Pausing the game clock keeps gameplay frozen behind the dialog; Hide restores it to

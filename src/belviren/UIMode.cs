@@ -678,6 +678,10 @@ namespace belviren
 					time = DataManager.Instance.dataModeRegular.m_ModeRegularNormal.m_Time_normal;
 					
 					m_mode_pmode[4].transform.Find("mode2_prize_share").Find("mode2_prize_number").GetComponent<UILabel>().text = DataManager.Instance.dataModeRegular.m_ModeRegularNormal.m_Prize_Normal.ToString();
+
+					m_mode_pmode[4].transform.Find("mode2_prize_share").Find("mode2_prize_text").GetComponent<UILabel>().text = "Prize:";
+					m_mode_pmode[4].transform.Find("mode2_prize_share").Find("mode2_prize_cash").gameObject.active = true;
+					m_mode_pmode[4].transform.Find("mode2_prize_share").Find("mode2_prize_gold").gameObject.active = false;
 					
 					m_mode_pmode[3].transform.Find("mode2_regularENH").Find("mode2_regular_easy").Find("mode2_easy_pitchon").active = false;
 					m_mode_pmode[3].transform.Find("mode2_regularENH").Find("mode2_regular_normal").Find("mode2_normal_pitchon").active = true;
@@ -692,6 +696,10 @@ namespace belviren
 					time = DataManager.Instance.dataModeRegular.m_ModeRegularHard.m_Time_Hard;
 					
 					m_mode_pmode[4].transform.Find("mode2_prize_share").Find("mode2_prize_number").GetComponent<UILabel>().text = DataManager.Instance.dataModeRegular.m_ModeRegularHard.m_Prize_Hard.ToString();
+
+					m_mode_pmode[4].transform.Find("mode2_prize_share").Find("mode2_prize_text").GetComponent<UILabel>().text = "Prize:";
+					m_mode_pmode[4].transform.Find("mode2_prize_share").Find("mode2_prize_cash").gameObject.active = true;
+					m_mode_pmode[4].transform.Find("mode2_prize_share").Find("mode2_prize_gold").gameObject.active = false;
 					
 					m_mode_pmode[3].transform.Find("mode2_regularENH").Find("mode2_regular_easy").Find("mode2_easy_pitchon").active = false;
 					m_mode_pmode[3].transform.Find("mode2_regularENH").Find("mode2_regular_normal").Find("mode2_normal_pitchon").active = false;

@@ -31,13 +31,14 @@ public class UIRacing : UIBase<UIRacing>
     
     private GameObject gearTip;
 
-    private Color nitroDisableColor;
+    // Lit (white) while active, dimmed (grey) while not.
+    private Color nitroDisableColor = new Color(0.5f, 0.5f, 0.5f);
     private UISprite dahua;
-    private Color dahuaActiveColor;
-    private Color dahuaDisActiveColor;
+    private Color dahuaActiveColor = Color.white;
+    private Color dahuaDisActiveColor = new Color(0.5f, 0.5f, 0.5f);
     private UISprite nitro;
-    private Color nitroActiveColor;
-    private Color nitroDisActiveColor;
+    private Color nitroActiveColor = Color.white;
+    private Color nitroDisActiveColor = new Color(0.5f, 0.5f, 0.5f);
 
     private GameObject screenObj;
     private Transform greenPointer;
@@ -72,6 +73,7 @@ public class UIRacing : UIBase<UIRacing>
         
         screenObj = uiPanel.transform.Find("ScreenBG").gameObject;
         gearTip = uiPanel.transform.Find("GearTip").gameObject;
+        pauseContainer = uiPanel.transform.Find("Racing-lauch_pause").gameObject;
 
         //=================Setup Toast
         shift[0] = uiPanel.transform.Find("Racing-lauch_lauch_prompt/Racing-lauch_early_shift").gameObject;
@@ -495,6 +497,8 @@ public class UIRacing : UIBase<UIRacing>
     {
         base.Show();
         
+        // Input stays locked until OnFinishAnim ends the intro.
+        isAnim = true;
         // Runs on UIManager so the coroutine survives this panel being hidden or inactive.
         SingletonObject<UIManager>.Instance.StartCoroutine(OnFinishAnim());
 
@@ -757,8 +761,8 @@ public class UIRacing : UIBase<UIRacing>
     {
         if (state)
         {
-            // The Color arguments are in 0–1 floats, so these values go past 1.
-            N2o.GetComponent<UISprite>().color = new Color(255, 144, 0);
+            // Orange: the Color arguments are 0–1 floats.
+            N2o.GetComponent<UISprite>().color = new Color(1f, 144 / 255f, 0);
         }
         else
         {

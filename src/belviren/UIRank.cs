@@ -139,7 +139,7 @@ namespace belviren
 
             int myRank = rankHelper.Rank;
             int total = rankHelper.Total;
-            int index = 0; ;
+            int index = -1; ;
             // A rank beyond the total, or an empty board, means the player is unranked: every tier
             // marker is hidden and no percentile is stored.
             if (myRank > total || total <= 0)
@@ -156,8 +156,7 @@ namespace belviren
             GameContext.Instance.ac_underground_rank = percent;
 
             // The first tier whose range holds the player wins. Type 1 ranges are absolute ranks,
-            // Type 2 ranges are percent. If none match, index stays 0 and the first marker is
-            // shown.
+            // Type 2 ranges are percent. If none match, index stays -1 and no marker is shown.
             for (int i = 0; i < 7; i++)
             {
                 RewardConfig reward = rewardList.GetRewards(i);
@@ -182,7 +181,8 @@ namespace belviren
             {
                 rankMarkArray[i].active = false;
             }
-            rankMarkArray[index].active = true;
+            if (index >= 0)
+                rankMarkArray[index].active = true;
         }
 
         private void ShowRankMark(int index)

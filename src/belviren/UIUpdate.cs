@@ -399,7 +399,7 @@ namespace belviren
 				else
 					level = DataManager.Instance.dataCarInfo.carInfoNow.m_PartNow[needFinishPart] + 1;
 				
-				car_part_level cpl = new car_part_level(DataManager.Instance.dataVehcile.getOneVehicle(DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle_ID).m_Vehicle_level,GameDefine.partName[m_iselectPart],level);
+				car_part_level cpl = new car_part_level(DataManager.Instance.dataVehcile.getOneVehicle(DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle_ID).m_Vehicle_level,GameDefine.partName[needFinishPart == 0 ? m_iselectPart : needFinishPart],level);
 				DataUpgradOne oneUP = DataManager.Instance.dataUpgrad.upgradInfo[cpl];
 				switch (i)
 				{
@@ -601,12 +601,13 @@ namespace belviren
 				DataManager.Instance.dataCarInfo.refreshPartTime(needFinishPart);
 				timeShow(needFinishPart,false);
 				refreshLevelAll();
+				// Logged before InitButtonState clears needFinishPart.
+				Singleton<FlurryLogger>.Instance.Vehicle_Upgrade(DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle_ID, DataManager.Instance.dataModeCareer.m_ModeCareerNow.m_Mode_ID, GameDefine.partName[needFinishPart]);
 				InitButtonState();
 				
 				Singleton<GameContext>.Instance.ac_quickupgrade = 1;
 				
 				DataManager.Instance.ConsumeGold(UseGoldReason.UpgradeCD, cost);
-				Singleton<FlurryLogger>.Instance.Vehicle_Upgrade(DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle_ID, DataManager.Instance.dataModeCareer.m_ModeCareerNow.m_Mode_ID, GameDefine.partName[needFinishPart]);
 				
 				UICarProperties.Instance.RefreshAll_update();
 				SingletonObject<CarFlash>.Instance.PlayUpdateFlash();
