@@ -275,7 +275,9 @@ namespace belviren
 						SingletonObject<UIManager>.Instance.OpenPage(UIPage.UnderGroundPage);
 						Singleton<FlurryLogger>.Instance.Cash_Consume("UndergroundTicket",ticket);
 
-						Singleton<FlurryLogger>.Instance.Underground_Ticket(DataManager.Instance.dataModeCareer.m_ModeCareerNow.m_Mode_ID,DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_ID);
+						// The free ticket was logged above.
+						if(ticket > 0)
+							Singleton<FlurryLogger>.Instance.Underground_Ticket(DataManager.Instance.dataModeCareer.m_ModeCareerNow.m_Mode_ID,DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_ID);
 
 					}
 					else
