@@ -19,7 +19,7 @@ namespace belviren
         public UILabel otherCarOverMaxV;
 
         private GameObject _playerTimeArrow;
-        private GameObject _otherTimeArror;
+        private GameObject _otherTimeArrow;
         private GameObject _playerSpeedArrow;
         private GameObject _otherSpeedArrow;
 
@@ -69,7 +69,7 @@ namespace belviren
             lose = uiPanel.transform.Find("conclusion_bc_panle_04/conclusion_panleyoulose").gameObject;
 
             _playerTimeArrow = uiPanel.transform.Find("conclusion_bc_panle_02/conclusion_panle02_03/conclusion_Total_Time/conclusion_icontri01").gameObject;
-            _otherTimeArror = uiPanel.transform.Find("conclusion_bc_panle_02/conclusion_panle02_03/conclusion_Total_Time/conclusion_icontri02").gameObject;
+            _otherTimeArrow = uiPanel.transform.Find("conclusion_bc_panle_02/conclusion_panle02_03/conclusion_Total_Time/conclusion_icontri02").gameObject;
             _playerSpeedArrow = uiPanel.transform.Find("conclusion_bc_panle_02/conclusion_panle02_03/conclusion_Top_Speed/conclusion_icontri05").gameObject;
             _otherSpeedArrow = uiPanel.transform.Find("conclusion_bc_panle_02/conclusion_panle02_03/conclusion_Top_Speed/conclusion_icontri06").gameObject;
 
@@ -104,7 +104,7 @@ namespace belviren
         /// The winner's name gets colorWin. Any result other than Player, Quit included, colours
         /// the competitor as the winner.
         /// </summary>
-        public void SetName(RacingConclusion conclusionType, string palyer, string comptior) {
+        public void SetName(RacingConclusion conclusionType, string player, string competitor) {
             if (conclusionType == RacingConclusion.Player) {
                 playerName.color = colorWin;
                 competitorName.color = colorLose;
@@ -112,8 +112,8 @@ namespace belviren
                 playerName.color = colorLose;
                 competitorName.color = colorWin;
             }
-            playerName.text = palyer;
-            competitorName.text = comptior; 
+            playerName.text = player;
+            competitorName.text = competitor; 
         }
 
         public void Show(float playerUsedTime, float matchUsedTime, float playerMaxV, float matchMaxV, int racingType, RacingConclusion conclusionType) {
@@ -125,15 +125,15 @@ namespace belviren
 
             // Child audio is disabled before the panel shows, so sounds don't fire on activation.
             // RePlayAudiosource re-enables them later with a delay.
-            AudioSource[] array = uiPanel.GetComponentsInChildren<AudioSource>();
-            for (int i = 0; i < array.Length; i++) {
-                array[i].enabled = false;
+            AudioSource[] audioSources = uiPanel.GetComponentsInChildren<AudioSource>();
+            for (int i = 0; i < audioSources.Length; i++) {
+                audioSources[i].enabled = false;
             }
             
             base.Show();
 
-            int courseIndex = DataManager.Instance.dataPlayerInfo.m_RaceCount;
-            if (courseIndex > 1 && DataManager.Instance.dataPlayerInfo.m_IsFinishCourse) {
+            int raceCount = DataManager.Instance.dataPlayerInfo.m_RaceCount;
+            if (raceCount > 1 && DataManager.Instance.dataPlayerInfo.m_IsFinishCourse) {
                 GalbevoPlatform.ShowAds();
             }
 
@@ -369,7 +369,7 @@ namespace belviren
         public void ShowTimeArrow(float playerTime, float otherTime) {
             bool result = playerTime > otherTime ? true : false;
             _playerTimeArrow.SetActive(!result);
-            _otherTimeArror.SetActive(result);
+            _otherTimeArrow.SetActive(result);
         }
 
         /// <summary>
