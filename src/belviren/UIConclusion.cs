@@ -367,7 +367,7 @@ namespace belviren
         /// player's arrow shows.
         /// </summary>
         public void ShowTimeArrow(float playerTime, float otherTime) {
-            bool result = playerTime > otherTime ? true : false;
+            bool result = playerTime > otherTime;
             _playerTimeArrow.SetActive(!result);
             _otherTimeArrow.SetActive(result);
         }
@@ -376,7 +376,7 @@ namespace belviren
         /// A higher speed wins. On a tie the other car's arrow shows.
         /// </summary>
         public void ShowSpeedArrow(float playerSpeed, float otherSpeed) {
-            bool result = playerSpeed > otherSpeed ? true : false;
+            bool result = playerSpeed > otherSpeed;
 
             _playerSpeedArrow.SetActive(result);
             _otherSpeedArrow.SetActive(!result);
