@@ -439,7 +439,7 @@ public class CarMove : MonoBehaviour
         m_Car.pressGas(state);
         if (state && m_Course && DataManager.Instance.dataPlayerInfo.m_CourseIndex == 3)
         {
-            Singleton<UICourse>.Instance.HideGaeTipIcon();
+            Singleton<UICourse>.Instance.HideGasTipIcon();
         }
     }
 

@@ -242,7 +242,7 @@ public class UIManager : SingletonObject<UIManager>
 	public void ShwoAssistantPanel()
 	{
 		// Opening the repairman ends the assistant guide.
-		if (UICourse.Instance.isInAssistentGuid)
+		if (UICourse.Instance.isInAssistantGuid)
 			SingletonObject<LocalDataManager>.Instance.IsFinishAssistGuid = true;
 		UIAssistant.Instance.Show();
 	}

@@ -9,9 +9,9 @@ namespace belviren
 	public class UICourse : UIBase<UICourse>
 	{
 		Dictionary<int, GameObject> courseDic = new Dictionary<int, GameObject>();
-		GameObject afterStore1;
-		GameObject afterStore2;
-		GameObject afterStore3;
+		GameObject afterStory1;
+		GameObject afterStory2;
+		GameObject afterStory3;
 		GameObject assistantCourse;
 		GameObject basic_2;
 		GameObject basic_3;
@@ -43,7 +43,7 @@ namespace belviren
 		/// <summary>
 		/// Set when the assistant guide opens; it is never cleared here.
 		/// </summary>
-		public bool isInAssistentGuid = false;
+		public bool isInAssistantGuid = false;
 	
 		public override void Init( GameObject panel)
 		{
@@ -60,9 +60,9 @@ namespace belviren
 			nextBtn = uiPanel.transform.Find("NextBtn").gameObject;
 			
 			mask = uiPanel.transform.Find("Mask").gameObject;
-			afterStore1 = uiPanel.transform.Find("Course_AfterStory_1").gameObject;
-			afterStore2 = uiPanel.transform.Find("Course_AfterStory_2").gameObject;
-			afterStore3 = uiPanel.transform.Find("Course_AfterStory_3").gameObject;
+			afterStory1 = uiPanel.transform.Find("Course_AfterStory_1").gameObject;
+			afterStory2 = uiPanel.transform.Find("Course_AfterStory_2").gameObject;
+			afterStory3 = uiPanel.transform.Find("Course_AfterStory_3").gameObject;
 			assistantCourse = uiPanel.transform.Find("Course_AssistantCourse").gameObject;
 			// Every InitDialog call needs the dialog id in dialogDic and its character in
 			// characterDic, or the lookup throws.
@@ -190,9 +190,9 @@ namespace belviren
 		}
 		
 		//[others]
-		public void ShowAssistent()
+		public void ShowAssistant()
 		{
-			isInAssistentGuid = true;
+			isInAssistantGuid = true;
 			uiPanel.active = true;
 			assistantCourse.SetActiveRecursively(true);
 		}
@@ -274,7 +274,7 @@ namespace belviren
 			}
 		}
 		
-		public void HideGaeTipIcon()
+		public void HideGasTipIcon()
 		{
 			basic_4.transform.Find("Course_Basic_4_Gas").gameObject.SetActiveRecursively(false);
 		}
@@ -410,7 +410,7 @@ namespace belviren
 			// step 14.
 			if (index == 13)
 			{
-				A_SkipRate();
+				SkipRate();
 				return;
 			}
 			
@@ -539,7 +539,7 @@ namespace belviren
 			base.Hide();
 		}
 		
-		public void A_SkipRate()
+		public void SkipRate()
 		{
 			DataManager.Instance.dataPlayerInfo.CourseIndexAddOne();
 			DataManager.Instance.dataPlayerInfo.UpdateCourseIndex();

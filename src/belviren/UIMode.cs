@@ -889,7 +889,7 @@ namespace belviren
 					// During the assistant guide, the repairman appears only when the current
 					// car's damage is at least 50.
 					if(DataManager.Instance.dataCarInfo.carInfoNow.m_Damage >= 50f){
-						Singleton<UICourse>.Instance.ShowAssistent();
+						Singleton<UICourse>.Instance.ShowAssistant();
 						uiPanel.transform.Find("mode1panel/mode1_mode1_repairman01").gameObject.SetActiveRecursively(true);
 					}else{
 						uiPanel.transform.Find("mode1panel/mode1_mode1_repairman01").gameObject.SetActiveRecursively(false);
