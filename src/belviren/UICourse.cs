@@ -174,17 +174,17 @@ namespace belviren
 				return nitroCourse.active;
 			}
 		}
-		public void IsShowUndergroundModeGuid(bool value)
+		public void ShowUndergroundModeGuid(bool value)
 		{
 			undergroundMode.SetActiveRecursively(value);
 		}
 		
-		public void IsShowDailyModeGuid(bool value)
+		public void ShowDailyModeGuid(bool value)
 		{
 			dailyMode.SetActiveRecursively(value);
 		}
 		
-		public void IsShowRegularModeGuid(bool value)
+		public void ShowRegularModeGuid(bool value)
 		{
 			regularMode.SetActiveRecursively(value);
 		}

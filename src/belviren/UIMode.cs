@@ -832,9 +832,9 @@ namespace belviren
 			// The update hook added in Show must be removed here, or updateUI would keep running
 			// while the screen is hidden.
 			SingletonObject<UIManager>.Instance.remove_k_onUiUpdate(updateUI);
-			Singleton<UICourse>.Instance.IsShowRegularModeGuid(false);
-			Singleton<UICourse>.Instance.IsShowDailyModeGuid(false);
-			Singleton<UICourse>.Instance.IsShowUndergroundModeGuid(false);
+			Singleton<UICourse>.Instance.ShowRegularModeGuid(false);
+			Singleton<UICourse>.Instance.ShowDailyModeGuid(false);
+			Singleton<UICourse>.Instance.ShowUndergroundModeGuid(false);
 
 			base.Hide ();
 		}
@@ -931,7 +931,7 @@ namespace belviren
 					SingletonObject<GameManager>.Instance.m_reqularDegree = 1;
 					
 					this.RefreshRacingDate(RacingMode.Regular);
-					Singleton<UICourse>.Instance.IsShowRegularModeGuid(SingletonObject<LocalDataManager>.Instance.IsFinishRegularModeGuid == 2);
+					Singleton<UICourse>.Instance.ShowRegularModeGuid(SingletonObject<LocalDataManager>.Instance.IsFinishRegularModeGuid == 2);
 
 				}
 				
@@ -940,7 +940,7 @@ namespace belviren
 					
 					this.OnSelectRacingMode(RacingMode.Daily);
 					this.RefreshRacingDate(RacingMode.Daily);
-					Singleton<UICourse>.Instance.IsShowDailyModeGuid(true);
+					Singleton<UICourse>.Instance.ShowDailyModeGuid(true);
 				}
 				
 				if(SingletonObject<LocalDataManager>.Instance.IsFinishRegularModeGuid == 3 &&
@@ -949,7 +949,7 @@ namespace belviren
 					
 					this.OnSelectRacingMode(RacingMode.Underground);
 					this.RefreshRacingDate(RacingMode.Underground);
-					Singleton<UICourse>.Instance.IsShowUndergroundModeGuid(true);
+					Singleton<UICourse>.Instance.ShowUndergroundModeGuid(true);
 				}
 
 			}else{
