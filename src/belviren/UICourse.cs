@@ -308,9 +308,8 @@ namespace belviren
 		}
 		public bool IsCurrentCourseActive()
 		{
-			bool i_IsActive = true;
 			// Throws KeyNotFoundException when the saved index is outside 1..21.
-			return courseDic[DataManager.Instance.dataPlayerInfo.m_CourseIndex].active == i_IsActive;
+			return courseDic[DataManager.Instance.dataPlayerInfo.m_CourseIndex].active;
 		}
 		
 		public void ShowNextCourse()
