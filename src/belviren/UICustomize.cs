@@ -13,7 +13,7 @@ namespace belviren
 		/// Tab shown before the last PartSelect. It is used to play the old tab's tween in reverse
 		/// when the tab changes.
 		/// </summary>
-		private int priviousSelectPartIndex;
+		private int previousSelectPartIndex;
 		private int selectPartIndex;
 		/// <summary>
 		/// Option index that Buy or Install acts on. Only the normal path of ActiveBtnSelect
@@ -183,7 +183,7 @@ namespace belviren
 		/// </summary>
 		private void InitUIData()
 		{
-			priviousSelectPartIndex = 0;
+			previousSelectPartIndex = 0;
 			partBtnSelected [0].transform.parent.GetComponent<UITweener> ().PlayForward ();
 			PartSelect (0);
 		}
@@ -231,14 +231,14 @@ namespace belviren
 				
 			// The indices have to be updated before InitState and ActiveBtnSelect, because both
 			// read selectPartIndex.
-			priviousSelectPartIndex = selectPartIndex;
+			previousSelectPartIndex = selectPartIndex;
 			selectPartIndex = index;
 			InitState (index);
 			ActiveBtnSelect (btnIndex);
-			if (priviousSelectPartIndex != selectPartIndex)
+			if (previousSelectPartIndex != selectPartIndex)
 			{
 				partBtnSelected [selectPartIndex].transform.parent.GetComponent<UITweener> ().PlayForward ();
-				partBtnSelected [priviousSelectPartIndex].transform.parent.GetComponent<UITweener> ().PlayReverse ();
+				partBtnSelected [previousSelectPartIndex].transform.parent.GetComponent<UITweener> ().PlayReverse ();
 			}
 			// Options 0 to 4 sit on the first page and 5 to 9 on the second. The strip is slid so
 			// the selected option is visible, for example btnIndex 7 gives TweenLeft.
