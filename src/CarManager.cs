@@ -24,7 +24,7 @@ public class CarManager : SingletonObject<CarManager>
         yield return null;
         if (SingletonObject<GameManager>.Instance.m_currentScene == GameScene.MainPage && garageCar.m_Shape == null)
         {
-            garageCar.RebuildGatageCar(DataManager.Instance.dataCarInfo.carInfoNow.m_carShapeData);
+            garageCar.RebuildGarageCar(DataManager.Instance.dataCarInfo.carInfoNow.m_carShapeData);
         }
     }
 
@@ -46,7 +46,7 @@ public class GarageCar
 {
     public CarShapeBase m_Shape;
 
-    public void RebuildGatageCar(CarShapeData shape)
+    public void RebuildGarageCar(CarShapeData shape)
     {
         if (m_Shape != null)
         {

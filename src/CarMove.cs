@@ -236,7 +236,7 @@ public class CarMove : MonoBehaviour
         CarManager cars = SingletonObject<CarManager>.Instance;
         float matchDistance = m_Length * (m_RaceTime / m_MatchTime) * (m_RaceTime / m_MatchTime);
         cars.m_CompetitorCar.transform.localPosition = m_CompetitorStart + new Vector3(matchDistance, 0, 0);
-        m_Competitor.RotatioTire(-2 * m_Length * m_RaceTime / (m_MatchTime * m_MatchTime));
+        m_Competitor.RotateTire(-2 * m_Length * m_RaceTime / (m_MatchTime * m_MatchTime));
         ui.onMatchCarProgress(Mathf.Min(1, matchDistance / m_Length));
         ui.text_time -= dt;
         if (ui.text_time <= 0 && ui.label_text != null && ui.label_text.active)

@@ -33,7 +33,7 @@ public class CarShapeBase
     /// <summary>
     /// Turns the wheels by the distance the speed (m/s) covers this frame on 0.3 m wheels.
     /// </summary>
-    public void RotatioTire(float speed)
+    public void RotateTire(float speed)
     {
         m_TireAngle = (m_TireAngle + speed * Time.deltaTime / 0.3f * 57.29578f) % 360f;
         for (int i = 0; i < Tires.Length; i++)

@@ -98,7 +98,7 @@ public class Usercar : CarMovementBase
         float distance_forward = m_Physics.getCurrentSpeed()*time;
         m_CarBodyParent.transform.Translate(distance_forward,0,0);
 
-        m_CarShape.RotatioTire(-m_Physics.getCurrentSpeed());
+        m_CarShape.RotateTire(-m_Physics.getCurrentSpeed());
 
         //更新车辆特效
         updateCarEffect(time);

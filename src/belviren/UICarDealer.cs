@@ -155,7 +155,7 @@ namespace belviren
 		{
 			base.Hide();
 			belviren.UICarProperties.Instance.Hide();
-			SingletonObject<CarManager>.Instance.garageCar.RebuildGatageCar(DataManager.Instance.dataCarInfo.carInfoNow.m_carShapeData);
+			SingletonObject<CarManager>.Instance.garageCar.RebuildGarageCar(DataManager.Instance.dataCarInfo.carInfoNow.m_carShapeData);
 			SingletonObject<UIManager>.Instance.ShowCarInfoOnTopPanel(DataManager.Instance.dataPlayerInfo.m_Car_ID);
 		}
 		public override void Show()
@@ -372,7 +372,7 @@ namespace belviren
 					}
 				}
 			}
-			SingletonObject<CarManager>.Instance.garageCar.RebuildGatageCar(DataManager.Instance.dataCarInfo.getOneCar(this.carIDList[index]).m_carShapeData);
+			SingletonObject<CarManager>.Instance.garageCar.RebuildGarageCar(DataManager.Instance.dataCarInfo.getOneCar(this.carIDList[index]).m_carShapeData);
 			SingletonObject<UIManager>.Instance.ShowSelectCarInfo(DataManager.Instance.dataPlayerInfo.m_Car_ID_Select);
 			SingletonObject<UIManager>.Instance.ShowCarInfoOnTopPanel(DataManager.Instance.dataPlayerInfo.m_Car_ID_Select);
 		}

@@ -138,7 +138,7 @@ namespace belviren
 			label.text = rate + "%OFF";
 			
 			oneCar = DataManager.Instance.dataCarInfo.getOneCar(this.targetVehicle.m_Vehicle_ID);
-			SingletonObject<CarManager>.Instance.garageCar.RebuildGatageCar(oneCar.m_carShapeData);
+			SingletonObject<CarManager>.Instance.garageCar.RebuildGarageCar(oneCar.m_carShapeData);
 			
 			transform.Find("Car_Properties_Car_gear/Car_Properties_gear_number").GetComponent<UILabel>().text = oneCar.m_C.ToString();
 			transform.Find("Car_Properties_Car_gear/Car_Properties_gear_yellow").GetComponent<UISprite>().fillAmount = oneCar.m_C / 3000f;

@@ -312,7 +312,7 @@ public class UIPrompt : UIBase<UIPrompt> {
 			// Returning from a one-time offer rebuilds the garage car only when the offered
 			// vehicle differs from the car the player owns in use.
 			if(Singleton<UIOnetimeOffer>.Instance.TargetVehicle.m_Vehicle_ID != DataManager.Instance.dataPlayerInfo.m_Car_ID)
-				SingletonObject<CarManager>.Instance.garageCar.RebuildGatageCar(DataManager.Instance.dataCarInfo.carInfoNow.m_carShapeData);
+				SingletonObject<CarManager>.Instance.garageCar.RebuildGarageCar(DataManager.Instance.dataCarInfo.carInfoNow.m_carShapeData);
 			DataManager.Instance.dataModeCareer.RefreshOneTimeOfferNowShowed();
 			break; 
 		
