@@ -71,7 +71,7 @@ public class FrameBufferObject : SingletonObject<FrameBufferObject>
     /// <summary>
     /// 清空车展示面板的显示
     /// </summary>
-    public void ClearCarInfoToPalel()
+    public void ClearCarInfoToPanel()
     {
         if (fboTargetObj != null)
         {   

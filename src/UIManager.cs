@@ -239,7 +239,7 @@ public class UIManager : SingletonObject<UIManager>
 		UIPrompt.Instance.ShowSettingPanel();
 	}
 
-	public void ShwoAssistantPanel()
+	public void ShowAssistantPanel()
 	{
 		// Opening the repairman ends the assistant guide.
 		if (UICourse.Instance.isInAssistentGuid)

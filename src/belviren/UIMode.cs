@@ -338,7 +338,7 @@ namespace belviren
 				
 			case "mode1_mode1_repairman01":
 				
-				SingletonObject <UIManager>.Instance. ShwoAssistantPanel();
+				SingletonObject <UIManager>.Instance. ShowAssistantPanel();
 				break;
 				
 			default:
