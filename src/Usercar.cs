@@ -12,7 +12,7 @@ public class Usercar : CarMovementBase
 
     private CarShapeBase m_CarShape;
 
-    private float m_RR;
+    private float m_LaunchRpm;
     private bool m_bIsPerfectStart;
     public float m_N2o_time;
     private bool m_isUsedbN2o;
@@ -45,7 +45,7 @@ public class Usercar : CarMovementBase
         m_N2o_time = 0;
         base.reset();
         m_Physics.Reset();
-        m_RR = 0 ;
+        m_LaunchRpm = 0 ;
         m_bIsPerfectStart = false;
         updateTacho();
         m_CarShape.ShowNitrogenEffect(false);
@@ -117,12 +117,12 @@ public class Usercar : CarMovementBase
         float Init = 15;
         // At or near the first-gear rev limit, the needle uses the launch RPM saved at start and
         // jitters by up to 5 degrees.
-        if (m_Physics.getCurrentGear() == 1 && m_RR >= (m_Physics.getMaxRPM() - 1))
+        if (m_Physics.getCurrentGear() == 1 && m_LaunchRpm >= (m_Physics.getMaxRPM() - 1))
         {
             Singleton<belviren.UIRacing>.Instance.label_tacho.text = ((int)(rr-(random*10))).ToString();
             // The needle starts at 15 degrees and turns 210 degrees over 0 to 9000 RPM; 4500 RPM
             // gives 15 - 105 = -90.
-            Singleton<belviren.UIRacing>.Instance.Pointer.transform.localEulerAngles = new Vector3(0, 0, (Init-m_RR/9000.0f*210.0f+random));
+            Singleton<belviren.UIRacing>.Instance.Pointer.transform.localEulerAngles = new Vector3(0, 0, (Init-m_LaunchRpm/9000.0f*210.0f+random));
         }
         else if (m_Physics.isAtMaxRPM())
         {
@@ -139,11 +139,11 @@ public class Usercar : CarMovementBase
     private void updateCarEffect(float deltaTime)
     {
         //更新车速
-        int leaveOut = m_Physics.updateSpeed(deltaTime, m_N2o_time > 0);
+        int lights = m_Physics.updateSpeed(deltaTime, m_N2o_time > 0);
         // A negative return means there is nothing to send to changePoint.
-        if (leaveOut >= 0)
+        if (lights >= 0)
         {
-            Singleton<belviren.UIRacing>.Instance.changePoint(leaveOut);
+            Singleton<belviren.UIRacing>.Instance.changePoint(lights);
         }
         
         if (m_Physics.hasEnoughForceToMove())
@@ -186,10 +186,10 @@ public class Usercar : CarMovementBase
     public void startRunning(){
         base.startRunning();
         // Saves the RPM at launch; updateTacho uses it while first gear is at the limit.
-        m_RR =  m_Physics.getCurrentRPM();
+        m_LaunchRpm =  m_Physics.getCurrentRPM();
         // A launch counts as perfect inside the band the launch toast calls perfect (VG +-250),
         // and it is added to the game's count.
-        if(m_Physics.hasEnoughForceToMove() && m_RR - m_Physics.VG > -250)
+        if(m_Physics.hasEnoughForceToMove() && m_LaunchRpm - m_Physics.VG > -250)
         {
             m_bIsPerfectStart = true;
             //获得完美启动
