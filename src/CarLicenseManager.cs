@@ -14,14 +14,13 @@ public class CarLicenseManager : SingletonObject<CarLicenseManager>
     IEnumerator LoadLicense()
     {
         // Loads License_01 to License_09, then License_10 without the leading zero.
-        for (int i = 0x01; i <= 0x0A; i++)
+        for (int i = 1; i <= 10; i++)
         {
             string licenseTxt = "License_0" + i;
-            if (i == 0x0A) licenseTxt = "License_10";
+            if (i == 10) licenseTxt = "License_10";
 
-            Texture temp = Resources.Load("License/" + licenseTxt) as Texture;
             // Add throws on a key that is already present. A missing resource is stored as null.
-            licenseDic.Add(licenseTxt, temp);
+            licenseDic.Add(licenseTxt, Resources.Load("License/" + licenseTxt) as Texture);
         }
         yield return null;
    }
