@@ -95,8 +95,7 @@ public class Usercar : CarMovementBase
 
     public override void updateCar(float time)
     {
-        float distance_forward = m_Physics.getCurrentSpeed()*time;
-        m_CarBodyParent.transform.Translate(distance_forward,0,0);
+        m_CarBodyParent.transform.Translate(m_Physics.getCurrentSpeed()*time,0,0);
 
         m_CarShape.RotateTire(-m_Physics.getCurrentSpeed());
 
@@ -225,8 +224,7 @@ public class Usercar : CarMovementBase
     public void Accelerate()
     {
         SingletonObject<AudioManager>.Instance.PlaychangeGear();
-        int curGear = m_Physics.Accelerate();
-        Singleton<belviren.UIRacing>.Instance.onGearClick(curGear);
+        Singleton<belviren.UIRacing>.Instance.onGearClick(m_Physics.Accelerate());
     }
 
     public override bool isEngineStarted()
