@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace belviren{
 	public class UIMainPage : UIBase<UIMainPage> {
 		
-		TweenAlphas tweenAlpha;
+		TweenAlpha tweenAlpha;
 		GameObject _FBO3DCameraObj;
 		GameObject moreGameNoticeObj;
 		GameObject ltoSaleTip;
