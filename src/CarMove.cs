@@ -207,7 +207,7 @@ public class CarMove : MonoBehaviour
             case RacingState.CountDown:
                 m_Car.UpdateUserCar(dt, m_State);
                 m_Timer += dt;
-                float offset = m_Car.getPhysics().getCurrentRPM() - m_Car.getPhysics().VG;
+                float offset = m_Car.getPhysics().getCurrentRPM() - m_Car.getPhysics().PerfectLaunchRpm;
                 if (m_Timer < COUNT_TIME)
                 {
                     ui.countdown((int)(COUNT_TIME - m_Timer), offset);

@@ -7,7 +7,7 @@ using belviren;
 /// ratio x RPM_PER_MS (ratios are overall ratios x10 on 0.3 m wheels). The engine gives
 /// m_Power (W) x (1 + rpm / m_Rmax) / 2, pushing with power / speed; the tyres carry
 /// m_Grip x GRIP (N), beyond that they slip and carry SLIP of it. At launch the clutch holds
-/// the launch RPM, pushing with the tyres' limit x rpm / (VG + PERFECT), the top of the perfect
+/// the launch RPM, pushing with the tyres' limit x rpm / (PerfectLaunchRpm + PERFECT), the top of the perfect
 /// launch band. Wind drag is m_Windage x AIR x v^2, nitro adds m_Nitro m/s^2, a shift takes
 /// m_ShiftTime ms without drive.
 /// </summary>
@@ -36,7 +36,7 @@ public class Newton
     private float m_MaxSpeed;
     private float m_ShiftLeft;
     private bool m_Slip;
-    public float VG;
+    public float PerfectLaunchRpm;
 
     public Newton(DataVehicleOne carAttrib, DataCarInfoOne carInfo)
     {
@@ -46,7 +46,7 @@ public class Newton
         m_Weight = own ? carInfo.m_M : carAttrib.m_Weight;
         m_Grip = (own ? carInfo.m_S : carAttrib.m_Grip) * GRIP;
         m_ShiftTime = (own ? carInfo.m_C : carAttrib.m_ShiftTime) / 1000f;
-        VG = carAttrib.m_Rmin + LAUNCH * (carAttrib.m_Rmax - carAttrib.m_Rmin);
+        PerfectLaunchRpm = carAttrib.m_Rmin + LAUNCH * (carAttrib.m_Rmax - carAttrib.m_Rmin);
         Reset();
     }
 
@@ -76,13 +76,13 @@ public class Newton
     public void updateRPM(bool gasPressed)
     {
         m_Rpm = Mathf.Clamp(m_Rpm + (gasPressed ? REV_UP : -REV_DOWN) * Time.deltaTime, m_Attrib.m_Rmin, m_Attrib.m_Rmax);
-        m_Slip = m_Rpm > VG + PERFECT;
+        m_Slip = m_Rpm > PerfectLaunchRpm + PERFECT;
     }
 
     public void incrRPM(int delta)
     {
         m_Rpm = Mathf.Min(m_Rpm + delta, m_Attrib.m_Rmax);
-        m_Slip = m_Rpm > VG + PERFECT;
+        m_Slip = m_Rpm > PerfectLaunchRpm + PERFECT;
     }
 
     public int getCurrentRPM()
@@ -134,7 +134,7 @@ public class Newton
         else if (m_Gear == 1 && wheelRpm < m_LaunchRpm)
         {
             m_Rpm = m_LaunchRpm;
-            force = m_Grip * m_LaunchRpm / (VG + PERFECT);
+            force = m_Grip * m_LaunchRpm / (PerfectLaunchRpm + PERFECT);
         }
         else if (wheelRpm < m_Attrib.m_Rmax)
         {

@@ -186,9 +186,9 @@ public class Usercar : CarMovementBase
         base.startRunning();
         // Saves the RPM at launch; updateTacho uses it while first gear is at the limit.
         m_LaunchRpm =  m_Physics.getCurrentRPM();
-        // A launch counts as perfect inside the band the launch toast calls perfect (VG +-250),
+        // A launch counts as perfect inside the band the launch toast calls perfect (PerfectLaunchRpm +-250),
         // and it is added to the game's count.
-        if(m_Physics.hasEnoughForceToMove() && m_LaunchRpm - m_Physics.VG > -250)
+        if(m_Physics.hasEnoughForceToMove() && m_LaunchRpm - m_Physics.PerfectLaunchRpm > -250)
         {
             m_bIsPerfectStart = true;
             //获得完美启动

@@ -563,9 +563,9 @@ public class UIRacing : UIBase<UIRacing>
         {
             greenPointer.gameObject.SetActiveRecursively(true);
         }
-        // The needle starts at 15 degrees and turns 210 degrees across 0 to 9000 of VG, so a VG of
+        // The needle starts at 15 degrees and turns 210 degrees across 0 to 9000 RPM, so a PerfectLaunchRpm of
         // 4500 gives 15 - 105 = -90.
-        greenPointer.localEulerAngles = new Vector3(0, 0, initRotation - SingletonObject<CarManager>.Instance.GetCarMove.m_Car.getPhysics().VG / 9000.0f * 210.0f);
+        greenPointer.localEulerAngles = new Vector3(0, 0, initRotation - SingletonObject<CarManager>.Instance.GetCarMove.m_Car.getPhysics().PerfectLaunchRpm / 9000.0f * 210.0f);
         label_tacho.gameObject.active = false;
     }
 
