@@ -13,7 +13,7 @@ using belviren;
 /// </summary>
 public class Newton
 {
-    private const float RPM_PER_MS = 60f / (2f * 3.14159265f * 0.3f) / 10f;
+    private const float RPM_PER_MS = 60f / (2f * Mathf.PI * 0.3f) / 10f;
     private const float GRIP = 3f;
     private const float SLIP = 0.8f;
     private const float AIR = 4f;
