@@ -248,7 +248,7 @@ public class CarMove : MonoBehaviour
             m_Fov = Mathf.Max(0, m_Fov - FOV_KICK * dt);
             cars.m_Camera.GetComponent<Camera>().fieldOfView = m_BaseFov + m_Fov;
         }
-        if (m_Car.IsUsedBN2o && m_Car.m_N2o_time <= 0)
+        if (m_Car.IsUsedN2o && m_Car.m_N2o_time <= 0)
         {
             audio.Stop_no2_2_Sound();
         }
@@ -475,11 +475,11 @@ public class CarMove : MonoBehaviour
 
     public void UseNitrogen()
     {
-        if (m_Car.IsUsedBN2o)
+        if (m_Car.IsUsedN2o)
         {
             return;
         }
-        m_Car.IsUsedBN2o = true;
+        m_Car.IsUsedN2o = true;
         m_Car.m_N2o_time = m_NitroTime;
         Singleton<UIRacing>.Instance.ActiveNitroState(false);
         SingletonObject<AudioManager>.Instance.Play_no2_1_Sound();

@@ -15,7 +15,7 @@ public class Usercar : CarMovementBase
     private float m_LaunchRpm;
     private bool m_bIsPerfectStart;
     public float m_N2o_time;
-    private bool m_isUsedbN2o;
+    private bool m_isUsedN2o;
 
     public Usercar(GameObject carBodyParent,GameObject cam,CarShapeData carShapeData,DataVehicleOne carAttrib,DataCarInfoOne carInfo) 
         : base(carBodyParent){
@@ -25,10 +25,10 @@ public class Usercar : CarMovementBase
         m_Physics = new Newton(carAttrib, carInfo);
     }
 
-    public bool IsUsedBN2o
+    public bool IsUsedN2o
     {
-        get { return m_isUsedbN2o; }
-        set { m_isUsedbN2o = value; }
+        get { return m_isUsedN2o; }
+        set { m_isUsedN2o = value; }
     }
 
     public float GetMaxCarSpeed()
@@ -41,7 +41,7 @@ public class Usercar : CarMovementBase
     /// </summary>
     public void reset()
     {
-        m_isUsedbN2o = false;
+        m_isUsedN2o = false;
         m_N2o_time = 0;
         base.reset();
         m_Physics.Reset();
