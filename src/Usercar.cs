@@ -113,7 +113,7 @@ public class Usercar : CarMovementBase
         // Speed is taken as metres per second; times 3.6 gives km/h, so 25 becomes 90.
         Singleton<belviren.UIRacing>.Instance.label_speed.text = ((int)(m_Physics.getCurrentSpeed()*3.6f)).ToString();
         float random = UnityEngine.Random.Range(0.0f,5.0f);
-        float Init = 15;
+        float initRotation = 15;
         // At or near the first-gear rev limit, the needle uses the launch RPM saved at start and
         // jitters by up to 5 degrees.
         if (m_Physics.getCurrentGear() == 1 && m_LaunchRpm >= (m_Physics.getMaxRPM() - 1))
@@ -121,17 +121,17 @@ public class Usercar : CarMovementBase
             Singleton<belviren.UIRacing>.Instance.label_tacho.text = ((int)(rr-(random*10))).ToString();
             // The needle starts at 15 degrees and turns 210 degrees over 0 to 9000 RPM; 4500 RPM
             // gives 15 - 105 = -90.
-            Singleton<belviren.UIRacing>.Instance.Pointer.transform.localEulerAngles = new Vector3(0, 0, (Init-m_LaunchRpm/9000.0f*210.0f+random));
+            Singleton<belviren.UIRacing>.Instance.Pointer.transform.localEulerAngles = new Vector3(0, 0, (initRotation-m_LaunchRpm/9000.0f*210.0f+random));
         }
         else if (m_Physics.isAtMaxRPM())
         {
             Singleton<belviren.UIRacing>.Instance.label_tacho.text = ((int)(rr - (random * 10))).ToString();
-            Singleton<belviren.UIRacing>.Instance.Pointer.transform.localEulerAngles = new Vector3(0, 0, (Init - rr / 9000.0f * 210.0f + random));
+            Singleton<belviren.UIRacing>.Instance.Pointer.transform.localEulerAngles = new Vector3(0, 0, (initRotation - rr / 9000.0f * 210.0f + random));
         }
         else
         {
             Singleton<belviren.UIRacing>.Instance.label_tacho.text = rr.ToString();
-            Singleton<belviren.UIRacing>.Instance.Pointer.transform.localEulerAngles = new Vector3(0, 0, (Init-rr/9000.0f*210.0f));
+            Singleton<belviren.UIRacing>.Instance.Pointer.transform.localEulerAngles = new Vector3(0, 0, (initRotation-rr/9000.0f*210.0f));
         }
     }
 
