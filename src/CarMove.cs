@@ -207,7 +207,7 @@ public class CarMove : MonoBehaviour
             case RacingState.CountDown:
                 m_Car.UpdateUserCar(dt, m_State);
                 m_Timer += dt;
-                float offset = m_Car.getPhysics().getCurrentRPM() - m_Car.getPhysics().VG;
+                float offset = m_Car.getPhysics().getCurrentRPM() - m_Car.getPhysics().PerfectLaunchRpm;
                 if (m_Timer < COUNT_TIME)
                 {
                     ui.countdown((int)(COUNT_TIME - m_Timer), offset);
@@ -236,7 +236,7 @@ public class CarMove : MonoBehaviour
         CarManager cars = SingletonObject<CarManager>.Instance;
         float matchDistance = m_Length * (m_RaceTime / m_MatchTime) * (m_RaceTime / m_MatchTime);
         cars.m_CompetitorCar.transform.localPosition = m_CompetitorStart + new Vector3(matchDistance, 0, 0);
-        m_Competitor.RotatioTire(-2 * m_Length * m_RaceTime / (m_MatchTime * m_MatchTime));
+        m_Competitor.RotateTire(-2 * m_Length * m_RaceTime / (m_MatchTime * m_MatchTime));
         ui.onMatchCarProgress(Mathf.Min(1, matchDistance / m_Length));
         ui.text_time -= dt;
         if (ui.text_time <= 0 && ui.label_text != null && ui.label_text.active)
@@ -248,7 +248,7 @@ public class CarMove : MonoBehaviour
             m_Fov = Mathf.Max(0, m_Fov - FOV_KICK * dt);
             cars.m_Camera.GetComponent<Camera>().fieldOfView = m_BaseFov + m_Fov;
         }
-        if (m_Car.IsUsedBN2o && m_Car.m_N2o_time <= 0)
+        if (m_Car.IsUsedN2o && m_Car.m_N2o_time <= 0)
         {
             audio.Stop_no2_2_Sound();
         }
@@ -475,11 +475,11 @@ public class CarMove : MonoBehaviour
 
     public void UseNitrogen()
     {
-        if (m_Car.IsUsedBN2o)
+        if (m_Car.IsUsedN2o)
         {
             return;
         }
-        m_Car.IsUsedBN2o = true;
+        m_Car.IsUsedN2o = true;
         m_Car.m_N2o_time = m_NitroTime;
         Singleton<UIRacing>.Instance.ActiveNitroState(false);
         SingletonObject<AudioManager>.Instance.Play_no2_1_Sound();

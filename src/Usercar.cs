@@ -12,10 +12,10 @@ public class Usercar : CarMovementBase
 
     private CarShapeBase m_CarShape;
 
-    private float m_RR;
+    private float m_LaunchRpm;
     private bool m_bIsPerfectStart;
     public float m_N2o_time;
-    private bool m_isUsedbN2o;
+    private bool m_isUsedN2o;
 
     public Usercar(GameObject carBodyParent,GameObject cam,CarShapeData carShapeData,DataVehicleOne carAttrib,DataCarInfoOne carInfo) 
         : base(carBodyParent){
@@ -25,10 +25,10 @@ public class Usercar : CarMovementBase
         m_Physics = new Newton(carAttrib, carInfo);
     }
 
-    public bool IsUsedBN2o
+    public bool IsUsedN2o
     {
-        get { return m_isUsedbN2o; }
-        set { m_isUsedbN2o = value; }
+        get { return m_isUsedN2o; }
+        set { m_isUsedN2o = value; }
     }
 
     public float GetMaxCarSpeed()
@@ -41,11 +41,11 @@ public class Usercar : CarMovementBase
     /// </summary>
     public void reset()
     {
-        m_isUsedbN2o = false;
+        m_isUsedN2o = false;
         m_N2o_time = 0;
         base.reset();
         m_Physics.Reset();
-        m_RR = 0 ;
+        m_LaunchRpm = 0 ;
         m_bIsPerfectStart = false;
         updateTacho();
         m_CarShape.ShowNitrogenEffect(false);
@@ -95,10 +95,9 @@ public class Usercar : CarMovementBase
 
     public override void updateCar(float time)
     {
-        float distance_forward = m_Physics.getCurrentSpeed()*time;
-        m_CarBodyParent.transform.Translate(distance_forward,0,0);
+        m_CarBodyParent.transform.Translate(m_Physics.getCurrentSpeed()*time,0,0);
 
-        m_CarShape.RotatioTire(-m_Physics.getCurrentSpeed());
+        m_CarShape.RotateTire(-m_Physics.getCurrentSpeed());
 
         //更新车辆特效
         updateCarEffect(time);
@@ -114,36 +113,36 @@ public class Usercar : CarMovementBase
         // Speed is taken as metres per second; times 3.6 gives km/h, so 25 becomes 90.
         Singleton<belviren.UIRacing>.Instance.label_speed.text = ((int)(m_Physics.getCurrentSpeed()*3.6f)).ToString();
         float random = UnityEngine.Random.Range(0.0f,5.0f);
-        float Init = 15;
+        float initRotation = 15;
         // At or near the first-gear rev limit, the needle uses the launch RPM saved at start and
         // jitters by up to 5 degrees.
-        if (m_Physics.getCurrentGear() == 1 && m_RR >= (m_Physics.getMaxRPM() - 1))
+        if (m_Physics.getCurrentGear() == 1 && m_LaunchRpm >= (m_Physics.getMaxRPM() - 1))
         {
             Singleton<belviren.UIRacing>.Instance.label_tacho.text = ((int)(rr-(random*10))).ToString();
             // The needle starts at 15 degrees and turns 210 degrees over 0 to 9000 RPM; 4500 RPM
             // gives 15 - 105 = -90.
-            Singleton<belviren.UIRacing>.Instance.Pointer.transform.localEulerAngles = new Vector3(0, 0, (Init-m_RR/9000.0f*210.0f+random));
+            Singleton<belviren.UIRacing>.Instance.Pointer.transform.localEulerAngles = new Vector3(0, 0, (initRotation-m_LaunchRpm/9000.0f*210.0f+random));
         }
         else if (m_Physics.isAtMaxRPM())
         {
             Singleton<belviren.UIRacing>.Instance.label_tacho.text = ((int)(rr - (random * 10))).ToString();
-            Singleton<belviren.UIRacing>.Instance.Pointer.transform.localEulerAngles = new Vector3(0, 0, (Init - rr / 9000.0f * 210.0f + random));
+            Singleton<belviren.UIRacing>.Instance.Pointer.transform.localEulerAngles = new Vector3(0, 0, (initRotation - rr / 9000.0f * 210.0f + random));
         }
         else
         {
             Singleton<belviren.UIRacing>.Instance.label_tacho.text = rr.ToString();
-            Singleton<belviren.UIRacing>.Instance.Pointer.transform.localEulerAngles = new Vector3(0, 0, (Init-rr/9000.0f*210.0f));
+            Singleton<belviren.UIRacing>.Instance.Pointer.transform.localEulerAngles = new Vector3(0, 0, (initRotation-rr/9000.0f*210.0f));
         }
     }
 
     private void updateCarEffect(float deltaTime)
     {
         //更新车速
-        int leaveOut = m_Physics.updateSpeed(deltaTime, m_N2o_time > 0);
+        int lights = m_Physics.updateSpeed(deltaTime, m_N2o_time > 0);
         // A negative return means there is nothing to send to changePoint.
-        if (leaveOut >= 0)
+        if (lights >= 0)
         {
-            Singleton<belviren.UIRacing>.Instance.changePoint(leaveOut);
+            Singleton<belviren.UIRacing>.Instance.changePoint(lights);
         }
         
         if (m_Physics.hasEnoughForceToMove())
@@ -186,10 +185,10 @@ public class Usercar : CarMovementBase
     public void startRunning(){
         base.startRunning();
         // Saves the RPM at launch; updateTacho uses it while first gear is at the limit.
-        m_RR =  m_Physics.getCurrentRPM();
-        // A launch counts as perfect inside the band the launch toast calls perfect (VG +-250),
+        m_LaunchRpm =  m_Physics.getCurrentRPM();
+        // A launch counts as perfect inside the band the launch toast calls perfect (PerfectLaunchRpm +-250),
         // and it is added to the game's count.
-        if(m_Physics.hasEnoughForceToMove() && m_RR - m_Physics.VG > -250)
+        if(m_Physics.hasEnoughForceToMove() && m_LaunchRpm - m_Physics.PerfectLaunchRpm > -250)
         {
             m_bIsPerfectStart = true;
             //获得完美启动
@@ -225,8 +224,7 @@ public class Usercar : CarMovementBase
     public void Accelerate()
     {
         SingletonObject<AudioManager>.Instance.PlaychangeGear();
-        int curGear = m_Physics.Accelerate();
-        Singleton<belviren.UIRacing>.Instance.onGearClick(curGear);
+        Singleton<belviren.UIRacing>.Instance.onGearClick(m_Physics.Accelerate());
     }
 
     public override bool isEngineStarted()
