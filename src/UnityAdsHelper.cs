@@ -70,7 +70,7 @@ public class UnityAdsHelper : SingletonObject<UnityAdsHelper>
             // tell which screen it came from.
             if (lastKey == Type_GoldOrCashMode || lastKey == Type_GoldOrCashMainPage || lastKey == Type_GoldOrCashShop)
             {
-                UIPrompt.Instance.ShowVideReward(lastKey);
+                UIPrompt.Instance.ShowVideoReward(lastKey);
             }
             if (lastKey == Type_Fix)
             {

@@ -31,8 +31,8 @@ public class UIPrompt : UIBase<UIPrompt> {
 	private GameObject[] openTxt = new GameObject[3];
 	private GameObject[] closeBk = new GameObject[3];
 	private GameObject[] closeTxt = new GameObject[3];
-	private UILabel mainTainTime;
-	private GameObject Prompbank;
+	private UILabel maintainTime;
+	private GameObject promptBank;
 	private GameObject videoAds;
 	private GameObject videoReward;
 	private string adsRewardType;
@@ -44,9 +44,9 @@ public class UIPrompt : UIBase<UIPrompt> {
 	
 	public override void Init (GameObject panel){
 		base.Init(panel);
-		Prompbank = panel.transform.Find("Promp_bank").gameObject;
+		promptBank = panel.transform.Find("Promp_bank").gameObject;
 		Maintain = panel.transform.Find("Maintain").gameObject;
-		mainTainTime = Maintain.transform.Find("Maintain_time").GetComponent<UILabel>();
+		maintainTime = Maintain.transform.Find("Maintain_time").GetComponent<UILabel>();
 		promptChangeName = panel.transform.Find("Promp_name").gameObject;
 		promptFail = panel.transform.Find("Promp_1_prompt_fail").gameObject;
 		promptTopInfo = panel.transform.Find("Promp_1_prompt_top").gameObject;
@@ -84,7 +84,7 @@ public class UIPrompt : UIBase<UIPrompt> {
 		}
 	}
 	
-	public void ShowVideReward(string type){
+	public void ShowVideoReward(string type){
 		if(!uiPanel.active)
 			uiPanel.active = true;
 		videoReward.SetActiveRecursively(true);
@@ -183,7 +183,7 @@ public class UIPrompt : UIBase<UIPrompt> {
 		switch(uiEvent.gameObject.name){
 		case "adsRewardBtn":
 				// The gold-or-cash choice and the counter increment happen here, after the label
-				// was set in ShowVideReward, so both read the same FreeGold value.
+				// was set in ShowVideoReward, so both read the same FreeGold value.
 				if(SingletonObject<LocalDataManager>.Instance.FreeGold < 3){
 					SingletonObject<LocalDataManager>.Instance.FreeGold ++;
 					DataManager.Instance.dataPlayerInfo.AddGold(5);
@@ -394,9 +394,9 @@ public class UIPrompt : UIBase<UIPrompt> {
 	/// </summary>
 	public void ShowBankTip(int cashNow,int cashNext){
 		uiPanel.active = true;
-		Prompbank.SetActiveRecursively(true);
-		Prompbank.transform.Find("CashNext").GetComponent<UILabel>().text = cashNext.ToString();
-		Prompbank.transform.Find("CashNow").GetComponent<UILabel>().text = cashNow.ToString();
+		promptBank.SetActiveRecursively(true);
+		promptBank.transform.Find("CashNext").GetComponent<UILabel>().text = cashNext.ToString();
+		promptBank.transform.Find("CashNow").GetComponent<UILabel>().text = cashNow.ToString();
 	}
 	
 	/// <summary>
@@ -404,7 +404,7 @@ public class UIPrompt : UIBase<UIPrompt> {
 	/// </summary>
 	public void HideBankTip(){
 		uiPanel.active = false;
-		Prompbank.SetActiveRecursively(false);
+		promptBank.SetActiveRecursively(false);
 	}
 	
 	/// <summary>
@@ -458,7 +458,7 @@ public class UIPrompt : UIBase<UIPrompt> {
                 hour = (int)nTicks / 3600;
                 minute = (int)(nTicks / 60) % 60;
                 second = (int)nTicks % 60;
-				mainTainTime.text = GameDefine.getTimeHMS(hour,minute,second);
+				maintainTime.text = GameDefine.getTimeHMS(hour,minute,second);
 			}else{
 				DataManager.Instance.dataCarInfo.UpdateCarDamageInfo(0f,tmpDataCarinfo.m_Vehicle_ID);
 				DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdata(0,tmpDataCarinfo.m_Vehicle_ID);
@@ -625,7 +625,7 @@ public class UIPrompt : UIBase<UIPrompt> {
 		
 	}
 	
-	public void ShopLeaveOneTimeOfferTip(){
+	public void ShowLeaveOneTimeOfferTip(){
 		uiPanel.active = true;
 		promptWhentime.SetActiveRecursively(true);
 	}

@@ -99,7 +99,7 @@ namespace belviren
                 {
                     // Leaving the one-time offer goes through a prompt instead of changing the
                     // page directly.
-                    UIPrompt.Instance.ShopLeaveOneTimeOfferTip();
+                    UIPrompt.Instance.ShowLeaveOneTimeOfferTip();
                 }
                 else if (UIManager.Instance.CurrentPage == UIPage.UnderGroundPage)
                 {
