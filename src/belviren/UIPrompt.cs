@@ -145,8 +145,8 @@ public class UIPrompt : UIBase<UIPrompt> {
 			{
 				// Time still left after this ten-minute cut, in ticks; zero or less means the cut
 				// finishes the repair.
-				long tmprestTime = tmpDataCarinfo.m_Damage_time - SingletonObject<LocalDataManager>.Instance.UTCTime - new TimeSpan(0, 10, 0).Ticks;
-				if(tmprestTime <= 0)
+				long restTime = tmpDataCarinfo.m_Damage_time - SingletonObject<LocalDataManager>.Instance.UTCTime - new TimeSpan(0, 10, 0).Ticks;
+				if(restTime <= 0)
 				{
 					tmpDataCarinfo.m_Damage_time = 0;
 					DataManager.Instance.dataCarInfo.UpdateCarDamageInfo(0f,tmpDataCarinfo.m_Vehicle_ID);
@@ -448,16 +448,16 @@ public class UIPrompt : UIBase<UIPrompt> {
 		DataCarInfoOne tmpDataCarinfo = DataManager.Instance.dataCarInfo.getOneCar(DataManager.Instance.dataPlayerInfo.m_Car_ID_Select);
 		if(tmpDataCarinfo.m_Damage_time > 0)
 		{
-			long tmprestTime = tmpDataCarinfo.m_Damage_time - SingletonObject<LocalDataManager>.Instance.UTCTime;
-			if(tmprestTime > 0)
+			long restTime = tmpDataCarinfo.m_Damage_time - SingletonObject<LocalDataManager>.Instance.UTCTime;
+			if(restTime > 0)
 			{
 				int hour,minute,second;
 				// Ticks are 100 ns, so dividing by 10,000,000 gives whole seconds; example: 37,230
 				// s gives 10:20:30.
-				long nTicks = tmprestTime  / 10000000;
-                hour = (int)nTicks / 3600;
-                minute = (int)(nTicks / 60) % 60;
-                second = (int)nTicks % 60;
+				long totalSeconds = restTime  / TimeSpan.TicksPerSecond;
+                hour = (int)totalSeconds / 3600;
+                minute = (int)(totalSeconds / 60) % 60;
+                second = (int)totalSeconds % 60;
 				maintainTime.text = GameDefine.getTimeHMS(hour,minute,second);
 			}else{
 				DataManager.Instance.dataCarInfo.UpdateCarDamageInfo(0f,tmpDataCarinfo.m_Vehicle_ID);
