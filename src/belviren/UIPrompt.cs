@@ -777,7 +777,7 @@ public class UIPrompt : UIBase<UIPrompt> {
 	private void RefreshSetting(){
 		bool isMusicOpen = SingletonObject<AudioManager>.Instance.isOpenMusic;
 		bool isSoundOpen = SingletonObject<AudioManager>.Instance.isOpenSound;
-		bool isNotificationOpen = SingletonObject<LocalDataManager>.Instance.Setting_notify == 1 ? true : false;
+		bool isNotificationOpen = SingletonObject<LocalDataManager>.Instance.Setting_notify == 1;
 		openBk[0].active = isMusicOpen;
 		openTxt[0].active = isMusicOpen;
 		closeTxt[0].active = !isMusicOpen;

@@ -139,7 +139,7 @@ namespace belviren
 
             int myRank = rankHelper.Rank;
             int total = rankHelper.Total;
-            int index = -1; ;
+            int index = -1;
             // A rank beyond the total, or an empty board, means the player is unranked: every tier
             // marker is hidden and no percentile is stored.
             if (myRank > total || total <= 0)
