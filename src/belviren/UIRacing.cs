@@ -57,7 +57,7 @@ public class UIRacing : UIBase<UIRacing>
 	public GameObject label_PS;
     public GameObject label_EL;
     public GameObject label_LL;
-    private GameObject m_PromotGroup;
+    private GameObject m_PromptGroup;
 
     private static Dictionary<string, int> er;
     private static Dictionary<string, int> es;
@@ -387,7 +387,7 @@ public class UIRacing : UIBase<UIRacing>
     private void setupToast(GameObject uiRoot)
     {
         Transform promptGroup = uiRoot.transform.Find("Racing-lauch_lauch_prompt");
-        m_PromotGroup = promptGroup.gameObject;
+        m_PromptGroup = promptGroup.gameObject;
     }
 
     public void beginCountdown()
@@ -406,7 +406,7 @@ public class UIRacing : UIBase<UIRacing>
         }
     }
 
-    public void countdown(int t, float rpmRatio)
+    public void countdown(int t, float rpmOffset)
     {
         // t counts down 2, 1, 0, so 2-t shows the "1", "2", "3" objects in slot order. The active
         // check plays the sound and tween only once per number even though this runs every frame.
@@ -422,7 +422,7 @@ public class UIRacing : UIBase<UIRacing>
         int[] range = new int[6] { 250, -250, -1250, -2250, -3250, int.MinValue };
         for (int i = 0; i < range.Length; i++)
         {
-            if (rpmRatio > range[i])
+            if (rpmOffset > range[i])
             {
                 changePoint(range.Length - 1 - i);
                 break;
@@ -431,7 +431,7 @@ public class UIRacing : UIBase<UIRacing>
 
     }
 
-    public void readyToGo(float rpmRatio)
+    public void readyToGo(float rpmOffset)
     {
         if (!m_CountdownTime[3].active)
         {
@@ -450,15 +450,15 @@ public class UIRacing : UIBase<UIRacing>
         button_gears.active = true;
         // Uses the same thresholds as countdown: within ±250 rates a perfect launch, down to -1250
         // a good one, and the early and late branches show nothing.
-        if (rpmRatio > 250)
+        if (rpmOffset > 250)
         {//earlyShift
 
         }
-        else if (rpmRatio > -250)
+        else if (rpmOffset > -250)
         {//perfectShift
             showText(launch[1], 3);
         }
-        else if (rpmRatio > -1250)
+        else if (rpmOffset > -1250)
         {//goodshift
             showText(launch[0], 3);
         }
