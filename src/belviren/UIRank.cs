@@ -33,7 +33,7 @@ namespace belviren
         /// <summary>
         /// Reset value for delayRepositionTime each time a rank response completes.
         /// </summary>
-        float delayRepositionTimeOrigon = 0.1f;
+        float delayRepositionTimeOrigin = 0.1f;
         float delayRepositionTime = 0.1f;
         int ss = 0;
 
@@ -206,7 +206,7 @@ namespace belviren
             if (rankHelper.Status == BasicClient.RequestStats.Complete)
             {
                 isFinishGetRankPlayers = true;
-                delayRepositionTime = delayRepositionTimeOrigon;
+                delayRepositionTime = delayRepositionTimeOrigin;
                 isReposition = false;
                 List<User> rankUserListTemp = rankHelper.Users;
                 if (rankUserListTemp.Count > 0)
