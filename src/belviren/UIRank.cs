@@ -33,7 +33,7 @@ namespace belviren
         /// <summary>
         /// Reset value for delayRepositionTime each time a rank response completes.
         /// </summary>
-        float delayRepositionTimeOrigon = 0.1f;
+        float delayRepositionTimeOrigin = 0.1f;
         float delayRepositionTime = 0.1f;
         int ss = 0;
 
@@ -139,7 +139,7 @@ namespace belviren
 
             int myRank = rankHelper.Rank;
             int total = rankHelper.Total;
-            int index = -1; ;
+            int index = -1;
             // A rank beyond the total, or an empty board, means the player is unranked: every tier
             // marker is hidden and no percentile is stored.
             if (myRank > total || total <= 0)
@@ -206,7 +206,7 @@ namespace belviren
             if (rankHelper.Status == BasicClient.RequestStats.Complete)
             {
                 isFinishGetRankPlayers = true;
-                delayRepositionTime = delayRepositionTimeOrigon;
+                delayRepositionTime = delayRepositionTimeOrigin;
                 isReposition = false;
                 List<User> rankUserListTemp = rankHelper.Users;
                 if (rankUserListTemp.Count > 0)
