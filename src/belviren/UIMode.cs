@@ -204,7 +204,7 @@ namespace belviren
 				this.OnSelectRacingMode(RacingMode.Career);
 				
 				//生涯
-				this.RefreshRacingDate(RacingMode.Career);
+				this.RefreshRacingData(RacingMode.Career);
 				break;
 				
 			case "mode1_mode1_daily_02":
@@ -215,7 +215,7 @@ namespace belviren
 				GameDefine.RePlayTweenAnim(uiEvent.gameObject);
 				this.OnSelectRacingMode(RacingMode.Daily);
 				// dailyreword
-				this.RefreshRacingDate(RacingMode.Daily);
+				this.RefreshRacingData(RacingMode.Daily);
 				break;
 				
 			case "mode1_mode1_underground06":
@@ -227,7 +227,7 @@ namespace belviren
 				this.OnSelectRacingMode(RacingMode.Underground);
 				
 				// 地下赛车
-				this.RefreshRacingDate(RacingMode.Underground);
+				this.RefreshRacingData(RacingMode.Underground);
 				break;
 				
 			case "mode1_mode1_ragular06":
@@ -238,7 +238,7 @@ namespace belviren
 				GameDefine.RePlayTweenAnim(uiEvent.gameObject);
 				this.OnSelectRacingMode(RacingMode.Regular);
 				// 业余赛车
-				this.RefreshRacingDate(RacingMode.Regular);
+				this.RefreshRacingData(RacingMode.Regular);
 				break;
 				
 			case "mode2_mode2_ticket":
@@ -253,7 +253,7 @@ namespace belviren
 				}
 						
 				int ticket = DataManager.Instance.dataModeUnderground.m_ModeUndergroundAll[DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_level].m_Ticket_Cash;
-				// The first underground ticket is free. RefreshRacingDate creates the key with
+				// The first underground ticket is free. RefreshRacingData creates the key with
 				// value 1 when it is absent, and this branch consumes it by writing 0, so the free
 				// ticket is granted once.
 				if(PlayerPrefs.GetInt("IsFirstUnderground") == 1)
@@ -268,7 +268,7 @@ namespace belviren
 				// same success branch as a paid one.
 				if(DataManager.Instance.dataPlayerInfo.costCash(ticket))
 				{
-						// Marking the ticket as held makes RefreshRacingDate show the race
+						// Marking the ticket as held makes RefreshRacingData show the race
 						// controls instead of the ticket panel on the next refresh.
 						DataManager.Instance.dataPlayerInfo.m_Player_underTicket = 1;
 						DataManager.Instance.dataPlayerInfo.refreshUndergroundTicket();	
@@ -319,21 +319,21 @@ namespace belviren
 				//难度
 				racingDiff = RacingDifficulty.Easy;
 				SingletonObject<GameManager>.Instance.m_reqularDegree = 1;
-				RefreshRacingDate(RacingMode.Regular);
+				RefreshRacingData(RacingMode.Regular);
 				break;
 				
 			case "mode2_normal_button":
 				
 				racingDiff = RacingDifficulty.Normal;
 				SingletonObject<GameManager>.Instance.m_reqularDegree = 2;
-				RefreshRacingDate(RacingMode.Regular);
+				RefreshRacingData(RacingMode.Regular);
 				break;
 				
 			case "mode2_hard_button":
 				
 				SingletonObject<GameManager>.Instance.m_reqularDegree = 3;
 				racingDiff = RacingDifficulty.Hard;
-				RefreshRacingDate(RacingMode.Regular);
+				RefreshRacingData(RacingMode.Regular);
 				break;
 				
 			case "mode1_mode1_repairman01":
@@ -438,7 +438,7 @@ namespace belviren
 			
 		}
 		
-		private void RefreshRacingDate(RacingMode mode)
+		private void RefreshRacingData(RacingMode mode)
 		{
 
 			if(mode == RacingMode.Underground)
@@ -708,7 +708,7 @@ namespace belviren
 					m_mode_pmode[3].transform.Find("mode2_regularENH").Find("mode2_regular_hard").Find("mode2_hard_pitchon").active = true;
 					
 				}
-				RefreshRegluarProcessData();
+				RefreshRegularProcessData();
 				
 				break;
 				
@@ -792,7 +792,7 @@ namespace belviren
 			
 		}
 		
-		private void RefreshRegluarProcessData(){
+		private void RefreshRegularProcessData(){
 			
 			int num = 0;
 			
@@ -864,7 +864,7 @@ namespace belviren
 				_modeSetectTag[i].SetActiveRecursively(false);
 			}
 
-			// This uses the same ID-to-step mapping as the career branch in RefreshRacingDate: ID
+			// This uses the same ID-to-step mapping as the career branch in RefreshRacingData: ID
 			// % 10, with 0 meaning 10.
 			int index = DataManager.Instance.dataModeCareer.m_ModeCareerNow.m_Mode_ID%10;
 			
@@ -930,7 +930,7 @@ namespace belviren
 					
 					SingletonObject<GameManager>.Instance.m_reqularDegree = 1;
 					
-					this.RefreshRacingDate(RacingMode.Regular);
+					this.RefreshRacingData(RacingMode.Regular);
 					Singleton<UICourse>.Instance.IsShowRegularModeGuid(SingletonObject<LocalDataManager>.Instance.IsFinishRegularModeGuid == 2);
 
 				}
@@ -939,7 +939,7 @@ namespace belviren
 				   SingletonObject<LocalDataManager>.Instance.IsFinishDailyModeGuid < 3){
 					
 					this.OnSelectRacingMode(RacingMode.Daily);
-					this.RefreshRacingDate(RacingMode.Daily);
+					this.RefreshRacingData(RacingMode.Daily);
 					Singleton<UICourse>.Instance.IsShowDailyModeGuid(true);
 				}
 				
@@ -948,7 +948,7 @@ namespace belviren
 				   SingletonObject<LocalDataManager>.Instance.IsFinishUndergroundModeGuid < 3){
 					
 					this.OnSelectRacingMode(RacingMode.Underground);
-					this.RefreshRacingDate(RacingMode.Underground);
+					this.RefreshRacingData(RacingMode.Underground);
 					Singleton<UICourse>.Instance.IsShowUndergroundModeGuid(true);
 				}
 
@@ -981,7 +981,7 @@ namespace belviren
 			bool isNeedCareer = false;
 			
 			
-			// Both bands above 0.98 pick career here. The same thresholds as RefreshRacingDate are
+			// Both bands above 0.98 pick career here. The same thresholds as RefreshRacingData are
 			// used, so the preselected mode matches the difficulty marker the player sees.
 			if(per > 1.2f){
 				isNeedCareer = true;
@@ -996,12 +996,12 @@ namespace belviren
 			{
 
 				this.OnSelectRacingMode(RacingMode.Daily);
-				this.RefreshRacingDate(RacingMode.Daily);
+				this.RefreshRacingData(RacingMode.Daily);
 			}
 			else if(isNeedCareer)
 			{
 				this.OnSelectRacingMode(RacingMode.Career);
-				this.RefreshRacingDate(RacingMode.Career);
+				this.RefreshRacingData(RacingMode.Career);
 			}else{
 				// In the fallback, regular is preselected on normal, with degree 2.
 				this.OnSelectRacingMode(RacingMode.Regular);
@@ -1009,7 +1009,7 @@ namespace belviren
 				
 				SingletonObject<GameManager>.Instance.m_reqularDegree = 2;
 				
-				this.RefreshRacingDate(RacingMode.Regular);
+				this.RefreshRacingData(RacingMode.Regular);
 			}
 		}
 
