@@ -478,7 +478,7 @@ namespace belviren
 			
 			// This starts at 400 so modes that do not set a length fall into the quarter-distance
 			// display below.
-			int rand = 400;//distance
+			int distance = 400;//distance
 			
 			int scoreNow = DataManager.Instance.dataVehcile.GetVehicleScoreByLevelUpdate(DataManager.Instance.dataPlayerInfo.m_Car_ID);
 			
@@ -491,7 +491,7 @@ namespace belviren
 			{
 				DataModeCareerOne item = DataManager.Instance.dataModeCareer.m_ModeCareerNow;
 				
-				rand = item.m_Mode_length;//这个数值也就是比赛距离
+				distance = item.m_Mode_length;//这个数值也就是比赛距离
 				
 				careerPic.spriteName = item.m_Character_ID;
 				time = item.m_Time;//生涯的时间策划取平均值，不算长度
@@ -519,7 +519,7 @@ namespace belviren
 				
 				string message = string.Empty;
 				
-				string xmlRecordCareerLevel = DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_level;
+				string vehicleLevel = DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_level;
 				
 				string careerLevel = item.m_Mode_level;
 				
@@ -534,7 +534,7 @@ namespace belviren
 					// letter is a lower class. A vehicle of class "C" on a "B" race gives 'C' >
 					// 'B' and is held back. "L" and "S" are excluded because their codes are also
 					// above "D", yet they outrank every lettered class.
-					if(xmlRecordCareerLevel.ToCharArray()[0] > careerLevel.ToCharArray()[0] && xmlRecordCareerLevel != "L" && xmlRecordCareerLevel != "S")
+					if(vehicleLevel.ToCharArray()[0] > careerLevel.ToCharArray()[0] && vehicleLevel != "L" && vehicleLevel != "S")
 					{
 						isNeedHighLevel = true;
 					}
@@ -545,7 +545,7 @@ namespace belviren
 				// "L", so L is the top class.
 				case "S":
 					
-					if(xmlRecordCareerLevel != "L" && xmlRecordCareerLevel != "S"){
+					if(vehicleLevel != "L" && vehicleLevel != "S"){
 						isNeedHighLevel = true;
 					}
 					
@@ -553,7 +553,7 @@ namespace belviren
 					
 				case "L":
 					
-					if(xmlRecordCareerLevel != "L"){
+					if(vehicleLevel != "L"){
 						isNeedHighLevel = true;
 					}
 					
@@ -590,7 +590,7 @@ namespace belviren
 			{
 				DataModeDailyRewardOne item = DataManager.Instance.dataModeDailyReward.m_ModeDailyRewardNow;
 				
-				rand = DataManager.Instance.dataModeDaily.m_ModeDailyNow.m_Mode_Length;//这个数值也就是比赛距离
+				distance = DataManager.Instance.dataModeDaily.m_ModeDailyNow.m_Mode_Length;//这个数值也就是比赛距离
 				
 				// Any reward type other than "Cash" is shown as gold.
 				if(item.m_Reward_type == "Cash")
@@ -625,7 +625,7 @@ namespace belviren
 			{
 
 				//时间固定设置 400m
-				rand = 400;//这个数值也就是比赛距离
+				distance = 400;//这个数值也就是比赛距离
 				
 				int cashTotal = 0;
 				
@@ -656,7 +656,7 @@ namespace belviren
 				if(racingDiff == RacingDifficulty.Easy)
 				{
 					
-					rand = DataManager.Instance.dataModeRegular.m_ModeRegularEasy.m_Mode_length;
+					distance = DataManager.Instance.dataModeRegular.m_ModeRegularEasy.m_Mode_length;
 					
 					time = DataManager.Instance.dataModeRegular.m_ModeRegularEasy.m_Time_Easy;
 					
@@ -675,7 +675,7 @@ namespace belviren
 				if(racingDiff == RacingDifficulty.Normal)
 				{
 					
-					rand = DataManager.Instance.dataModeRegular.m_ModeRegularNormal.m_Mode_length;
+					distance = DataManager.Instance.dataModeRegular.m_ModeRegularNormal.m_Mode_length;
 					
 					time = DataManager.Instance.dataModeRegular.m_ModeRegularNormal.m_Time_normal;
 					
@@ -693,7 +693,7 @@ namespace belviren
 				
 				if(racingDiff == RacingDifficulty.Hard)
 				{
-					rand = DataManager.Instance.dataModeRegular.m_ModeRegularHard.m_Mode_length;
+					distance = DataManager.Instance.dataModeRegular.m_ModeRegularHard.m_Mode_length;
 					
 					time = DataManager.Instance.dataModeRegular.m_ModeRegularHard.m_Time_Hard;
 					
@@ -768,7 +768,7 @@ namespace belviren
 			// 400 is the default and the underground distance, so it selects the quarter display.
 			// Any other length shows the half display and the second progress bar. A career or
 			// regular length of exactly 400 also takes the quarter branch.
-			if(rand == 400) //地下赛车 400m 不需要再进去设置
+			if(distance == 400) //地下赛车 400m 不需要再进去设置
 			{
 				m_mode_pmode[4].transform.Find("mode2_distance").Find("mode2_ahalf").gameObject.SetActiveRecursively(false);
 				m_mode_pmode[4].transform.Find("mode2_distance").Find("mode2_quarter").gameObject.SetActiveRecursively(true);
