@@ -64,7 +64,7 @@ namespace belviren{
 		
 		public void VideoAdsPlayFinish()
 		{
-			RefreshVideAdsState();
+			RefreshVideoAdsState();
 		}
 		
 		
@@ -84,12 +84,12 @@ namespace belviren{
 				videoAds.SetActiveRecursively(false);
 				return;
 			}else{
-				RefreshVideAdsState();
+				RefreshVideoAdsState();
 				VideoAdsUnReady();
 			}
 		}
 		
-		public void RefreshVideAdsState()
+		public void RefreshVideoAdsState()
 		{
 			if(!uiPanel.active)
 				return;

@@ -119,7 +119,7 @@ namespace belviren
 				this.videoAds.SetActiveRecursively(false);
 			} else {
 			
-				this.RefreshVideAdsState();
+				this.RefreshVideoAdsState();
 			
 				// When no ad is ready, both overlay objects are turned on. VideoAdsReady later
 				// sets them from the ready flag.
@@ -131,7 +131,7 @@ namespace belviren
 
 		}
 
-		public void RefreshVideAdsState(){
+		public void RefreshVideoAdsState(){
 
 			if (!uiPanel.active)
 				return;
@@ -148,7 +148,7 @@ namespace belviren
 		}
 
 		public void VideoAdsPlayFinish(){
-			this.RefreshVideAdsState();
+			this.RefreshVideoAdsState();
 		}
 
 		//统一变色

@@ -195,8 +195,8 @@ public class UIPrompt : UIBase<UIPrompt> {
 				// also refreshes the main and mode pages.
 				if(adsRewardType == "Type_GoldOrCashShop"){
 					Singleton<UIShop>.Instance.VideoAdsPlayFinish();
-					Singleton<UIMainPage>.Instance.RefreshVideAdsState();
-					Singleton<UIMode>.Instance.RefreshVideAdsState();
+					Singleton<UIMainPage>.Instance.RefreshVideoAdsState();
+					Singleton<UIMode>.Instance.RefreshVideoAdsState();
 				}
 				if(adsRewardType == "Type_GoldOrCashMode"){
 					Singleton<UIMode>.Instance.VideoAdsPlayFinish();
