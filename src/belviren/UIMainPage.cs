@@ -440,11 +440,7 @@ namespace belviren{
 		
 		public void updateUI()
 		{
-			bool isAchievementActice = true;
-			
-			
-			
-			achieveTip.active = DataManager.Instance.dataAchievement.IsHaveFinishNoRward && achieveArea.active == isAchievementActice;
+			achieveTip.active = DataManager.Instance.dataAchievement.IsHaveFinishNoRward && achieveArea.active;
 			// The upgrade notice needs an affordable part, a visible achievement area and at least
 			// one owned vehicle.
 			updateRedTip.active = IsHavePartCanUpgrade() && achieveArea.active && DataManager.Instance.dataPlayerInfo.m_Vehicle_Collection > 0;
@@ -476,8 +472,7 @@ namespace belviren{
 	                int minute = (int)(retime/60)%60;
 	                int second = (int)retime%60;
 					
-					string timeStr = GameDefine.getTimeHMS(hour, minute, second);
-					ltoTime.text = timeStr;
+					ltoTime.text = GameDefine.getTimeHMS(hour, minute, second);
 					if(!ltoSaleTip.active&&achieveArea.active)
 						ltoSaleTip.SetActiveRecursively(true);
 				}
