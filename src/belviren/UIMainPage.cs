@@ -444,11 +444,11 @@ namespace belviren{
 			// The upgrade notice needs an affordable part, a visible achievement area and at least
 			// one owned vehicle.
 			updateRedTip.active = IsHavePartCanUpgrade() && achieveArea.active && DataManager.Instance.dataPlayerInfo.m_Vehicle_Collection > 0;
-			RefresLimitTime();
+			RefreshLimitTime();
 		}
 		
 		
-		void RefresLimitTime()
+		void RefreshLimitTime()
 		{
 			long limitTime = DataManager.Instance.dataPlayerInfo.m_LimitTime;
 			// A limit time of 0 means no sale is running; on expiry it is reset to 0 and saved, so
