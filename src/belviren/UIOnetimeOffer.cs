@@ -75,7 +75,7 @@ namespace belviren
 				.ToList();
 			// The first and last cars are the clamp bounds, so the ID order must match the order
 			// of their price ranges.
-			list.Sort(this.SortByName);
+			list.Sort(this.SortById);
 			
 			// The offer is set slightly above the player's gold. For example, 100 gold at level
 			// "B" becomes 125. Levels not listed add nothing.
@@ -156,7 +156,7 @@ namespace belviren
 			SingletonObject<UIManager>.Instance.ShowCarInfoOnTopPanel(this.targetVehicle.m_Vehicle_ID);
 		}
 
-		private int SortByName(DataVehicleOne a, DataVehicleOne b)
+		private int SortById(DataVehicleOne a, DataVehicleOne b)
 		{
 			return String.Compare(a.m_Vehicle_ID, b.m_Vehicle_ID);
 		}
