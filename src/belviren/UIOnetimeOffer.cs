@@ -125,8 +125,6 @@ namespace belviren
 			// car keep their previous contents.
 			if (this.targetVehicle == null) return;
 			
-			DataCarInfoOne oneCar;
-			UILabel label;
 			var shopPrice = this.targetVehicle.m_Price_gold;
 			
 			transform.Find("OnetimeOffer_OnetimeOffer_gold/OnetimeOffer_OnetimeOffer_gold2").GetComponent<UILabel>().text = this.goldCal.ToString();
@@ -134,10 +132,9 @@ namespace belviren
 			// For example, an offer of 300 against a shop price of 1000 gives a rate of 0.7, and
 			// the label shows "70%OFF". The int division truncates the percentage.
 			var rate = (shopPrice - this.goldCal) * 100 / shopPrice;
-			label = this.uiPanel.transform.Find("OnetimeOffer_n1").GetComponent<UILabel>();
-			label.text = rate + "%OFF";
+			this.uiPanel.transform.Find("OnetimeOffer_n1").GetComponent<UILabel>().text = rate + "%OFF";
 			
-			oneCar = DataManager.Instance.dataCarInfo.getOneCar(this.targetVehicle.m_Vehicle_ID);
+			var oneCar = DataManager.Instance.dataCarInfo.getOneCar(this.targetVehicle.m_Vehicle_ID);
 			SingletonObject<CarManager>.Instance.garageCar.RebuildGatageCar(oneCar.m_carShapeData);
 			
 			transform.Find("Car_Properties_Car_gear/Car_Properties_gear_number").GetComponent<UILabel>().text = oneCar.m_C.ToString();
@@ -149,7 +146,7 @@ namespace belviren
 			transform.Find("Car_Properties_Car_power/Car_Properties_power_number").GetComponent<UILabel>().text = oneCar.m_P.ToString();
 			transform.Find("Car_Properties_Car_power/Car_Properties_power_yellow").GetComponent<UISprite>().fillAmount = oneCar.m_P / 900000f;
 			
-			transform.Find("Car_Properties_Car_weight/Car_Properties_weight_number").GetComponent<UILabel>().text = (oneCar.m_M).ToString();
+			transform.Find("Car_Properties_Car_weight/Car_Properties_weight_number").GetComponent<UILabel>().text = oneCar.m_M.ToString();
 			// Weight fills from 750 to 1350, so 1050 gives 0.5.
 			transform.Find("Car_Properties_Car_weight/Car_Properties_weight_yellow").GetComponent<UISprite>().fillAmount = (oneCar.m_M - 750f) / 600f;
 			
