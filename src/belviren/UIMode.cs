@@ -25,7 +25,7 @@ namespace belviren
 
 		private GameObject _titleRace;
 		private GameObject _modeCareerProcess;
-		private GameObject[] _modeSetectTag = new GameObject[4];
+		private GameObject[] _modeSelectTag = new GameObject[4];
 		private GameObject[] _regularProcess = new GameObject[5];
 		public RacingDifficulty racingDiff;
 
@@ -60,10 +60,10 @@ namespace belviren
 
 			carLevelNeed = m_mode_pmode[4].transform.Find("mode2_race_share/Need").GetComponent<UILabel>();
 
-			_modeSetectTag[0] = uiPanel.transform.Find("mode1panel/mode1_mode1_career/mode1_career_pitchon").gameObject;
-			_modeSetectTag[1] = uiPanel.transform.Find("mode1panel/mode1_mode1_daily/mode1_daily_pitchon").gameObject;
-			_modeSetectTag[2] = uiPanel.transform.Find("mode1panel/mode1_mode1_underground/mode1_underground_pitchon").gameObject;
-			_modeSetectTag[3] = uiPanel.transform.Find("mode1panel/mode1_mode1_ragular/mode1_ragular_pitchon").gameObject;
+			_modeSelectTag[0] = uiPanel.transform.Find("mode1panel/mode1_mode1_career/mode1_career_pitchon").gameObject;
+			_modeSelectTag[1] = uiPanel.transform.Find("mode1panel/mode1_mode1_daily/mode1_daily_pitchon").gameObject;
+			_modeSelectTag[2] = uiPanel.transform.Find("mode1panel/mode1_mode1_underground/mode1_underground_pitchon").gameObject;
+			_modeSelectTag[3] = uiPanel.transform.Find("mode1panel/mode1_mode1_ragular/mode1_ragular_pitchon").gameObject;
 
 			_titleRace = uiPanel.transform.Find("mode2panel/mode2_mode_share/mode2_title_race").gameObject;
 
@@ -418,8 +418,8 @@ namespace belviren
 						m_mode_pmode[i].SetActiveRecursively(false);
 					}
 					
-					if(_modeSetectTag[i].active){
-						_modeSetectTag[i].SetActiveRecursively(false);
+					if(_modeSelectTag[i].active){
+						_modeSelectTag[i].SetActiveRecursively(false);
 					}
 				}
 				else
@@ -428,8 +428,8 @@ namespace belviren
 						m_mode_pmode[i].SetActiveRecursively(true);
 					}
 					
-					if(!_modeSetectTag[i].active){
-						_modeSetectTag[i].SetActiveRecursively(true);
+					if(!_modeSelectTag[i].active){
+						_modeSelectTag[i].SetActiveRecursively(true);
 					}
 					
 				}
@@ -859,9 +859,9 @@ namespace belviren
 			uiPanel.transform.Find("mode2panel").gameObject.SetActiveRecursively(false);
 			
 			//统一设置所有的三角符号都是false
-			for(int i =0;i <_modeSetectTag.Length;i ++)
+			for(int i =0;i <_modeSelectTag.Length;i ++)
 			{
-				_modeSetectTag[i].SetActiveRecursively(false);
+				_modeSelectTag[i].SetActiveRecursively(false);
 			}
 
 			// This uses the same ID-to-step mapping as the career branch in RefreshRacingData: ID
