@@ -257,14 +257,14 @@ namespace belviren{
 						long currentTime = SingletonObject<LocalDataManager>.Instance.UTCTime;
 						long partTime = DataManager.Instance.dataCarInfo.carInfoNow.m_PartTime[i];
 
-						onePart op1 = DataManager.Instance.partManager.getOnePart(DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle.m_Vehicle_level,GameDefine.partName[i],DataManager.Instance.dataCarInfo.carInfoNow.m_PartNow[i]+1);
+						onePart nextPart = DataManager.Instance.partManager.getOnePart(DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle.m_Vehicle_level,GameDefine.partName[i],DataManager.Instance.dataCarInfo.carInfoNow.m_PartNow[i]+1);
 						// UTCTime and part times count 100-nanosecond ticks, so install seconds
 						// are multiplied by 10,000,000; e.g. 30 s remaining gives remainTime 30,
 						// which is priced by GetCoolDownCost.
-						if(currentTime-partTime<op1.m_Instal_time*10000000){
-							long remainTime = (partTime+op1.m_Instal_time*10000000-currentTime)/10000000;
-							int getCost = DataManager.Instance.dataCoolDown.GetCoolDownCost((int)remainTime);
-							if(DataManager.Instance.dataPlayerInfo.m_Player_gold>=getCost){
+						if(currentTime-partTime<nextPart.m_Instal_time*10000000){
+							long remainTime = (partTime+nextPart.m_Instal_time*10000000-currentTime)/10000000;
+							int cost = DataManager.Instance.dataCoolDown.GetCoolDownCost((int)remainTime);
+							if(DataManager.Instance.dataPlayerInfo.m_Player_gold>=cost){
 								isCanUpgrade = true;
 								return isCanUpgrade;
 							}
