@@ -64,7 +64,7 @@ namespace belviren{
 		
 		public void VideoAdsPlayFinish()
 		{
-			RefreshVideAdsState();
+			RefreshVideoAdsState();
 		}
 		
 		
@@ -84,12 +84,12 @@ namespace belviren{
 				videoAds.SetActiveRecursively(false);
 				return;
 			}else{
-				RefreshVideAdsState();
+				RefreshVideoAdsState();
 				VideoAdsUnReady();
 			}
 		}
 		
-		public void RefreshVideAdsState()
+		public void RefreshVideoAdsState()
 		{
 			if(!uiPanel.active)
 				return;
@@ -257,14 +257,14 @@ namespace belviren{
 						long currentTime = SingletonObject<LocalDataManager>.Instance.UTCTime;
 						long partTime = DataManager.Instance.dataCarInfo.carInfoNow.m_PartTime[i];
 
-						onePart op1 = DataManager.Instance.partManager.getOnePart(DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle.m_Vehicle_level,GameDefine.partName[i],DataManager.Instance.dataCarInfo.carInfoNow.m_PartNow[i]+1);
+						onePart nextPart = DataManager.Instance.partManager.getOnePart(DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle.m_Vehicle_level,GameDefine.partName[i],DataManager.Instance.dataCarInfo.carInfoNow.m_PartNow[i]+1);
 						// UTCTime and part times count 100-nanosecond ticks, so install seconds
 						// are multiplied by 10,000,000; e.g. 30 s remaining gives remainTime 30,
 						// which is priced by GetCoolDownCost.
-						if(currentTime-partTime<op1.m_Instal_time*10000000){
-							long remainTime = (partTime+op1.m_Instal_time*10000000-currentTime)/10000000;
-							int getCost = DataManager.Instance.dataCoolDown.GetCoolDownCost((int)remainTime);
-							if(DataManager.Instance.dataPlayerInfo.m_Player_gold>=getCost){
+						if(currentTime-partTime<nextPart.m_Instal_time*10000000){
+							long remainTime = (partTime+nextPart.m_Instal_time*10000000-currentTime)/10000000;
+							int cost = DataManager.Instance.dataCoolDown.GetCoolDownCost((int)remainTime);
+							if(DataManager.Instance.dataPlayerInfo.m_Player_gold>=cost){
 								isCanUpgrade = true;
 								return isCanUpgrade;
 							}
@@ -440,19 +440,15 @@ namespace belviren{
 		
 		public void updateUI()
 		{
-			bool isAchievementActice = true;
-			
-			
-			
-			achieveTip.active = DataManager.Instance.dataAchievement.IsHaveFinishNoRward && achieveArea.active == isAchievementActice;
+			achieveTip.active = DataManager.Instance.dataAchievement.IsHaveFinishNoRward && achieveArea.active;
 			// The upgrade notice needs an affordable part, a visible achievement area and at least
 			// one owned vehicle.
 			updateRedTip.active = IsHavePartCanUpgrade() && achieveArea.active && DataManager.Instance.dataPlayerInfo.m_Vehicle_Collection > 0;
-			RefresLimitTime();
+			RefreshLimitTime();
 		}
 		
 		
-		void RefresLimitTime()
+		void RefreshLimitTime()
 		{
 			long limitTime = DataManager.Instance.dataPlayerInfo.m_LimitTime;
 			// A limit time of 0 means no sale is running; on expiry it is reset to 0 and saved, so
@@ -476,8 +472,7 @@ namespace belviren{
 	                int minute = (int)(retime/60)%60;
 	                int second = (int)retime%60;
 					
-					string timeStr = GameDefine.getTimeHMS(hour, minute, second);
-					ltoTime.text = timeStr;
+					ltoTime.text = GameDefine.getTimeHMS(hour, minute, second);
 					if(!ltoSaleTip.active&&achieveArea.active)
 						ltoSaleTip.SetActiveRecursively(true);
 				}

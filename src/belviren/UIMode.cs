@@ -25,7 +25,7 @@ namespace belviren
 
 		private GameObject _titleRace;
 		private GameObject _modeCareerProcess;
-		private GameObject[] _modeSetectTag = new GameObject[4];
+		private GameObject[] _modeSelectTag = new GameObject[4];
 		private GameObject[] _regularProcess = new GameObject[5];
 		public RacingDifficulty racingDiff;
 
@@ -60,10 +60,10 @@ namespace belviren
 
 			carLevelNeed = m_mode_pmode[4].transform.Find("mode2_race_share/Need").GetComponent<UILabel>();
 
-			_modeSetectTag[0] = uiPanel.transform.Find("mode1panel/mode1_mode1_career/mode1_career_pitchon").gameObject;
-			_modeSetectTag[1] = uiPanel.transform.Find("mode1panel/mode1_mode1_daily/mode1_daily_pitchon").gameObject;
-			_modeSetectTag[2] = uiPanel.transform.Find("mode1panel/mode1_mode1_underground/mode1_underground_pitchon").gameObject;
-			_modeSetectTag[3] = uiPanel.transform.Find("mode1panel/mode1_mode1_ragular/mode1_ragular_pitchon").gameObject;
+			_modeSelectTag[0] = uiPanel.transform.Find("mode1panel/mode1_mode1_career/mode1_career_pitchon").gameObject;
+			_modeSelectTag[1] = uiPanel.transform.Find("mode1panel/mode1_mode1_daily/mode1_daily_pitchon").gameObject;
+			_modeSelectTag[2] = uiPanel.transform.Find("mode1panel/mode1_mode1_underground/mode1_underground_pitchon").gameObject;
+			_modeSelectTag[3] = uiPanel.transform.Find("mode1panel/mode1_mode1_ragular/mode1_ragular_pitchon").gameObject;
 
 			_titleRace = uiPanel.transform.Find("mode2panel/mode2_mode_share/mode2_title_race").gameObject;
 
@@ -119,7 +119,7 @@ namespace belviren
 				this.videoAds.SetActiveRecursively(false);
 			} else {
 			
-				this.RefreshVideAdsState();
+				this.RefreshVideoAdsState();
 			
 				// When no ad is ready, both overlay objects are turned on. VideoAdsReady later
 				// sets them from the ready flag.
@@ -131,7 +131,7 @@ namespace belviren
 
 		}
 
-		public void RefreshVideAdsState(){
+		public void RefreshVideoAdsState(){
 
 			if (!uiPanel.active)
 				return;
@@ -148,7 +148,7 @@ namespace belviren
 		}
 
 		public void VideoAdsPlayFinish(){
-			this.RefreshVideAdsState();
+			this.RefreshVideoAdsState();
 		}
 
 		//统一变色
@@ -204,7 +204,7 @@ namespace belviren
 				this.OnSelectRacingMode(RacingMode.Career);
 				
 				//生涯
-				this.RefreshRacingDate(RacingMode.Career);
+				this.RefreshRacingData(RacingMode.Career);
 				break;
 				
 			case "mode1_mode1_daily_02":
@@ -215,7 +215,7 @@ namespace belviren
 				GameDefine.RePlayTweenAnim(uiEvent.gameObject);
 				this.OnSelectRacingMode(RacingMode.Daily);
 				// dailyreword
-				this.RefreshRacingDate(RacingMode.Daily);
+				this.RefreshRacingData(RacingMode.Daily);
 				break;
 				
 			case "mode1_mode1_underground06":
@@ -227,7 +227,7 @@ namespace belviren
 				this.OnSelectRacingMode(RacingMode.Underground);
 				
 				// 地下赛车
-				this.RefreshRacingDate(RacingMode.Underground);
+				this.RefreshRacingData(RacingMode.Underground);
 				break;
 				
 			case "mode1_mode1_ragular06":
@@ -238,7 +238,7 @@ namespace belviren
 				GameDefine.RePlayTweenAnim(uiEvent.gameObject);
 				this.OnSelectRacingMode(RacingMode.Regular);
 				// 业余赛车
-				this.RefreshRacingDate(RacingMode.Regular);
+				this.RefreshRacingData(RacingMode.Regular);
 				break;
 				
 			case "mode2_mode2_ticket":
@@ -253,7 +253,7 @@ namespace belviren
 				}
 						
 				int ticket = DataManager.Instance.dataModeUnderground.m_ModeUndergroundAll[DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_level].m_Ticket_Cash;
-				// The first underground ticket is free. RefreshRacingDate creates the key with
+				// The first underground ticket is free. RefreshRacingData creates the key with
 				// value 1 when it is absent, and this branch consumes it by writing 0, so the free
 				// ticket is granted once.
 				if(PlayerPrefs.GetInt("IsFirstUnderground") == 1)
@@ -268,7 +268,7 @@ namespace belviren
 				// same success branch as a paid one.
 				if(DataManager.Instance.dataPlayerInfo.costCash(ticket))
 				{
-						// Marking the ticket as held makes RefreshRacingDate show the race
+						// Marking the ticket as held makes RefreshRacingData show the race
 						// controls instead of the ticket panel on the next refresh.
 						DataManager.Instance.dataPlayerInfo.m_Player_underTicket = 1;
 						DataManager.Instance.dataPlayerInfo.refreshUndergroundTicket();	
@@ -319,21 +319,21 @@ namespace belviren
 				//难度
 				racingDiff = RacingDifficulty.Easy;
 				SingletonObject<GameManager>.Instance.m_reqularDegree = 1;
-				RefreshRacingDate(RacingMode.Regular);
+				RefreshRacingData(RacingMode.Regular);
 				break;
 				
 			case "mode2_normal_button":
 				
 				racingDiff = RacingDifficulty.Normal;
 				SingletonObject<GameManager>.Instance.m_reqularDegree = 2;
-				RefreshRacingDate(RacingMode.Regular);
+				RefreshRacingData(RacingMode.Regular);
 				break;
 				
 			case "mode2_hard_button":
 				
 				SingletonObject<GameManager>.Instance.m_reqularDegree = 3;
 				racingDiff = RacingDifficulty.Hard;
-				RefreshRacingDate(RacingMode.Regular);
+				RefreshRacingData(RacingMode.Regular);
 				break;
 				
 			case "mode1_mode1_repairman01":
@@ -418,8 +418,8 @@ namespace belviren
 						m_mode_pmode[i].SetActiveRecursively(false);
 					}
 					
-					if(_modeSetectTag[i].active){
-						_modeSetectTag[i].SetActiveRecursively(false);
+					if(_modeSelectTag[i].active){
+						_modeSelectTag[i].SetActiveRecursively(false);
 					}
 				}
 				else
@@ -428,8 +428,8 @@ namespace belviren
 						m_mode_pmode[i].SetActiveRecursively(true);
 					}
 					
-					if(!_modeSetectTag[i].active){
-						_modeSetectTag[i].SetActiveRecursively(true);
+					if(!_modeSelectTag[i].active){
+						_modeSelectTag[i].SetActiveRecursively(true);
 					}
 					
 				}
@@ -438,7 +438,7 @@ namespace belviren
 			
 		}
 		
-		private void RefreshRacingDate(RacingMode mode)
+		private void RefreshRacingData(RacingMode mode)
 		{
 
 			if(mode == RacingMode.Underground)
@@ -478,7 +478,7 @@ namespace belviren
 			
 			// This starts at 400 so modes that do not set a length fall into the quarter-distance
 			// display below.
-			int rand = 400;//distance
+			int distance = 400;//distance
 			
 			int scoreNow = DataManager.Instance.dataVehcile.GetVehicleScoreByLevelUpdate(DataManager.Instance.dataPlayerInfo.m_Car_ID);
 			
@@ -491,7 +491,7 @@ namespace belviren
 			{
 				DataModeCareerOne item = DataManager.Instance.dataModeCareer.m_ModeCareerNow;
 				
-				rand = item.m_Mode_length;//这个数值也就是比赛距离
+				distance = item.m_Mode_length;//这个数值也就是比赛距离
 				
 				careerPic.spriteName = item.m_Character_ID;
 				time = item.m_Time;//生涯的时间策划取平均值，不算长度
@@ -519,7 +519,7 @@ namespace belviren
 				
 				string message = string.Empty;
 				
-				string xmlRecordCareerLevel = DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_level;
+				string vehicleLevel = DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_level;
 				
 				string careerLevel = item.m_Mode_level;
 				
@@ -534,7 +534,7 @@ namespace belviren
 					// letter is a lower class. A vehicle of class "C" on a "B" race gives 'C' >
 					// 'B' and is held back. "L" and "S" are excluded because their codes are also
 					// above "D", yet they outrank every lettered class.
-					if(xmlRecordCareerLevel.ToCharArray()[0] > careerLevel.ToCharArray()[0] && xmlRecordCareerLevel != "L" && xmlRecordCareerLevel != "S")
+					if(vehicleLevel.ToCharArray()[0] > careerLevel.ToCharArray()[0] && vehicleLevel != "L" && vehicleLevel != "S")
 					{
 						isNeedHighLevel = true;
 					}
@@ -545,7 +545,7 @@ namespace belviren
 				// "L", so L is the top class.
 				case "S":
 					
-					if(xmlRecordCareerLevel != "L" && xmlRecordCareerLevel != "S"){
+					if(vehicleLevel != "L" && vehicleLevel != "S"){
 						isNeedHighLevel = true;
 					}
 					
@@ -553,7 +553,7 @@ namespace belviren
 					
 				case "L":
 					
-					if(xmlRecordCareerLevel != "L"){
+					if(vehicleLevel != "L"){
 						isNeedHighLevel = true;
 					}
 					
@@ -590,7 +590,7 @@ namespace belviren
 			{
 				DataModeDailyRewardOne item = DataManager.Instance.dataModeDailyReward.m_ModeDailyRewardNow;
 				
-				rand = DataManager.Instance.dataModeDaily.m_ModeDailyNow.m_Mode_Length;//这个数值也就是比赛距离
+				distance = DataManager.Instance.dataModeDaily.m_ModeDailyNow.m_Mode_Length;//这个数值也就是比赛距离
 				
 				// Any reward type other than "Cash" is shown as gold.
 				if(item.m_Reward_type == "Cash")
@@ -625,7 +625,7 @@ namespace belviren
 			{
 
 				//时间固定设置 400m
-				rand = 400;//这个数值也就是比赛距离
+				distance = 400;//这个数值也就是比赛距离
 				
 				int cashTotal = 0;
 				
@@ -656,7 +656,7 @@ namespace belviren
 				if(racingDiff == RacingDifficulty.Easy)
 				{
 					
-					rand = DataManager.Instance.dataModeRegular.m_ModeRegularEasy.m_Mode_length;
+					distance = DataManager.Instance.dataModeRegular.m_ModeRegularEasy.m_Mode_length;
 					
 					time = DataManager.Instance.dataModeRegular.m_ModeRegularEasy.m_Time_Easy;
 					
@@ -675,7 +675,7 @@ namespace belviren
 				if(racingDiff == RacingDifficulty.Normal)
 				{
 					
-					rand = DataManager.Instance.dataModeRegular.m_ModeRegularNormal.m_Mode_length;
+					distance = DataManager.Instance.dataModeRegular.m_ModeRegularNormal.m_Mode_length;
 					
 					time = DataManager.Instance.dataModeRegular.m_ModeRegularNormal.m_Time_normal;
 					
@@ -693,7 +693,7 @@ namespace belviren
 				
 				if(racingDiff == RacingDifficulty.Hard)
 				{
-					rand = DataManager.Instance.dataModeRegular.m_ModeRegularHard.m_Mode_length;
+					distance = DataManager.Instance.dataModeRegular.m_ModeRegularHard.m_Mode_length;
 					
 					time = DataManager.Instance.dataModeRegular.m_ModeRegularHard.m_Time_Hard;
 					
@@ -708,7 +708,7 @@ namespace belviren
 					m_mode_pmode[3].transform.Find("mode2_regularENH").Find("mode2_regular_hard").Find("mode2_hard_pitchon").active = true;
 					
 				}
-				RefreshRegluarProcessData();
+				RefreshRegularProcessData();
 				
 				break;
 				
@@ -768,7 +768,7 @@ namespace belviren
 			// 400 is the default and the underground distance, so it selects the quarter display.
 			// Any other length shows the half display and the second progress bar. A career or
 			// regular length of exactly 400 also takes the quarter branch.
-			if(rand == 400) //地下赛车 400m 不需要再进去设置
+			if(distance == 400) //地下赛车 400m 不需要再进去设置
 			{
 				m_mode_pmode[4].transform.Find("mode2_distance").Find("mode2_ahalf").gameObject.SetActiveRecursively(false);
 				m_mode_pmode[4].transform.Find("mode2_distance").Find("mode2_quarter").gameObject.SetActiveRecursively(true);
@@ -792,7 +792,7 @@ namespace belviren
 			
 		}
 		
-		private void RefreshRegluarProcessData(){
+		private void RefreshRegularProcessData(){
 			
 			int num = 0;
 			
@@ -859,12 +859,12 @@ namespace belviren
 			uiPanel.transform.Find("mode2panel").gameObject.SetActiveRecursively(false);
 			
 			//统一设置所有的三角符号都是false
-			for(int i =0;i <_modeSetectTag.Length;i ++)
+			for(int i =0;i <_modeSelectTag.Length;i ++)
 			{
-				_modeSetectTag[i].SetActiveRecursively(false);
+				_modeSelectTag[i].SetActiveRecursively(false);
 			}
 
-			// This uses the same ID-to-step mapping as the career branch in RefreshRacingDate: ID
+			// This uses the same ID-to-step mapping as the career branch in RefreshRacingData: ID
 			// % 10, with 0 meaning 10.
 			int index = DataManager.Instance.dataModeCareer.m_ModeCareerNow.m_Mode_ID%10;
 			
@@ -930,7 +930,7 @@ namespace belviren
 					
 					SingletonObject<GameManager>.Instance.m_reqularDegree = 1;
 					
-					this.RefreshRacingDate(RacingMode.Regular);
+					this.RefreshRacingData(RacingMode.Regular);
 					Singleton<UICourse>.Instance.ShowRegularModeGuid(SingletonObject<LocalDataManager>.Instance.IsFinishRegularModeGuid == 2);
 
 				}
@@ -939,7 +939,7 @@ namespace belviren
 				   SingletonObject<LocalDataManager>.Instance.IsFinishDailyModeGuid < 3){
 					
 					this.OnSelectRacingMode(RacingMode.Daily);
-					this.RefreshRacingDate(RacingMode.Daily);
+					this.RefreshRacingData(RacingMode.Daily);
 					Singleton<UICourse>.Instance.ShowDailyModeGuid(true);
 				}
 				
@@ -948,7 +948,7 @@ namespace belviren
 				   SingletonObject<LocalDataManager>.Instance.IsFinishUndergroundModeGuid < 3){
 					
 					this.OnSelectRacingMode(RacingMode.Underground);
-					this.RefreshRacingDate(RacingMode.Underground);
+					this.RefreshRacingData(RacingMode.Underground);
 					Singleton<UICourse>.Instance.ShowUndergroundModeGuid(true);
 				}
 
@@ -981,7 +981,7 @@ namespace belviren
 			bool isNeedCareer = false;
 			
 			
-			// Both bands above 0.98 pick career here. The same thresholds as RefreshRacingDate are
+			// Both bands above 0.98 pick career here. The same thresholds as RefreshRacingData are
 			// used, so the preselected mode matches the difficulty marker the player sees.
 			if(per > 1.2f){
 				isNeedCareer = true;
@@ -996,12 +996,12 @@ namespace belviren
 			{
 
 				this.OnSelectRacingMode(RacingMode.Daily);
-				this.RefreshRacingDate(RacingMode.Daily);
+				this.RefreshRacingData(RacingMode.Daily);
 			}
 			else if(isNeedCareer)
 			{
 				this.OnSelectRacingMode(RacingMode.Career);
-				this.RefreshRacingDate(RacingMode.Career);
+				this.RefreshRacingData(RacingMode.Career);
 			}else{
 				// In the fallback, regular is preselected on normal, with degree 2.
 				this.OnSelectRacingMode(RacingMode.Regular);
@@ -1009,7 +1009,7 @@ namespace belviren
 				
 				SingletonObject<GameManager>.Instance.m_reqularDegree = 2;
 				
-				this.RefreshRacingDate(RacingMode.Regular);
+				this.RefreshRacingData(RacingMode.Regular);
 			}
 		}
 

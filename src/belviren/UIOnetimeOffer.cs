@@ -75,7 +75,7 @@ namespace belviren
 				.ToList();
 			// The first and last cars are the clamp bounds, so the ID order must match the order
 			// of their price ranges.
-			list.Sort(this.SortByName);
+			list.Sort(this.SortById);
 			
 			// The offer is set slightly above the player's gold. For example, 100 gold at level
 			// "B" becomes 125. Levels not listed add nothing.
@@ -125,8 +125,6 @@ namespace belviren
 			// car keep their previous contents.
 			if (this.targetVehicle == null) return;
 			
-			DataCarInfoOne oneCar;
-			UILabel label;
 			var shopPrice = this.targetVehicle.m_Price_gold;
 			
 			transform.Find("OnetimeOffer_OnetimeOffer_gold/OnetimeOffer_OnetimeOffer_gold2").GetComponent<UILabel>().text = this.goldCal.ToString();
@@ -134,10 +132,9 @@ namespace belviren
 			// For example, an offer of 300 against a shop price of 1000 gives a rate of 0.7, and
 			// the label shows "70%OFF". The int division truncates the percentage.
 			var rate = (shopPrice - this.goldCal) * 100 / shopPrice;
-			label = this.uiPanel.transform.Find("OnetimeOffer_n1").GetComponent<UILabel>();
-			label.text = rate + "%OFF";
+			this.uiPanel.transform.Find("OnetimeOffer_n1").GetComponent<UILabel>().text = rate + "%OFF";
 			
-			oneCar = DataManager.Instance.dataCarInfo.getOneCar(this.targetVehicle.m_Vehicle_ID);
+			var oneCar = DataManager.Instance.dataCarInfo.getOneCar(this.targetVehicle.m_Vehicle_ID);
 			SingletonObject<CarManager>.Instance.garageCar.RebuildGarageCar(oneCar.m_carShapeData);
 			
 			transform.Find("Car_Properties_Car_gear/Car_Properties_gear_number").GetComponent<UILabel>().text = oneCar.m_C.ToString();
@@ -149,14 +146,14 @@ namespace belviren
 			transform.Find("Car_Properties_Car_power/Car_Properties_power_number").GetComponent<UILabel>().text = oneCar.m_P.ToString();
 			transform.Find("Car_Properties_Car_power/Car_Properties_power_yellow").GetComponent<UISprite>().fillAmount = oneCar.m_P / 900000f;
 			
-			transform.Find("Car_Properties_Car_weight/Car_Properties_weight_number").GetComponent<UILabel>().text = (oneCar.m_M).ToString();
+			transform.Find("Car_Properties_Car_weight/Car_Properties_weight_number").GetComponent<UILabel>().text = oneCar.m_M.ToString();
 			// Weight fills from 750 to 1350, so 1050 gives 0.5.
 			transform.Find("Car_Properties_Car_weight/Car_Properties_weight_yellow").GetComponent<UISprite>().fillAmount = (oneCar.m_M - 750f) / 600f;
 			
 			SingletonObject<UIManager>.Instance.ShowCarInfoOnTopPanel(this.targetVehicle.m_Vehicle_ID);
 		}
 
-		private int SortByName(DataVehicleOne a, DataVehicleOne b)
+		private int SortById(DataVehicleOne a, DataVehicleOne b)
 		{
 			return String.Compare(a.m_Vehicle_ID, b.m_Vehicle_ID);
 		}
