@@ -38,7 +38,7 @@ public class GameManager : SingletonObject<GameManager>
         {
             return;
         }
-        SingletonObject<ServerManager>.Instance.SinUpToNet();
+        SingletonObject<ServerManager>.Instance.SignUpToNet();
         StartCoroutine(EnterGarage());
     }
 

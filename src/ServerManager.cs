@@ -29,7 +29,7 @@ public class ServerManager : SingletonObject<ServerManager>
 
 	
 		public Race matcherRace;
-    public void SinUpToNet()
+    public void SignUpToNet()
     {
      
         request = new AsyncTcpRequest ();
@@ -40,7 +40,7 @@ public class ServerManager : SingletonObject<ServerManager>
         // A new player only registers here; rewards are fetched on a later call once an id is
         // stored.
         if (playerUuid == string.Empty) {
-            StartCoroutine (SinUp ());
+            StartCoroutine (SignUp ());
         }
         else if (SingletonObject<LocalDataManager>.Instance.IsFinishUndergroundModeGuid == 3) {
             StartCoroutine (UpdateReward ());
@@ -213,7 +213,7 @@ public class ServerManager : SingletonObject<ServerManager>
     /// Registers under the local player name, then stores the returned id and uploads the full
     /// profile and car.
     /// </summary>
-    private IEnumerator SinUp()
+    private IEnumerator SignUp()
     {
 			
 			register=request.signUp (belviren.DataManager.Instance.dataPlayerInfo.m_Player_name);
@@ -340,7 +340,7 @@ public class ServerManager : SingletonObject<ServerManager>
 	// Update is called once per frame
 	void Update ()
 	{
-	    // Pressing C clears the stored id, so the next SinUpToNet registers again.
+	    // Pressing C clears the stored id, so the next SignUpToNet registers again.
 	    if(Input.GetKeyDown(KeyCode.C))
 	    {
 	        PlayerPrefs.SetString("uuid",string.Empty);
@@ -526,7 +526,7 @@ public class ServerManager : SingletonObject<ServerManager>
 
 		void OnDestroy ()
 		{
-				// The request is created only in SinUpToNet, so it may be null here.
+				// The request is created only in SignUpToNet, so it may be null here.
 				if (request != null) {
 						request.Disconnect();
 				}
