@@ -84,17 +84,17 @@ public class UnityAdsHelper : SingletonObject<UnityAdsHelper>
             // IsUnityAdsReady always returns true, so after any rewarded finish every screen is
             // told ads are ready again.
             isReady = IsUnityAdsReady();
-            RefresheadyState();
+            RefreshReadyState();
         }
     }
 
     public void UnityAdsReady (string str)
     {
         isReady = true;
-        RefresheadyState();
+        RefreshReadyState();
     }
     
-    private void RefresheadyState ()
+    private void RefreshReadyState ()
     {
         UIMainPage.Instance.VideoAdsReady();
         UIShop.Instance.VideoAdsReady();
