@@ -93,7 +93,7 @@ public class LocalDataManager : SingletonObject<LocalDataManager> {
 	/// Gets or sets the times of race after finish coursh.
 	/// </summary>
 	/// <value>The race count after finish coursh.</value>
-	public int RaceCountAfterFinishCoursh{
+	public int RaceCountAfterFinishCourse{
 		get{ 
 			if (!PlayerPrefs.HasKey ("RaceCountAfterFinishCoursh")) {
 				PlayerPrefs.SetInt ("RaceCountAfterFinishCoursh",0);
@@ -242,7 +242,7 @@ public class LocalDataManager : SingletonObject<LocalDataManager> {
 	/// Sets the upgrade commplete notification time.
 	/// </summary>
 	/// <param name="targetDateTime">Target date time.</param>
-	public void SetUpgradeCommpleteNotificationTime(DateTime targetDateTime){
+	public void SetUpgradeCompleteNotificationTime(DateTime targetDateTime){
 		// DateTime with zero ticks (default(DateTime)) is stored as "0" instead of a huge negative
 		// timestamp.
 		if(targetDateTime.Ticks==0){
@@ -255,7 +255,7 @@ public class LocalDataManager : SingletonObject<LocalDataManager> {
 	/// Sets the mechanic commplete notification time.
 	/// </summary>
 	/// <param name="targetDateTime">Target date time.</param>
-	public void SetMechanicCommpleteNotificationTime(DateTime targetDateTime,string vehicleID){
+	public void SetMechanicCompleteNotificationTime(DateTime targetDateTime,string vehicleID){
 		if(targetDateTime.Ticks==0){
 			PlayerPrefs.SetString("MechanicCommpleteTime"+vehicleID,"0");
 		}else{
@@ -271,7 +271,7 @@ public class LocalDataManager : SingletonObject<LocalDataManager> {
 	public void SetDailyRewardNotificationTime(DateTime targetDateTime){
 		if(targetDateTime.Ticks==0){
 			// Writes the same "MechanicCommpleteTime" key with no vehicle ID suffix, unlike
-			// SetMechanicCommpleteNotificationTime.
+			// SetMechanicCompleteNotificationTime.
 			PlayerPrefs.SetString("MechanicCommpleteTime","0");
 		}else{
 			PlayerPrefs.SetString("MechanicCommpleteTime", DateTimeToJavaTimeStamp(targetDateTime).ToString());

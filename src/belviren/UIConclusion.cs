@@ -205,8 +205,8 @@ namespace belviren
                 }
             } else {
                 // This counter stops at 3, so it never grows past that.
-                if (SingletonObject<LocalDataManager>.Instance.RaceCountAfterFinishCoursh < 3) {
-                    SingletonObject<LocalDataManager>.Instance.RaceCountAfterFinishCoursh ++;
+                if (SingletonObject<LocalDataManager>.Instance.RaceCountAfterFinishCourse < 3) {
+                    SingletonObject<LocalDataManager>.Instance.RaceCountAfterFinishCourse ++;
                 }
             }
 

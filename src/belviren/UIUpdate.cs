@@ -133,7 +133,7 @@ namespace belviren
 						{
 							// A DateTime of tick 0 is passed wherever an upgrade finishes, in
 							// place of the reminder time set in buttonU.
-							SingletonObject<LocalDataManager>.Instance.SetUpgradeCommpleteNotificationTime(new System.DateTime(0));
+							SingletonObject<LocalDataManager>.Instance.SetUpgradeCompleteNotificationTime(new System.DateTime(0));
 						}
 						
 						videoAds.SetActiveRecursively(false);
@@ -334,7 +334,7 @@ namespace belviren
 					SingletonObject<CarFlash>.Instance.PlayUpdateFlash();
 					if( DataManager.Instance.dataPlayerInfo.m_IsFinishCourse == true )
 					{
-						SingletonObject<LocalDataManager>.Instance.SetUpgradeCommpleteNotificationTime(new System.DateTime(0));
+						SingletonObject<LocalDataManager>.Instance.SetUpgradeCompleteNotificationTime(new System.DateTime(0));
 					}
 					
 					videoAds.SetActiveRecursively(false);
@@ -567,7 +567,7 @@ namespace belviren
 						// The reminder fires one install time after now. Level +1 is the level
 						// being built, because m_PartNow has not been raised yet.
 						long remindTime = SingletonObject<LocalDataManager>.Instance.UTCTime + p.m_Instal_time * 10000 * 1000L;
-						SingletonObject<LocalDataManager>.Instance.SetUpgradeCommpleteNotificationTime(new System.DateTime(remindTime));
+						SingletonObject<LocalDataManager>.Instance.SetUpgradeCompleteNotificationTime(new System.DateTime(remindTime));
 					}
 				}
 				else
@@ -614,7 +614,7 @@ namespace belviren
 
 				if( DataManager.Instance.dataPlayerInfo.m_IsFinishCourse == true )
 				{
-					SingletonObject<LocalDataManager>.Instance.SetUpgradeCommpleteNotificationTime(new System.DateTime(0));
+					SingletonObject<LocalDataManager>.Instance.SetUpgradeCompleteNotificationTime(new System.DateTime(0));
 				}
 
 				videoAds.SetActiveRecursively(false);
