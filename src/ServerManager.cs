@@ -247,12 +247,12 @@ public class ServerManager : SingletonObject<ServerManager>
         belviren.DataCarInfoOne carInfoById = belviren.DataManager.Instance.dataCarInfo.getOneCar(carId);
         string updateLicenseText = carInfoById.m_carShapeData.m_License_text;
         int updateLicense = 0;
-        string light = carInfoById.m_carShapeData.m_License;
-        string updateLight = light.Substring(light.Length - 1, 1);
-        if (int.Parse(updateLight) == 0)
+        string license = carInfoById.m_carShapeData.m_License;
+        string licenseDigit = license.Substring(license.Length - 1, 1);
+        if (int.Parse(licenseDigit) == 0)
             updateLicense = 10;
         else
-            updateLicense = int.Parse(updateLight);
+            updateLicense = int.Parse(licenseDigit);
 
         int updateCarColor = 0;
         string color_s = carInfoById.m_carShapeData.m_Color_main;
@@ -280,34 +280,34 @@ public class ServerManager : SingletonObject<ServerManager>
             updateCarColor = 10;
         int updateWheel = 0;
         string wheel = carInfoById.m_carShapeData.m_Hub;
-        string updateWhell = wheel.Substring(wheel.Length - 1, 1);
-        if (int.Parse(updateWhell) == 0)
+        string wheelDigit = wheel.Substring(wheel.Length - 1, 1);
+        if (int.Parse(wheelDigit) == 0)
             updateWheel = 10;
         else
-            updateWheel = int.Parse(updateWhell);
-        int updateDepend = 0;
+            updateWheel = int.Parse(wheelDigit);
+        int updateTail = 0;
         string tail = carInfoById.m_carShapeData.m_Tail;
-        string updateTail = tail.Substring(tail.Length - 1, 1);
-        if (int.Parse(updateTail) == 0)
-            updateDepend = 10;
+        string tailDigit = tail.Substring(tail.Length - 1, 1);
+        if (int.Parse(tailDigit) == 0)
+            updateTail = 10;
         else
-            updateDepend = int.Parse(updateTail);
+            updateTail = int.Parse(tailDigit);
 
         // Each upload slot takes a part index in a fixed order (4, 2, 1, 3, 5) and reduces it to 1
         // if that part was bought, else 0.
-        int[] upGrde = new int[5];
-		upGrde[0] = carInfoById.m_PartBuy[4] > 0?1:0;
-		upGrde[1] = carInfoById.m_PartBuy[2] > 0?1:0;
-		upGrde[2] = carInfoById.m_PartBuy[1] > 0?1:0;
-		upGrde[3] = carInfoById.m_PartBuy[3] > 0?1:0;
-		upGrde[4] = carInfoById.m_PartBuy[5] > 0?1:0;
+        int[] upgrades = new int[5];
+		upgrades[0] = carInfoById.m_PartBuy[4] > 0?1:0;
+		upgrades[1] = carInfoById.m_PartBuy[2] > 0?1:0;
+		upgrades[2] = carInfoById.m_PartBuy[1] > 0?1:0;
+		upgrades[3] = carInfoById.m_PartBuy[3] > 0?1:0;
+		upgrades[4] = carInfoById.m_PartBuy[5] > 0?1:0;
 
 
 		//默认车上传分数由等级决定
 		int updateScore=0; 
 		updateScore = belviren.DataManager.Instance.dataVehcile.GetVehicleScoreByLevelUpdate(carId);
         CarInfo newCarInfo = new CarInfo(updateCarID, updateLicense, updateLicenseText, updateScore,
-                                    updateCarColor, updateWheel, updateDepend, upGrde);
+                                    updateCarColor, updateWheel, updateTail, upgrades);
 				
 		request.updateCar (playerUuid, newCarInfo);
     }
@@ -444,27 +444,27 @@ public class ServerManager : SingletonObject<ServerManager>
         if(matcherRace.Car.Paint.Hub == 10)
             wheel = "Hub_10";
 		
-		string delpend = "Tail_01";
+		string tail = "Tail_01";
 		if(matcherRace.Car.Paint.Tail == 1)
-			delpend = "Tail_01";
+			tail = "Tail_01";
 		if(matcherRace.Car.Paint.Tail == 2)
-			delpend = "Tail_02";
+			tail = "Tail_02";
 		if(matcherRace.Car.Paint.Tail == 3)
-			delpend = "Tail_03";
+			tail = "Tail_03";
 		if(matcherRace.Car.Paint.Tail == 4)
-			delpend = "Tail_04";
+			tail = "Tail_04";
 		if(matcherRace.Car.Paint.Tail == 5)
-			delpend = "Tail_05";
+			tail = "Tail_05";
 		if(matcherRace.Car.Paint.Tail == 6)
-			delpend = "Tail_06";
+			tail = "Tail_06";
 		if(matcherRace.Car.Paint.Tail == 7)
-			delpend = "Tail_07";
+			tail = "Tail_07";
 		if(matcherRace.Car.Paint.Tail == 8)
-			delpend = "Tail_08";
+			tail = "Tail_08";
 		if(matcherRace.Car.Paint.Tail == 9)
-			delpend = "Tail_09";
+			tail = "Tail_09";
         if(matcherRace.Car.Paint.Tail == 10)
-            delpend = "Tail_10";
+            tail = "Tail_10";
 
         string Vehicle_ID = "Vehicle_01";
         // Ids 1 to 9 are zero-padded to two digits, while zero or negative ids keep "Vehicle_01".
@@ -475,7 +475,7 @@ public class ServerManager : SingletonObject<ServerManager>
 
         // CarShapeData reads this array by position, so the order color, hub, tail, license,
         // license text must be kept.
-        string[] carInfos = new string[5] { Color,wheel,delpend,licence,matcherRace.Car.LicenseText };
+        string[] carInfos = new string[5] { Color,wheel,tail,licence,matcherRace.Car.LicenseText };
 
 
         CarShapeData carShapeData = new CarShapeData(carInfos);
