@@ -216,7 +216,7 @@ public class AudioManager : SingletonObject<AudioManager>
     /// <summary>
     /// 换挡声音
     /// </summary>
-    public void PlaychangeGear()
+    public void PlayChangeGear()
     {
         if (!isOpenSound)
         {
@@ -572,7 +572,7 @@ public class AudioManager : SingletonObject<AudioManager>
     /// <summary>
     /// 升级界面进来的音效
     /// </summary>
-    public void playShowConclusionSound()
+    public void StopRaceSoundsForConclusion()
     {
         // This only stops the crossing-line and engine sounds. The conclusion sound itself comes
         // from PlayFX_UI_Conclusion.

@@ -285,7 +285,7 @@ public class CarMove : MonoBehaviour
     {
         m_State = RacingState.Concllusion;
         AudioManager audio = SingletonObject<AudioManager>.Instance;
-        audio.playShowConclusionSound();
+        audio.StopRaceSoundsForConclusion();
         audio.StopCarSound();
         audio.GameWaitStop();
         audio.Stop_no2_2_Sound();

@@ -224,7 +224,7 @@ public class Usercar : CarMovementBase
 
     public void Accelerate()
     {
-        SingletonObject<AudioManager>.Instance.PlaychangeGear();
+        SingletonObject<AudioManager>.Instance.PlayChangeGear();
         int curGear = m_Physics.Accelerate();
         Singleton<belviren.UIRacing>.Instance.onGearClick(curGear);
     }
