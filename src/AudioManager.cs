@@ -82,8 +82,8 @@ public class AudioManager : SingletonObject<AudioManager>
             PlayerPrefs.SetInt("IsOpenSound", 1);
         }
 
-        isOpenMusic = PlayerPrefs.GetInt("IsOpenMusic") == 1 ? true : false;
-        isOpenSound = PlayerPrefs.GetInt("IsOpenSound") == 1 ? true : false;
+        isOpenMusic = PlayerPrefs.GetInt("IsOpenMusic") == 1;
+        isOpenSound = PlayerPrefs.GetInt("IsOpenSound") == 1;
 
         // Keeps this object and its AudioSources alive across scene loads.
         DontDestroyOnLoad(gameObject);

@@ -344,7 +344,7 @@ public class LocalDataManager : SingletonObject<LocalDataManager> {
 			return re;
 		}
 		set{
-			PlayerPrefs.SetInt("IsFinishAssistGuid",value==true?1:0);
+			PlayerPrefs.SetInt("IsFinishAssistGuid",value?1:0);
 		}
 	}
 	/// <summary>
@@ -359,7 +359,7 @@ public class LocalDataManager : SingletonObject<LocalDataManager> {
 			return 1==PlayerPrefs.GetInt("IsFinishFirstChangeName");
 		}
 		set{
-			PlayerPrefs.SetInt("IsFinishFirstChangeName",value==true?1:0);
+			PlayerPrefs.SetInt("IsFinishFirstChangeName",value?1:0);
 		}
 	}
 	/// <summary>
