@@ -223,7 +223,7 @@ public class Usercar : CarMovementBase
 
     public void Accelerate()
     {
-        SingletonObject<AudioManager>.Instance.PlaychangeGear();
+        SingletonObject<AudioManager>.Instance.PlayChangeGear();
         Singleton<belviren.UIRacing>.Instance.onGearClick(m_Physics.Accelerate());
     }
 
