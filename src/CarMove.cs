@@ -305,7 +305,7 @@ public class CarMove : MonoBehaviour
         if (!m_Course && !quit && player.m_AgentType > 0)
         {
             assist = (int)(prize * ASSIST);
-            player.UpdataAgentTypeAndRacingCount(player.m_RacingCount > 1 ? player.m_AgentType : 0, player.m_RacingCount - 1);
+            player.UpdateAgentTypeAndRacingCount(player.m_RacingCount > 1 ? player.m_AgentType : 0, player.m_RacingCount - 1);
         }
         int cash = launch + perfect + good + assist;
         if (!m_Course)

@@ -90,7 +90,7 @@ namespace belviren{
 			m_BestTime_1_2 = (float)r["BestTime_1_2"];
 			r.Close();
 		}
-		public float RacineWinRate{
+		public float RacingWinRate{
 			get{ return m_RaceCount == 0 ? 0f : (float)m_WinCount / m_RaceCount; }
 		}
 		//升到下一级需要 等级*1000 经验
@@ -128,7 +128,7 @@ namespace belviren{
 		public void DataPlayerInfoUpdate(string column, object value){
 			_db.Update("PlayerInfo", column, value, "ID", 1);
 		}
-		public void UpdatemPlayerItemTimeAll(){
+		public void UpdatePlayerItemTime(){
 			DataPlayerInfoUpdate("Player_itemTime", m_Player_itemTime);
 		}
 		//地下赛收钱：奖金入账，连胜和门票清零
@@ -170,7 +170,7 @@ namespace belviren{
 		public void refreshCarID(){
 			DataPlayerInfoUpdate("Car_ID", m_Car_ID);
 		}
-		public void UpdataAgentTypeAndRacingCount(int agentType, int racingCount){
+		public void UpdateAgentTypeAndRacingCount(int agentType, int racingCount){
 			m_AgentType = agentType;
 			m_RacingCount = racingCount;
 			DataPlayerInfoUpdate("AgentType", agentType);

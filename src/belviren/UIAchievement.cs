@@ -171,7 +171,7 @@ namespace belviren
             tran.Find("Achievement_Ach_won_n").GetComponent<UILabel>().text = DataManager.Instance.dataPlayerInfo.m_RaceCount.ToString();
             // The win rate is a fraction and is scaled to a percent with one decimal; for example
             // 0.4567 shows as "45.7%".
-            tran.Find("Achievement_Ach_ratio_n").GetComponent<UILabel>().text = (DataManager.Instance.dataPlayerInfo.RacineWinRate * 100f).ToString("F1") + "%";
+            tran.Find("Achievement_Ach_ratio_n").GetComponent<UILabel>().text = (DataManager.Instance.dataPlayerInfo.RacingWinRate * 100f).ToString("F1") + "%";
             tran.Find("Achievement_Ach_collection_n").GetComponent<UILabel>().text = DataManager.Instance.dataPlayerInfo.m_Vehicle_Collection.ToString();
             tran.Find("Achievement_Ach_score_n").GetComponent<UILabel>().text = DataManager.Instance.dataPlayerInfo.m_TopScore.ToString();
             tran.Find("Achievement_Ach_14mph_n").GetComponent<UILabel>().text = DataManager.Instance.dataPlayerInfo.m_TopSpeed_1_4.ToString("f1");

@@ -325,7 +325,7 @@ namespace belviren
                 // it, the gold shop opens and the purchase is marked as waiting for this reason.
                 if (DataManager.Instance.dataPlayerInfo.costGold(num))
                 {
-                    DataManager.Instance.dataPlayerInfo.UpdataAgentTypeAndRacingCount(agentType, racingCount);
+                    DataManager.Instance.dataPlayerInfo.UpdateAgentTypeAndRacingCount(agentType, racingCount);
                     this.RefreshAgent();
                     DataManager.Instance.ConsumeGold(UseGoldReason.Assistant, num);
                 }

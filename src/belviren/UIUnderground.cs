@@ -400,7 +400,7 @@ namespace belviren
 					DataManager.Instance.dataPlayerInfo.m_Player_itemAll = 1;
 					DataManager.Instance.dataPlayerInfo.DataPlayerInfoUpdate("Player_itemAll", DataManager.Instance.dataPlayerInfo.m_Player_itemAll.ToString());
 					DataManager.Instance.dataPlayerInfo.m_Player_itemTime = SingletonObject<LocalDataManager>.Instance.UTCTime + 864000000000L;
-					DataManager.Instance.dataPlayerInfo.UpdatemPlayerItemTimeAll();
+					DataManager.Instance.dataPlayerInfo.UpdatePlayerItemTime();
 				}
 				else if (DataManager.Instance.dataPlayerInfo.m_Player_itemAll == 0)
 				{
@@ -409,7 +409,7 @@ namespace belviren
 						DataManager.Instance.dataPlayerInfo.m_Player_itemAll = 1;
 						DataManager.Instance.dataPlayerInfo.DataPlayerInfoUpdate("Player_itemAll", DataManager.Instance.dataPlayerInfo.m_Player_itemAll.ToString());
 						DataManager.Instance.dataPlayerInfo.m_Player_itemTime = SingletonObject<LocalDataManager>.Instance.UTCTime + 864000000000L;
-						DataManager.Instance.dataPlayerInfo.UpdatemPlayerItemTimeAll();
+						DataManager.Instance.dataPlayerInfo.UpdatePlayerItemTime();
 						DataManager.Instance.ConsumeGold(UseGoldReason.Underground, num);
 						Singleton<FlurryLogger>.Instance.Underground_Power_Consume(DataManager.Instance.dataPlayerInfo.m_Player_underNum);
 					}
@@ -445,7 +445,7 @@ namespace belviren
 					DataManager.Instance.dataPlayerInfo.m_Player_itemAll = 0;
 					DataManager.Instance.dataPlayerInfo.DataPlayerInfoUpdate("Player_itemAll", DataManager.Instance.dataPlayerInfo.m_Player_itemAll.ToString());
 					DataManager.Instance.dataPlayerInfo.m_Player_itemTime = 0L;
-					DataManager.Instance.dataPlayerInfo.UpdatemPlayerItemTimeAll();
+					DataManager.Instance.dataPlayerInfo.UpdatePlayerItemTime();
 					this.timeLimit.text = "Np Limits";
 				}
 			}
