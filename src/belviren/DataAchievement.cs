@@ -9,7 +9,7 @@ namespace belviren{
 	public class DataAchievement : DataBase
 	{
 	    private int achievementFinish = 0;
-        public bool IsHaveFinishNoRward;
+        public bool IsHaveFinishNoReward;
 		//key为成就的ID,value为把每种成就的存放在一个字典
 		private Dictionary<string,DataAchievementOne> achievementDic = new Dictionary<string,DataAchievementOne>();
         //key为group
@@ -49,7 +49,7 @@ namespace belviren{
 		}
 
 	    /// <summary>
-	    /// The value is 0 until GetAchievemnetGroupData has counted; an empty table gives 0/0,
+	    /// The value is 0 until GetAchievementGroupData has counted; an empty table gives 0/0,
 	    /// which is NaN.
 	    /// </summary>
 	    public float GetAchievementProcess()
@@ -69,7 +69,7 @@ namespace belviren{
 
 
         //获取成就界面需要的数据
-	    public List<DataAchievementOne> GetAchievemnetGroupData()
+	    public List<DataAchievementOne> GetAchievementGroupData()
 	    {
             // Counts and flags are rebuilt on each call; condition 0 means open, 1 done but not
             // claimed, 2 claimed.
@@ -78,7 +78,7 @@ namespace belviren{
 		    List<DataAchievementOne> notFinishCondition = new List<DataAchievementOne>();
             List<DataAchievementOne> finishCondition = new List<DataAchievementOne>();
 	        List<DataAchievementOne> rewardedCondition = new List<DataAchievementOne>();
-	        IsHaveFinishNoRward = false;
+	        IsHaveFinishNoReward = false;
 
             foreach (KeyValuePair<string, List<DataAchievementOne>> keyValuePair in achieveDicShow)
 	        {
@@ -102,7 +102,7 @@ namespace belviren{
 	                
 	                if (keyValuePair.Value[i].m_Condition == 1)
 	                {
-	                    IsHaveFinishNoRward = true;
+	                    IsHaveFinishNoReward = true;
 	                    condition1++;
 	                }
 	                if (keyValuePair.Value[i].m_Condition == 2)

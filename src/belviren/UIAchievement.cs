@@ -216,7 +216,7 @@ namespace belviren
             // Slots are filled by list position, so the group data must hold no more entries than
             // the 17 rows built in Init; a longer list runs past achItemList and throws. Rows
             // beyond the list length keep whatever they showed before.
-            List<DataAchievementOne> achievementList = DataManager.Instance.dataAchievement.GetAchievemnetGroupData();
+            List<DataAchievementOne> achievementList = DataManager.Instance.dataAchievement.GetAchievementGroupData();
             for (int i = 0; i < achievementList.Count; i++)
             {
                 DataAchievementOne achievementOne = achievementList[i];

@@ -403,7 +403,7 @@ namespace belviren{
 		
 		void InitAchieveState()
 		{
-			DataManager.Instance.dataAchievement.GetAchievemnetGroupData();
+			DataManager.Instance.dataAchievement.GetAchievementGroupData();
 			ltoSaleTip.SetActiveRecursively(false);
 		}
 		
@@ -444,7 +444,7 @@ namespace belviren{
 			
 			
 			
-			achieveTip.active = DataManager.Instance.dataAchievement.IsHaveFinishNoRward && achieveArea.active == isAchievementActice;
+			achieveTip.active = DataManager.Instance.dataAchievement.IsHaveFinishNoReward && achieveArea.active == isAchievementActice;
 			// The upgrade notice needs an affordable part, a visible achievement area and at least
 			// one owned vehicle.
 			updateRedTip.active = IsHavePartCanUpgrade() && achieveArea.active && DataManager.Instance.dataPlayerInfo.m_Vehicle_Collection > 0;
