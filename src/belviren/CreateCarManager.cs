@@ -31,7 +31,7 @@ namespace belviren
                 AddHub(car, shapeData, true);
                 if (shapeData.m_IsHaveTail == 1)
                 {
-                    AddTile(car, shapeData, true);
+                    AddTail(car, shapeData, true);
                 }
             }
             // Nitro flames and light-line effects go only on the player's car; rivals never get
@@ -48,7 +48,7 @@ namespace belviren
             // sharing the prefab material.
             bodyMaterial.SetColor("_MainTint", GameDefine.ALL_COLOR[shapeData.m_Color_main]);
             car.transform.Find("Body").GetComponent<MeshRenderer>().material = bodyMaterial;
-            // A tail added by AddTile shares the cloned body material so it matches the body
+            // A tail added by AddTail shares the cloned body material so it matches the body
             // colour.
             if (car.transform.Find("Tail").childCount > 0)
             {
@@ -68,7 +68,7 @@ namespace belviren
                 AddHub(car, shapeData, false);
                 if (shapeData.m_IsHaveTail == 1)
                 {
-                    AddTile(car, shapeData, false);
+                    AddTail(car, shapeData, false);
                 }
             }
             return car;
@@ -151,7 +151,7 @@ namespace belviren
             }
         }
 
-        private void AddTile(GameObject car, CarShapeData shapeData, bool isRacing)
+        private void AddTail(GameObject car, CarShapeData shapeData, bool isRacing)
         {
             GameObject tail = car.transform.Find("Tail").gameObject;
             if (isRacing)
@@ -238,16 +238,16 @@ namespace belviren
         }
 
         /// <summary>
-        /// forword only picks the hub's local X rotation: false gives 90 degrees and true gives
+        /// isRightSide only picks the hub's local X rotation: false gives 90 degrees and true gives
         /// -90.
         /// </summary>
-        public void addOneHub(GameObject Tire, string hubID, bool forword)
+        public void addOneHub(GameObject Tire, string hubID, bool isRightSide)
         {
             GameObject hubObject = Object.Instantiate(Resources.Load("Hub/" + hubID)) as GameObject;
             hubObject.transform.parent = Tire.transform;
             hubObject.name = hubID;
             hubObject.transform.localPosition = Vector3.zero;
-            if (!forword)
+            if (!isRightSide)
             {
                 Vector3 angles = new Vector3(90f, 0f, 0f);
                 hubObject.transform.localRotation = Quaternion.Euler(angles);
