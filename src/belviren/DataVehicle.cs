@@ -121,9 +121,9 @@ namespace belviren{
 		public DataVehicleOne GetCourseVehicle(){
 			// Built from GameManager's course data rather than the database, so it is a new object
 			// on each call and is not put in m_VehicleAll.
-			DataVehicleOne course_game_vechile = new DataVehicleOne ();
-			course_game_vechile.InitCourseVechile ();
-			return course_game_vechile;
+			DataVehicleOne courseVehicle = new DataVehicleOne ();
+			courseVehicle.InitCourseVehicle ();
+			return courseVehicle;
 		}
 	}
 	/// <summary>
@@ -202,10 +202,10 @@ namespace belviren{
 			m_Rmin=(int)data["Rev_min"];
 			m_Rmax=(int)data["REV_max"];
 			m_GMax=(int)data["Top_gear"];
-			string gerStr = (string)data["Gear"];
+			string gearStr = (string)data["Gear"];
 			// Gear holds comma separated ratios; "3.2,2.1,1.5" gives m_GK of length 3, read with a
 			// dot as the decimal point whatever the device's culture.
-			string[] split=gerStr.Split(',');
+			string[] split=gearStr.Split(',');
 			m_GK=new float[split.Length];
 			for (int i = 0; i < split.Length; i++) {
 				m_GK[i] = float.Parse(split[i], CultureInfo.InvariantCulture);
@@ -231,9 +231,9 @@ namespace belviren{
 		}
 
 		/// <summary>
-		/// Inits the course vechile.
+		/// Inits the course vehicle.
 		/// </summary>
-		public void InitCourseVechile(){
+		public void InitCourseVehicle(){
 			m_IsHaveTail=0;
 			m_Vehicle_ID=SingletonObject<GameManager>.Instance.playerDataCourseInfo.Vehicle_ID;
 			m_Vehicle_name ="Player";
@@ -245,10 +245,10 @@ namespace belviren{
 			m_Rmin=SingletonObject<GameManager>.Instance.playerDataCourseInfo.Rev_min;
 			m_Rmax=SingletonObject<GameManager>.Instance.playerDataCourseInfo.REV_max;
 			m_GMax=SingletonObject<GameManager>.Instance.playerDataCourseInfo.Top_gear;
-			string gerStr =SingletonObject<GameManager>.Instance.playerDataCourseInfo.Gear;
+			string gearStr =SingletonObject<GameManager>.Instance.playerDataCourseInfo.Gear;
 			// Same comma split as the database constructor; an empty Gear string makes float.Parse
 			// throw.
-			string[] split=gerStr.Split(',');
+			string[] split=gearStr.Split(',');
 			m_GK=new float[split.Length];
 			for (int i = 0; i < split.Length; i++) {
 				m_GK[i] = float.Parse(split[i], CultureInfo.InvariantCulture);
