@@ -65,8 +65,8 @@ namespace belviren{
 			m_Ticket_Cash=(int)data["Ticket_Cash"];
 			m_Ticket_Gold=(int)data["Ticket_Gold"];
 			// Prize is a comma list; "100,80,60" fills slots 0 to 2 and leaves 3 to 5 at 0.
-			string aa=(string)data["Prize"];
-			string[] arr=aa.Split(',');
+			string prizeStr=(string)data["Prize"];
+			string[] arr=prizeStr.Split(',');
 
 			for(int i=0;i<arr.Length;i++){
 				// More than six values throws IndexOutOfRangeException, and an empty item makes
