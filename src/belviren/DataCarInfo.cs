@@ -66,7 +66,7 @@ namespace belviren{
 			}
 			Save(car.m_Vehicle_ID, stateColumn[tab], string.Join(",", states));
 		}
-		public void DataEngineDamageFixTimeUpdata(long endTicks, string vehicleId){
+		public void DataEngineDamageFixTimeUpdate(long endTicks, string vehicleId){
 			getOneCar(vehicleId).m_Damage_time = endTicks;
 			Save(vehicleId, "Damage_time", endTicks);
 		}

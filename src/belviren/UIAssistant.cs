@@ -135,7 +135,7 @@ namespace belviren
                     {
                         videoAds.SetActiveRecursively(false);
                         car.m_Damage_time = 0;
-                        DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdata(0, car.m_Vehicle_ID);
+                        DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdate(0, car.m_Vehicle_ID);
                         DataManager.Instance.dataCarInfo.UpdateCarDamageInfo(0, car.m_Vehicle_ID);
                         fixWayContainer.SetActiveRecursively(false);
                         fixTimeContainer.SetActiveRecursively(false);
@@ -149,7 +149,7 @@ namespace belviren
                         // countdown in RefeshEngineFixTime or this method reaches zero and clears
                         // it.
                         car.m_Damage_time = car.m_Damage_time - 6000000000L;
-                        DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdata(car.m_Damage_time,
+                        DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdate(car.m_Damage_time,
                                                                                        car.m_Vehicle_ID);
                     }
                 }
@@ -359,7 +359,7 @@ namespace belviren
                     long td =
                         SingletonObject<LocalDataManager>.Instance.UTCTime +
                         waitTime*10000000L;
-                    DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdata(td,
+                    DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdate(td,
                                                                                    car.m_Vehicle_ID);
                     FlurryLogger.Instance.Cash_Consume("Mechanic", cost);
                     FlurryLogger.Instance.Mechanic_Use(car.m_Vehicle_ID, (int) car.m_Damage);
@@ -400,7 +400,7 @@ namespace belviren
                     // second time.
                     if (car.m_Damage_time > 0)
                     {   
-                        DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdata(0,car.m_Vehicle_ID);
+                        DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdate(0,car.m_Vehicle_ID);
                         DataManager.Instance.ConsumeGold(UseGoldReason.MechanicCD,cost);
                     }
                     else
@@ -533,7 +533,7 @@ namespace belviren
                 }
                 else
                 {
-                    DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdata(0, car.m_Vehicle_ID);
+                    DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdate(0, car.m_Vehicle_ID);
                     DataManager.Instance.dataCarInfo.UpdateCarDamageInfo(0,car.m_Vehicle_ID);
 
                     fixWayContainer.SetActiveRecursively(false);

@@ -150,14 +150,14 @@ public class UIPrompt : UIBase<UIPrompt> {
 				{
 					tmpDataCarinfo.m_Damage_time = 0;
 					DataManager.Instance.dataCarInfo.UpdateCarDamageInfo(0f,tmpDataCarinfo.m_Vehicle_ID);
-					DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdata(0,tmpDataCarinfo.m_Vehicle_ID);
+					DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdate(0,tmpDataCarinfo.m_Vehicle_ID);
 					Singleton<UITop>.Instance.InitDamageInfo();
 					HideMaintainTip();
 				}else{
 					// Example: a repair ending 25 minutes from now ends 15 minutes from now after
 					// one video.
 					tmpDataCarinfo.m_Damage_time = tmpDataCarinfo.m_Damage_time - new TimeSpan(0,10,0).Ticks;
-					DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdata(tmpDataCarinfo.m_Damage_time,tmpDataCarinfo.m_Vehicle_ID);
+					DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdate(tmpDataCarinfo.m_Damage_time,tmpDataCarinfo.m_Vehicle_ID);
 				}
 			}
 			// After the third video the ad offer is removed from the maintenance prompt.
@@ -461,7 +461,7 @@ public class UIPrompt : UIBase<UIPrompt> {
 				mainTainTime.text = GameDefine.getTimeHMS(hour,minute,second);
 			}else{
 				DataManager.Instance.dataCarInfo.UpdateCarDamageInfo(0f,tmpDataCarinfo.m_Vehicle_ID);
-				DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdata(0,tmpDataCarinfo.m_Vehicle_ID);
+				DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdate(0,tmpDataCarinfo.m_Vehicle_ID);
 				Singleton<UITop>.Instance.InitDamageInfo();
 			}
 		}

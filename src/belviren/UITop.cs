@@ -238,7 +238,7 @@ namespace belviren
                     // then redraw. InitDamageInfo then sees a zero time and swaps the countdown
                     // for the damage bar.
                     DataManager.Instance.dataCarInfo.UpdateCarDamageInfo(0f, carInfo.m_Vehicle_ID);
-                    DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdata(0L, carInfo.m_Vehicle_ID);
+                    DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdate(0L, carInfo.m_Vehicle_ID);
                     InitDamageInfo();
                 }
 
