@@ -93,19 +93,19 @@ namespace belviren{
 			
 			
 			
-			// Random.Range with ints excludes the upper bound, so temp is 1 to 5 and exactly one
+			// Random.Range with ints excludes the upper bound, so tipIndex is 1 to 5 and exactly one
 			// tip is picked; msg stays empty only if that range changes.
-			int temp = Random.Range(1,6);
+			int tipIndex = Random.Range(1,6);
 			string msg = string.Empty;
-			if(temp == 1)
+			if(tipIndex == 1)
 				msg = Singleton<GameContext>.Instance.txt_tips_1;
-			if(temp == 2)
+			if(tipIndex == 2)
 				msg = Singleton<GameContext>.Instance.txt_tips_2;
-			if(temp == 3)
+			if(tipIndex == 3)
 				msg = Singleton<GameContext>.Instance.txt_tips_3;
-			if(temp == 4)
+			if(tipIndex == 4)
 				msg = Singleton<GameContext>.Instance.txt_tips_4;
-			if(temp == 5)
+			if(tipIndex == 5)
 				msg = Singleton<GameContext>.Instance.txt_tips_5;
 			_tips.text = msg;
 		}
