@@ -98,14 +98,14 @@ namespace belviren{
 		public int GetVehicleScoreByLevelUpdate(string carID){
 			// getOneVehicle returns null for an unknown carID, so the next line then throws
 			// NullReferenceException; carID must be in the Vehicle table and known to dataCarInfo.
-			DataVehicleOne temp = getOneVehicle (carID);
-			int myCarScore = temp.m_Score;
+			DataVehicleOne vehicle = getOneVehicle (carID);
+			int myCarScore = vehicle.m_Score;
 			// Same sum as GetVehicleNowScoreByLevel, but for any owned car, with its own part
 			// levels and series.
 			for (int j = 1; j < GameDefine.partName.Length; j++) {
 				for (int i = 1; i <= DataManager.Instance.dataCarInfo.getOneCar(carID).m_PartNow[j]; i++) {
 					//当前部件的等级
-					car_part_level part_score = new car_part_level (temp.m_Vehicle_level, GameDefine.partName [j], i);
+					car_part_level part_score = new car_part_level (vehicle.m_Vehicle_level, GameDefine.partName [j], i);
 					//改变车辆的等级分数
 					myCarScore = myCarScore + DataManager.Instance.dataUpgrad.upgradInfo [part_score].m_Score;
 				}
