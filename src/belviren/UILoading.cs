@@ -8,7 +8,7 @@ namespace belviren{
 		private UISprite _process2; 
 		private UILabel _tips;
 		private UILabel _modeTypeLabel;
-		private GameObject _statementObj;
+		private GameObject _racingInfoObj;
 		
 		public override void Init (GameObject panel)
 		{
@@ -20,7 +20,7 @@ namespace belviren{
 			_process1 = UITool.FindChild(panel,"Loading_L_RM/Loading_L_miles/Loading_L_progressbar").GetComponent<UISprite>();
 			_process2 = UITool.FindChild(panel,"Loading_L_RM/Loading_L_miles/Loading_L_progressbar_b").GetComponent<UISprite>();
 			_modeTypeLabel = UITool.FindChild(panel,"Loading_L_RM/Loading_L_racingmode").GetComponent<UILabel>();
-			_statementObj = UITool.FindChild(panel,"Loading_L_RM").gameObject;
+			_racingInfoObj = UITool.FindChild(panel,"Loading_L_RM").gameObject;
 			
 			
 			InitRacingInfoData();
@@ -115,7 +115,7 @@ namespace belviren{
 		/// which brings this group back too.
 		/// </summary>
 		public void HideRacingInfo(){
-			_statementObj.SetActiveRecursively(false);
+			_racingInfoObj.SetActiveRecursively(false);
 		}
 		
 		public void ShowRacingInfo(){
