@@ -171,7 +171,7 @@ namespace belviren
             tran.Find("Achievement_Ach_won_n").GetComponent<UILabel>().text = DataManager.Instance.dataPlayerInfo.m_RaceCount.ToString();
             // The win rate is a fraction and is scaled to a percent with one decimal; for example
             // 0.4567 shows as "45.7%".
-            tran.Find("Achievement_Ach_ratio_n").GetComponent<UILabel>().text = (DataManager.Instance.dataPlayerInfo.RacineWinRate * 100f).ToString("F1") + "%";
+            tran.Find("Achievement_Ach_ratio_n").GetComponent<UILabel>().text = (DataManager.Instance.dataPlayerInfo.RacingWinRate * 100f).ToString("F1") + "%";
             tran.Find("Achievement_Ach_collection_n").GetComponent<UILabel>().text = DataManager.Instance.dataPlayerInfo.m_Vehicle_Collection.ToString();
             tran.Find("Achievement_Ach_score_n").GetComponent<UILabel>().text = DataManager.Instance.dataPlayerInfo.m_TopScore.ToString();
             tran.Find("Achievement_Ach_14mph_n").GetComponent<UILabel>().text = DataManager.Instance.dataPlayerInfo.m_TopSpeed_1_4.ToString("f1");
@@ -216,7 +216,7 @@ namespace belviren
             // Slots are filled by list position, so the group data must hold no more entries than
             // the 17 rows built in Init; a longer list runs past achItemList and throws. Rows
             // beyond the list length keep whatever they showed before.
-            List<DataAchievementOne> achievementList = DataManager.Instance.dataAchievement.GetAchievemnetGroupData();
+            List<DataAchievementOne> achievementList = DataManager.Instance.dataAchievement.GetAchievementGroupData();
             for (int i = 0; i < achievementList.Count; i++)
             {
                 DataAchievementOne achievementOne = achievementList[i];

@@ -8,7 +8,7 @@ namespace belviren{
 		private UISprite _process2; 
 		private UILabel _tips;
 		private UILabel _modeTypeLabel;
-		private GameObject _statementObj;
+		private GameObject _racingInfoObj;
 		
 		public override void Init (GameObject panel)
 		{
@@ -20,7 +20,7 @@ namespace belviren{
 			_process1 = UITool.FindChild(panel,"Loading_L_RM/Loading_L_miles/Loading_L_progressbar").GetComponent<UISprite>();
 			_process2 = UITool.FindChild(panel,"Loading_L_RM/Loading_L_miles/Loading_L_progressbar_b").GetComponent<UISprite>();
 			_modeTypeLabel = UITool.FindChild(panel,"Loading_L_RM/Loading_L_racingmode").GetComponent<UILabel>();
-			_statementObj = UITool.FindChild(panel,"Loading_L_RM").gameObject;
+			_racingInfoObj = UITool.FindChild(panel,"Loading_L_RM").gameObject;
 			
 			
 			InitRacingInfoData();
@@ -93,19 +93,19 @@ namespace belviren{
 			
 			
 			
-			// Random.Range with ints excludes the upper bound, so temp is 1 to 5 and exactly one
+			// Random.Range with ints excludes the upper bound, so tipIndex is 1 to 5 and exactly one
 			// tip is picked; msg stays empty only if that range changes.
-			int temp = Random.Range(1,6);
+			int tipIndex = Random.Range(1,6);
 			string msg = string.Empty;
-			if(temp == 1)
+			if(tipIndex == 1)
 				msg = Singleton<GameContext>.Instance.txt_tips_1;
-			if(temp == 2)
+			if(tipIndex == 2)
 				msg = Singleton<GameContext>.Instance.txt_tips_2;
-			if(temp == 3)
+			if(tipIndex == 3)
 				msg = Singleton<GameContext>.Instance.txt_tips_3;
-			if(temp == 4)
+			if(tipIndex == 4)
 				msg = Singleton<GameContext>.Instance.txt_tips_4;
-			if(temp == 5)
+			if(tipIndex == 5)
 				msg = Singleton<GameContext>.Instance.txt_tips_5;
 			_tips.text = msg;
 		}
@@ -115,7 +115,7 @@ namespace belviren{
 		/// which brings this group back too.
 		/// </summary>
 		public void HideRacingInfo(){
-			_statementObj.SetActiveRecursively(false);
+			_racingInfoObj.SetActiveRecursively(false);
 		}
 		
 		public void ShowRacingInfo(){
