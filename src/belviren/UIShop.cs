@@ -70,7 +70,7 @@ namespace belviren
         }
         public void VideoAdsPlayFinish()
         {
-            RefreshVideAdsState();
+            RefreshVideoAdsState();
         }
 
         private void InitVideoState()
@@ -82,7 +82,7 @@ namespace belviren
             }
             else
             {
-                RefreshVideAdsState();
+                RefreshVideoAdsState();
                 // When no ad is ready the VideoAdsShopF and VideoF objects are turned on here;
                 // VideoAdsReady later sets them to match isReady.
                 if (!UnityAdsHelper.Instance.isReady)
@@ -93,7 +93,7 @@ namespace belviren
             }
         }
 
-        public void RefreshVideAdsState()
+        public void RefreshVideoAdsState()
         {
             if (!uiPanel.active)
             {
@@ -423,10 +423,10 @@ namespace belviren
 
         private void UIUpdate()
         {
-            RefresLimitTime();
+            RefreshLimitTime();
         }
 
-        private void RefresLimitTime()
+        private void RefreshLimitTime()
         {
             long targetTime = DataManager.Instance.dataPlayerInfo.m_LimitTime;
 
