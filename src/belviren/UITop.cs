@@ -207,7 +207,7 @@ namespace belviren
             
         }
 
-        void RefeshEngineFixTime()
+        void RefreshEngineFixTime()
         {
             // While the assistant screen is open, the countdown is neither updated nor finished
             // here.
@@ -363,10 +363,10 @@ namespace belviren
         private void updateUI()
         {
             RefreshMoney();
-            RefeshEngineFixTime();
+            RefreshEngineFixTime();
         }
 
-        public void ShowSelectCarInfo(string selectCatID)
+        public void ShowSelectCarInfo(string selectCarID)
         {
             // Only the name group is hidden here. The damage and repair widgets are left as they
             // are.
@@ -376,7 +376,7 @@ namespace belviren
                 return;
             }
 
-            DataVehicleOne vehicleInfo = DataManager.Instance.dataVehcile.getOneVehicle(selectCatID);
+            DataVehicleOne vehicleInfo = DataManager.Instance.dataVehcile.getOneVehicle(selectCarID);
             //set vehcile name
             if (null != carName)
             {
@@ -392,7 +392,7 @@ namespace belviren
 
             // Stores the selection before InitDamageInfo, which reads m_Car_ID_Select to pick the
             // car whose damage is shown.
-            DataManager.Instance.dataPlayerInfo.m_Car_ID_Select = selectCatID;
+            DataManager.Instance.dataPlayerInfo.m_Car_ID_Select = selectCarID;
             InitDamageInfo();
         }
 
