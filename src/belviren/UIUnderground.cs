@@ -125,8 +125,8 @@ namespace belviren
 				// as the next prize.
 				if (DataManager.Instance.dataPlayerInfo.m_Player_underNum <= 5)
 				{
-					int undergroundWinState = DataManager.Instance.dataModeUnderground.getCash(DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_level, DataManager.Instance.dataPlayerInfo.m_Player_underNum);
-					UIPrompt.Instance.ShowBankTip(DataManager.Instance.dataPlayerInfo.m_Player_underCash, undergroundWinState);
+					int nextPrize = DataManager.Instance.dataModeUnderground.getCash(DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_level, DataManager.Instance.dataPlayerInfo.m_Player_underNum);
+					UIPrompt.Instance.ShowBankTip(DataManager.Instance.dataPlayerInfo.m_Player_underCash, nextPrize);
 				}
 				else
 				{
@@ -428,17 +428,17 @@ namespace belviren
 		{
 			if (DataManager.Instance.dataPlayerInfo.m_Player_itemAll == 1)
 			{
-				long num = DataManager.Instance.dataPlayerInfo.m_Player_itemTime - SingletonObject<LocalDataManager>.Instance.UTCTime;
+				long ticksLeft = DataManager.Instance.dataPlayerInfo.m_Player_itemTime - SingletonObject<LocalDataManager>.Instance.UTCTime;
 				// The stored expiry and UTCTime are in ticks; dividing by 10,000,000 gives whole
 				// seconds. Example: 36,000,000,000 ticks left is 3600 s, shown as 1:00:00.
-				long num2 = num / 10000000L;
-				int hours = (int)num2 / 3600;
-				int minutes = (int)(num2 / 60L) % 60;
-				int seconds = (int)num2 % 60;
+				long secondsLeft = ticksLeft / 10000000L;
+				int hours = (int)secondsLeft / 3600;
+				int minutes = (int)(secondsLeft / 60L) % 60;
+				int seconds = (int)secondsLeft % 60;
 				this.timeLimit.text = GameDefine.getTimeHMS(hours, minutes, seconds);
 				// The label is written before this check, so on the expiring frame a zero or
 				// negative time is shown briefly before the text is replaced.
-				if (num2 <= 0L)
+				if (secondsLeft <= 0L)
 				{
 					// Expiry puts the all-boost state back to 0, the paid state, not -1, so the
 					// free offer does not come back once it has been used.
@@ -466,7 +466,7 @@ namespace belviren
 			{
 				this._playerContest[j].active = false;
 			}
-			this.InitUndergoundeRewardData();
+			this.InitUndergroundRewardData();
 			this.InitUndergroundPropertyBuffData();
 			this._choseTip.active = true;
 			this._raceBtn.SetActiveRecursively(false);
@@ -480,7 +480,7 @@ namespace belviren
 			SingletonObject<UIManager>.Instance.k_onUiUpdate += new UIManager.OnUiUpdate(this.OnUIUpdate);
 		}
 
-		private void InitUndergoundeRewardData()
+		private void InitUndergroundRewardData()
 		{
 			this._undergroundWinNum.GetComponent<UILabel>().text = DataManager.Instance.dataPlayerInfo.m_Player_underNum.ToString() + "/6";
 			this._accumulCash.GetComponent<UILabel>().text = DataManager.Instance.dataPlayerInfo.m_Player_underCash.ToString();
@@ -683,8 +683,8 @@ namespace belviren
 		private void RefreshCompetitorsData()
 		{
 			this.RefreshRankInfo();
-			int num = -1;
-			int num2 = -1;
+			int weakestIndex = -1;
+			int lowestScore = -1;
 			List<Race> competitors = this.raceMatchHelper.Competitors;
 			for (int i = 0; i < competitors.Count; i++)
 			{
@@ -715,22 +715,22 @@ namespace belviren
 					parent.transform.Find("zhuangbei_4").gameObject.active = ((competitors[i].Car.GetUpgrade(3) == 1) ? true : false);
 					// The first competitor that has a car sets the starting minimum score. Using
 					// >= means that on a tie the later competitor is chosen.
-					if (num2 == -1)
+					if (lowestScore == -1)
 					{
-						num2 = competitors[i].Car.Score;
+						lowestScore = competitors[i].Car.Score;
 					}
-					if (num2 >= competitors[i].Car.Score)
+					if (lowestScore >= competitors[i].Car.Score)
 					{
-						num2 = competitors[i].Car.Score;
-						num = i;
+						lowestScore = competitors[i].Car.Score;
+						weakestIndex = i;
 					}
 				}
 			}
-			// If no competitor has a car, num stays -1, so nothing is preselected and the choose
+			// If no competitor has a car, weakestIndex stays -1, so nothing is preselected and the choose
 			// tip stays visible.
-			if (num >= 0)
+			if (weakestIndex >= 0)
 			{
-				this.OnRefreshContest(num);
+				this.OnRefreshContest(weakestIndex);
 			}
 		}
 
@@ -791,21 +791,21 @@ namespace belviren
 		{
 			if (this.isCanUpdateTime)
 			{
-				long num = this.targetTime - SingletonObject<LocalDataManager>.Instance.UTCTime / 10000000L;
+				long secondsLeft = this.targetTime - SingletonObject<LocalDataManager>.Instance.UTCTime / 10000000L;
 				string str = string.Empty;
-				if (num > 0L)
+				if (secondsLeft > 0L)
 				{
 					// One day or more shows only whole days. Example: 200,000 s is 2 days (2 ×
 					// 86,400 = 172,800), shown as "2Day Remaining".
-					if ((int)(num / 60L / 60L / 24L) >= 1)
+					if ((int)(secondsLeft / 60L / 60L / 24L) >= 1)
 					{
-						str = (int)(num / 60L / 60L / 24L) + "Day Remaining";
+						str = (int)(secondsLeft / 60L / 60L / 24L) + "Day Remaining";
 					}
 					else
 					{
-						int hours = (int)num / 60 / 60;
-						int minutes = (int)(num / 60L) % 60;
-						int seconds = (int)num % 60;
+						int hours = (int)secondsLeft / 60 / 60;
+						int minutes = (int)(secondsLeft / 60L) % 60;
+						int seconds = (int)secondsLeft % 60;
 						str = GameDefine.getTimeHMS(hours, minutes, seconds);
 					}
 				}
