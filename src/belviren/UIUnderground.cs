@@ -190,7 +190,7 @@ namespace belviren
 			}
 			// The per-frame update is removed before leaving for the racing scene, as Hide does,
 			// so the countdowns do not keep running.
-			SingletonObject<UIManager>.Instance.k_onUiUpdate -= new UIManager.OnUiUpdate(this.OnUIUpdate);
+			SingletonObject<UIManager>.Instance.k_onUiUpdate -= this.OnUIUpdate;
 			UITop.Instance.Hide();
 			SingletonObject<GameManager>.Instance.InitRacingScene();
 		}
@@ -477,7 +477,7 @@ namespace belviren
 			this.InitMatchPlayerData();
 			// Hide and OnRacing remove this handler. Calling Show twice without either would add
 			// it twice.
-			SingletonObject<UIManager>.Instance.k_onUiUpdate += new UIManager.OnUiUpdate(this.OnUIUpdate);
+			SingletonObject<UIManager>.Instance.k_onUiUpdate += this.OnUIUpdate;
 		}
 
 		private void InitUndergroundRewardData()
@@ -662,7 +662,6 @@ namespace belviren
 			{
 				SingletonObject<UIManager>.Instance.StartCoroutine(this.MatchNewCompetitors());
 			}
-			yield break;
 		}
 
 		private void OnUIUpdate()
@@ -677,7 +676,7 @@ namespace belviren
 		public override void Hide()
 		{
 			base.Hide();
-			SingletonObject<UIManager>.Instance.k_onUiUpdate -= new UIManager.OnUiUpdate(this.OnUIUpdate);
+			SingletonObject<UIManager>.Instance.k_onUiUpdate -= this.OnUIUpdate;
 		}
 
 		private void RefreshCompetitorsData()
@@ -709,10 +708,10 @@ namespace belviren
 					parent.transform.Find("mode_underground_u1_car" + index_s).GetComponent<UISprite>().spriteName = text;
 					parent.transform.Find("mode_underground_u1_vehicle" + index_s).GetComponent<UILabel>().text = DataManager.Instance.dataVehcile.getOneVehicle(text).m_Vehicle_name;
 					parent.transform.Find("mode_underground_u1_power" + index_s).GetComponent<UILabel>().text = "[" + DataManager.Instance.dataVehcile.getOneVehicle(text).m_Vehicle_level + "]" + competitors[i].Car.Score;
-					parent.transform.Find("zhuangbei_1").gameObject.active = ((competitors[i].Car.GetUpgrade(0) == 1) ? true : false);
-					parent.transform.Find("zhuangbei_2").gameObject.active = ((competitors[i].Car.GetUpgrade(1) == 1) ? true : false);
-					parent.transform.Find("zhuangbei_3").gameObject.active = ((competitors[i].Car.GetUpgrade(2) == 1) ? true : false);
-					parent.transform.Find("zhuangbei_4").gameObject.active = ((competitors[i].Car.GetUpgrade(3) == 1) ? true : false);
+					parent.transform.Find("zhuangbei_1").gameObject.active = competitors[i].Car.GetUpgrade(0) == 1;
+					parent.transform.Find("zhuangbei_2").gameObject.active = competitors[i].Car.GetUpgrade(1) == 1;
+					parent.transform.Find("zhuangbei_3").gameObject.active = competitors[i].Car.GetUpgrade(2) == 1;
+					parent.transform.Find("zhuangbei_4").gameObject.active = competitors[i].Car.GetUpgrade(3) == 1;
 					// The first competitor that has a car sets the starting minimum score. Using
 					// >= means that on a tie the later competitor is chosen.
 					if (lowestScore == -1)
@@ -770,10 +769,10 @@ namespace belviren
 				{
 					int myRank = rankHelper.Rank;
 					int total = rankHelper.Total;
-					float rate = (float)myRank * 1f / (float)total;
+					float rate = (float)myRank / total;
 					Singleton<GameContext>.Instance.ac_underground_rank = rate;
 				}
-				this.uiPanel.transform.Find("mode_underground_underground3/Rank_n").GetComponent<UILabel>().text = rank.ToString();
+				this.uiPanel.transform.Find("mode_underground_underground3/Rank_n").GetComponent<UILabel>().text = rank;
 				this.uiPanel.transform.Find("mode_underground_underground3/RP_n").GetComponent<UILabel>().text = rankHelper.RP.ToString();
 				DataManager.Instance.dataPlayerInfo.m_Score = rankHelper.RP;
 				DataManager.Instance.dataPlayerInfo.UpdateScore();
@@ -784,7 +783,6 @@ namespace belviren
 				this.targetTime = SingletonObject<LocalDataManager>.Instance.UTCTime / 10000000L + rankHelper.TimeRemain;
 				this.isCanUpdateTime = true;
 			}
-			yield break;
 		}
 
 		private void UpdateTime()
