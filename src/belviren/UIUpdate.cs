@@ -42,17 +42,17 @@ namespace belviren
 			
 			maxLabel = uiPanel.transform.Find("Update_update_max/Update_update_max_t").gameObject;
 
-			panels[0] =	uiPanel.transform.Find("Update_update_tire").gameObject as GameObject;
-			panels[1] =	uiPanel.transform.Find("Update_update_gearbox").gameObject as GameObject;
-			panels[2] =	uiPanel.transform.Find("Update_update_nitro").gameObject as GameObject;
-			panels[3] =	uiPanel.transform.Find("Update_update_engine").gameObject as GameObject;
-			panels[4] =	uiPanel.transform.Find("Update_update_turbo").gameObject as GameObject;
+			panels[0] =	uiPanel.transform.Find("Update_update_tire").gameObject;
+			panels[1] =	uiPanel.transform.Find("Update_update_gearbox").gameObject;
+			panels[2] =	uiPanel.transform.Find("Update_update_nitro").gameObject;
+			panels[3] =	uiPanel.transform.Find("Update_update_engine").gameObject;
+			panels[4] =	uiPanel.transform.Find("Update_update_turbo").gameObject;
 			
-			button =	uiPanel.transform.Find("Update_UF").gameObject as GameObject;
-			button_f =	button.transform.Find("Update_finishnow").gameObject as GameObject;
-			button_u =	button.transform.Find("Update_upgrade").gameObject as GameObject;
+			button =	uiPanel.transform.Find("Update_UF").gameObject;
+			button_f =	button.transform.Find("Update_finishnow").gameObject;
+			button_u =	button.transform.Find("Update_upgrade").gameObject;
 			
-			videoAds = uiPanel.transform.Find("VideoAD").gameObject as GameObject;
+			videoAds = uiPanel.transform.Find("VideoAD").gameObject;
 
 			uiPanel.SetActiveRecursively (false);
 			needCash = 0;
@@ -66,16 +66,16 @@ namespace belviren
 			if( !videoAds.active )
 				return ;
 			
-			(videoAds.transform.Find("VideoAdsUpdateF").gameObject as GameObject).active = SingletonObject<UnityAdsHelper>.Instance.isReady;
-			(videoAds.transform.Find("VideoF").gameObject as GameObject).active = SingletonObject<UnityAdsHelper>.Instance.isReady;
+			videoAds.transform.Find("VideoAdsUpdateF").gameObject.active = SingletonObject<UnityAdsHelper>.Instance.isReady;
+			videoAds.transform.Find("VideoF").gameObject.active = SingletonObject<UnityAdsHelper>.Instance.isReady;
 		}
 
 		public void VideoAdsError()
 		{
 			if( !uiPanel.active )
 				return ;
-			(videoAds.transform.Find("VideoAdsUpdateF").gameObject as GameObject).active = false;
-			(videoAds.transform.Find("VideoF").gameObject as GameObject).active = false;
+			videoAds.transform.Find("VideoAdsUpdateF").gameObject.active = false;
+			videoAds.transform.Find("VideoF").gameObject.active = false;
 		}
 
 		void InitVideoState()
@@ -84,8 +84,8 @@ namespace belviren
 			// hides them once an ad becomes available.
 			if( !SingletonObject<UnityAdsHelper>.Instance.isReady )
 			{
-				(videoAds.transform.Find("VideoAdsUpdateF").gameObject as GameObject).active = true;
-				(videoAds.transform.Find("VideoF").gameObject as GameObject).active = true;
+				videoAds.transform.Find("VideoAdsUpdateF").gameObject.active = true;
+				videoAds.transform.Find("VideoF").gameObject.active = true;
 			}
 		}
 
@@ -219,7 +219,7 @@ namespace belviren
 				button.SetActiveRecursively(true);
 				button_f.SetActiveRecursively(false);
 				button_u.SetActiveRecursively(true);
-				(button.transform.Find("Update_t_UF").gameObject as GameObject).GetComponent<UILabel>().text = "Free";
+				button.transform.Find("Update_t_UF").gameObject.GetComponent<UILabel>().text = "Free";
 				Singleton<UICourse>.Instance.ShowUpgradeNitroByCashBtnCourse();
 			}
 
@@ -258,13 +258,13 @@ namespace belviren
 		/// </summary>
 		private void timeShow(int index,bool b)
 		{
-			(panels[index-1].transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_time").gameObject as GameObject).SetActiveRecursively(b);
-			TweenColor t = (panels[index-1].transform.Find("Update_bg"+GameDefine.partName[index].ToLower()).gameObject as GameObject).GetComponent<TweenColor>();
+			panels[index-1].transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_time").gameObject.SetActiveRecursively(b);
+			TweenColor t = panels[index-1].transform.Find("Update_bg"+GameDefine.partName[index].ToLower()).gameObject.GetComponent<TweenColor>();
 			if( t != null )
 			{
 				t.enabled = b;
 				if( !b )
-					(panels[index-1].transform.Find("Update_bg"+GameDefine.partName[index].ToLower()).gameObject as GameObject).GetComponent<UISprite>().color = t.from;
+					panels[index-1].transform.Find("Update_bg"+GameDefine.partName[index].ToLower()).gameObject.GetComponent<UISprite>().color = t.from;
 			}
 
 			// Hiding a timer also refreshes the car info in the top panel.
@@ -275,7 +275,7 @@ namespace belviren
 		private void setTimeShow(int index,string s_needTime)
 		{
 			
-			(panels[index-1].transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_time").Find("Update_t_Instal"+GameDefine.partName[index]+"Time").gameObject as GameObject).GetComponent<UILabel>().text = s_needTime;
+			panels[index-1].transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_time").Find("Update_t_Instal"+GameDefine.partName[index]+"Time").gameObject.GetComponent<UILabel>().text = s_needTime;
 		}
 		
 		private void refreshTimeAll()
@@ -430,41 +430,41 @@ namespace belviren
 		
 		private void setButtonCost(int cost)
 		{
-			(button.transform.Find("Update_t_UF").gameObject as GameObject).GetComponent<UILabel>().text = cost == 0?"Free":cost.ToString();
+			button.transform.Find("Update_t_UF").gameObject.GetComponent<UILabel>().text = cost == 0?"Free":cost.ToString();
 		}
 		
 		private void selectShow(int index,bool b)
 		{
-			(panels[index-1].transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_pitch_on").gameObject as GameObject).SetActiveRecursively(b);
+			panels[index-1].transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_pitch_on").gameObject.SetActiveRecursively(b);
 		}
 		
 		private void levelShow(int index,int lv)
 		{
-			GameObject tempp = panels[index-1].transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_S").gameObject as GameObject;
+			GameObject pips = panels[index-1].transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_S").gameObject;
 			// There are six pips at most. Pips above the part's level count are hidden, and all
 			// are reset to the empty sprite.
 			for( int i = 1; i <= 6; i++ )
 			{
-				(tempp.transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_S"+i).gameObject as GameObject).SetActiveRecursively(i <= lv);
-				(tempp.transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_S"+i).gameObject as GameObject).GetComponent<UISprite>().spriteName = "grade_3";
+				pips.transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_S"+i).gameObject.SetActiveRecursively(i <= lv);
+				pips.transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_S"+i).gameObject.GetComponent<UISprite>().spriteName = "grade_3";
 			}
 		}
 		
 		private void setLevelShow(int index,int lv,int color)
 		{
-			GameObject tempp = panels[index-1].transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_S").gameObject as GameObject;
+			GameObject pips = panels[index-1].transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_S").gameObject;
 			// Colour 0 is an empty pip, 1 is the level being built, and 2 is a level already
 			// owned.
 			switch (color)
 			{
 			case 0:
-				(tempp.transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_S"+lv).gameObject as GameObject).GetComponent<UISprite>().spriteName = "grade_3";
+				pips.transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_S"+lv).gameObject.GetComponent<UISprite>().spriteName = "grade_3";
 				break;
 			case 1:
-				(tempp.transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_S"+lv).gameObject as GameObject).GetComponent<UISprite>().spriteName = "grade_2";
+				pips.transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_S"+lv).gameObject.GetComponent<UISprite>().spriteName = "grade_2";
 				break;
 			case 2:
-				(tempp.transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_S"+lv).gameObject as GameObject).GetComponent<UISprite>().spriteName = "grade";
+				pips.transform.Find("Update_"+GameDefine.partName[index].ToLower()+"_S"+lv).gameObject.GetComponent<UISprite>().spriteName = "grade";
 				break;
 			default:
 				break;
@@ -512,7 +512,7 @@ namespace belviren
 		{
 			//********************************
 			//免費
-			if((button.transform.Find("Update_t_UF").gameObject as GameObject ).GetComponent<UILabel>().text == "Free" )
+			if(button.transform.Find("Update_t_UF").gameObject.GetComponent<UILabel>().text == "Free" )
 			{
 				// Moves the guide past its free-upgrade step, so Show stops forcing the free nitro
 				// upgrade.
@@ -584,12 +584,12 @@ namespace belviren
 		public void buttonF()
 		{
 			int cost = 0;
-			if((button.transform.Find("Update_t_UF").gameObject as GameObject ).GetComponent<UILabel>().text != "Free" )
+			if(button.transform.Find("Update_t_UF").gameObject.GetComponent<UILabel>().text != "Free" )
 			{
 				// The gold cost is read back from the button label, which RefreshFixNowGoldData
 				// set from the remaining seconds. The label must therefore hold either "Free" or a
 				// plain integer.
-				cost = Int32.Parse((button.transform.Find("Update_t_UF").gameObject as GameObject ).GetComponent<UILabel>().text);
+				cost = Int32.Parse(button.transform.Find("Update_t_UF").gameObject.GetComponent<UILabel>().text);
 			}
 			if( DataManager.Instance.dataPlayerInfo.costGold(cost) )
 			{
