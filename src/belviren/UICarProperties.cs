@@ -210,7 +210,7 @@ namespace belviren
             }
             // A part at full level has no next upgrade, so every row is drawn with a zero delta.
             // This clears the gain labels and glow effects.
-            if (UIUpdate.Instance.getSelectPartLevel() == true)
+            if (UIUpdate.Instance.isSelectPartMaxLevel() == true)
             {
                 //玩家已经满级的配件状态。
                 setPower_update(0);

@@ -246,7 +246,7 @@ namespace belviren
 		{
 			return m_iselectPart;
 		}
-		public bool getSelectPartLevel()
+		public bool isSelectPartMaxLevel()
 		{
 			// True when the selected part is at its maximum level.
 			return DataManager.Instance.dataCarInfo.carInfoNow.m_PartNow[m_iselectPart] >= partNumMax[m_iselectPart];
@@ -297,8 +297,8 @@ namespace belviren
 					int hh = (int)tempSec/(60*60);
 					int mm = (int)(tempSec/60)%60;
 					int ss = (int)(tempSec)%60;
-					string s_Sale = GameDefine.getTimeHMS(hh,mm,ss);
-					setTimeShow(needFinishPart,s_Sale);
+					string s_needTime = GameDefine.getTimeHMS(hh,mm,ss);
+					setTimeShow(needFinishPart,s_needTime);
 
 					// The video panel is shown only where AndroidManager reports a device higher
 					// than the check in IsHigherThan23. Elsewhere it stays as Show left it.
