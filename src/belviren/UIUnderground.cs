@@ -700,14 +700,14 @@ namespace belviren
 				{
 					// Car ids below 10 get a leading zero to match the sprite and vehicle names.
 					// Example: id 7 becomes "Vehicle_07" and id 12 becomes "Vehicle_12".
-					string text = "Vehicle_0" + competitors[i].Car.CarID;
+					string vehicleID = "Vehicle_0" + competitors[i].Car.CarID;
 					if (competitors[i].Car.CarID >= 10)
 					{
-						text = "Vehicle_" + competitors[i].Car.CarID;
+						vehicleID = "Vehicle_" + competitors[i].Car.CarID;
 					}
-					parent.transform.Find("mode_underground_u1_car" + index_s).GetComponent<UISprite>().spriteName = text;
-					parent.transform.Find("mode_underground_u1_vehicle" + index_s).GetComponent<UILabel>().text = DataManager.Instance.dataVehcile.getOneVehicle(text).m_Vehicle_name;
-					parent.transform.Find("mode_underground_u1_power" + index_s).GetComponent<UILabel>().text = "[" + DataManager.Instance.dataVehcile.getOneVehicle(text).m_Vehicle_level + "]" + competitors[i].Car.Score;
+					parent.transform.Find("mode_underground_u1_car" + index_s).GetComponent<UISprite>().spriteName = vehicleID;
+					parent.transform.Find("mode_underground_u1_vehicle" + index_s).GetComponent<UILabel>().text = DataManager.Instance.dataVehcile.getOneVehicle(vehicleID).m_Vehicle_name;
+					parent.transform.Find("mode_underground_u1_power" + index_s).GetComponent<UILabel>().text = "[" + DataManager.Instance.dataVehcile.getOneVehicle(vehicleID).m_Vehicle_level + "]" + competitors[i].Car.Score;
 					parent.transform.Find("zhuangbei_1").gameObject.active = competitors[i].Car.GetUpgrade(0) == 1;
 					parent.transform.Find("zhuangbei_2").gameObject.active = competitors[i].Car.GetUpgrade(1) == 1;
 					parent.transform.Find("zhuangbei_3").gameObject.active = competitors[i].Car.GetUpgrade(2) == 1;
