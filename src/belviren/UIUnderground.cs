@@ -28,7 +28,7 @@ namespace belviren
 
 		private GameObject _undergroundWinNum;
 
-		private GameObject _choseTip;
+		private GameObject _chooseTip;
 
 		private GameObject _raceBtn;
 
@@ -84,7 +84,7 @@ namespace belviren
 			this._accumulCash = panel.transform.Find("mode_underground_underground3/mode_underground_u3_cash_n1").gameObject;
 			this._nextRaceCash = panel.transform.Find("mode_underground_underground3/mode_underground_u3_cash_n2").gameObject;
 			this._undergroundWinNum = panel.transform.Find("mode_underground_underground3/mode_underground_win_number").gameObject;
-			this._choseTip = panel.transform.Find("choose_n").gameObject;
+			this._chooseTip = panel.transform.Find("choose_n").gameObject;
 			this.timeLimit = panel.transform.Find("mode_underground_underground2/mode_underground_u2_05/mode_underground_u2_limits").GetComponent<UILabel>();
 			// The panel starts hidden, and Show turns it on.
 			this.uiPanel.SetActiveRecursively(false);
@@ -162,7 +162,7 @@ namespace belviren
 					UISprite component = this._playerContest[this.competitorIndex].transform.parent.Find("mode_underground_u1_bt" + (this.competitorIndex + 1).ToString()).GetComponent<UISprite>();
 					component.spriteName = "b_u1bg";
 				}
-				this._choseTip.active = true;
+				this._chooseTip.active = true;
 				this._raceBtn.SetActiveRecursively(false);
 				this.competitorIndex = -1;
 				// Loading indicators appear in all three slots until MatchNewCompetitors finishes
@@ -246,7 +246,7 @@ namespace belviren
 			{
 				return;
 			}
-			this._choseTip.active = false;
+			this._chooseTip.active = false;
 			if (!this._raceBtn.active)
 			{
 				this._raceBtn.SetActiveRecursively(true);
@@ -468,7 +468,7 @@ namespace belviren
 			}
 			this.InitUndergroundRewardData();
 			this.InitUndergroundPropertyBuffData();
-			this._choseTip.active = true;
+			this._chooseTip.active = true;
 			this._raceBtn.SetActiveRecursively(false);
 			// -1 means no competitor is selected. OnRefresh checks this before clearing a
 			// highlight.
