@@ -28,7 +28,7 @@ namespace belviren
 
 		private GameObject _undergroundWinNum;
 
-		private GameObject _choseTip;
+		private GameObject _chooseTip;
 
 		private GameObject _raceBtn;
 
@@ -84,7 +84,7 @@ namespace belviren
 			this._accumulCash = panel.transform.Find("mode_underground_underground3/mode_underground_u3_cash_n1").gameObject;
 			this._nextRaceCash = panel.transform.Find("mode_underground_underground3/mode_underground_u3_cash_n2").gameObject;
 			this._undergroundWinNum = panel.transform.Find("mode_underground_underground3/mode_underground_win_number").gameObject;
-			this._choseTip = panel.transform.Find("choose_n").gameObject;
+			this._chooseTip = panel.transform.Find("choose_n").gameObject;
 			this.timeLimit = panel.transform.Find("mode_underground_underground2/mode_underground_u2_05/mode_underground_u2_limits").GetComponent<UILabel>();
 			// The panel starts hidden, and Show turns it on.
 			this.uiPanel.SetActiveRecursively(false);
@@ -125,8 +125,8 @@ namespace belviren
 				// as the next prize.
 				if (DataManager.Instance.dataPlayerInfo.m_Player_underNum <= 5)
 				{
-					int undergroundWinState = DataManager.Instance.dataModeUnderground.getCash(DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_level, DataManager.Instance.dataPlayerInfo.m_Player_underNum);
-					UIPrompt.Instance.ShowBankTip(DataManager.Instance.dataPlayerInfo.m_Player_underCash, undergroundWinState);
+					int nextPrize = DataManager.Instance.dataModeUnderground.getCash(DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_level, DataManager.Instance.dataPlayerInfo.m_Player_underNum);
+					UIPrompt.Instance.ShowBankTip(DataManager.Instance.dataPlayerInfo.m_Player_underCash, nextPrize);
 				}
 				else
 				{
@@ -162,7 +162,7 @@ namespace belviren
 					UISprite component = this._playerContest[this.competitorIndex].transform.parent.Find("mode_underground_u1_bt" + (this.competitorIndex + 1).ToString()).GetComponent<UISprite>();
 					component.spriteName = "b_u1bg";
 				}
-				this._choseTip.active = true;
+				this._chooseTip.active = true;
 				this._raceBtn.SetActiveRecursively(false);
 				this.competitorIndex = -1;
 				// Loading indicators appear in all three slots until MatchNewCompetitors finishes
@@ -190,7 +190,7 @@ namespace belviren
 			}
 			// The per-frame update is removed before leaving for the racing scene, as Hide does,
 			// so the countdowns do not keep running.
-			SingletonObject<UIManager>.Instance.k_onUiUpdate -= new UIManager.OnUiUpdate(this.OnUIUpdate);
+			SingletonObject<UIManager>.Instance.k_onUiUpdate -= this.OnUIUpdate;
 			UITop.Instance.Hide();
 			SingletonObject<GameManager>.Instance.InitRacingScene();
 		}
@@ -246,7 +246,7 @@ namespace belviren
 			{
 				return;
 			}
-			this._choseTip.active = false;
+			this._chooseTip.active = false;
 			if (!this._raceBtn.active)
 			{
 				this._raceBtn.SetActiveRecursively(true);
@@ -428,17 +428,17 @@ namespace belviren
 		{
 			if (DataManager.Instance.dataPlayerInfo.m_Player_itemAll == 1)
 			{
-				long num = DataManager.Instance.dataPlayerInfo.m_Player_itemTime - SingletonObject<LocalDataManager>.Instance.UTCTime;
+				long ticksLeft = DataManager.Instance.dataPlayerInfo.m_Player_itemTime - SingletonObject<LocalDataManager>.Instance.UTCTime;
 				// The stored expiry and UTCTime are in ticks; dividing by 10,000,000 gives whole
 				// seconds. Example: 36,000,000,000 ticks left is 3600 s, shown as 1:00:00.
-				long num2 = num / 10000000L;
-				int hours = (int)num2 / 3600;
-				int minutes = (int)(num2 / 60L) % 60;
-				int seconds = (int)num2 % 60;
+				long secondsLeft = ticksLeft / 10000000L;
+				int hours = (int)secondsLeft / 3600;
+				int minutes = (int)(secondsLeft / 60L) % 60;
+				int seconds = (int)secondsLeft % 60;
 				this.timeLimit.text = GameDefine.getTimeHMS(hours, minutes, seconds);
 				// The label is written before this check, so on the expiring frame a zero or
 				// negative time is shown briefly before the text is replaced.
-				if (num2 <= 0L)
+				if (secondsLeft <= 0L)
 				{
 					// Expiry puts the all-boost state back to 0, the paid state, not -1, so the
 					// free offer does not come back once it has been used.
@@ -466,9 +466,9 @@ namespace belviren
 			{
 				this._playerContest[j].active = false;
 			}
-			this.InitUndergoundeRewardData();
+			this.InitUndergroundRewardData();
 			this.InitUndergroundPropertyBuffData();
-			this._choseTip.active = true;
+			this._chooseTip.active = true;
 			this._raceBtn.SetActiveRecursively(false);
 			// -1 means no competitor is selected. OnRefresh checks this before clearing a
 			// highlight.
@@ -477,10 +477,10 @@ namespace belviren
 			this.InitMatchPlayerData();
 			// Hide and OnRacing remove this handler. Calling Show twice without either would add
 			// it twice.
-			SingletonObject<UIManager>.Instance.k_onUiUpdate += new UIManager.OnUiUpdate(this.OnUIUpdate);
+			SingletonObject<UIManager>.Instance.k_onUiUpdate += this.OnUIUpdate;
 		}
 
-		private void InitUndergoundeRewardData()
+		private void InitUndergroundRewardData()
 		{
 			this._undergroundWinNum.GetComponent<UILabel>().text = DataManager.Instance.dataPlayerInfo.m_Player_underNum.ToString() + "/6";
 			this._accumulCash.GetComponent<UILabel>().text = DataManager.Instance.dataPlayerInfo.m_Player_underCash.ToString();
@@ -662,7 +662,6 @@ namespace belviren
 			{
 				SingletonObject<UIManager>.Instance.StartCoroutine(this.MatchNewCompetitors());
 			}
-			yield break;
 		}
 
 		private void OnUIUpdate()
@@ -677,14 +676,14 @@ namespace belviren
 		public override void Hide()
 		{
 			base.Hide();
-			SingletonObject<UIManager>.Instance.k_onUiUpdate -= new UIManager.OnUiUpdate(this.OnUIUpdate);
+			SingletonObject<UIManager>.Instance.k_onUiUpdate -= this.OnUIUpdate;
 		}
 
 		private void RefreshCompetitorsData()
 		{
 			this.RefreshRankInfo();
-			int num = -1;
-			int num2 = -1;
+			int weakestIndex = -1;
+			int lowestScore = -1;
 			List<Race> competitors = this.raceMatchHelper.Competitors;
 			for (int i = 0; i < competitors.Count; i++)
 			{
@@ -701,36 +700,36 @@ namespace belviren
 				{
 					// Car ids below 10 get a leading zero to match the sprite and vehicle names.
 					// Example: id 7 becomes "Vehicle_07" and id 12 becomes "Vehicle_12".
-					string text = "Vehicle_0" + competitors[i].Car.CarID;
+					string vehicleID = "Vehicle_0" + competitors[i].Car.CarID;
 					if (competitors[i].Car.CarID >= 10)
 					{
-						text = "Vehicle_" + competitors[i].Car.CarID;
+						vehicleID = "Vehicle_" + competitors[i].Car.CarID;
 					}
-					parent.transform.Find("mode_underground_u1_car" + index_s).GetComponent<UISprite>().spriteName = text;
-					parent.transform.Find("mode_underground_u1_vehicle" + index_s).GetComponent<UILabel>().text = DataManager.Instance.dataVehcile.getOneVehicle(text).m_Vehicle_name;
-					parent.transform.Find("mode_underground_u1_power" + index_s).GetComponent<UILabel>().text = "[" + DataManager.Instance.dataVehcile.getOneVehicle(text).m_Vehicle_level + "]" + competitors[i].Car.Score;
-					parent.transform.Find("zhuangbei_1").gameObject.active = ((competitors[i].Car.GetUpgrade(0) == 1) ? true : false);
-					parent.transform.Find("zhuangbei_2").gameObject.active = ((competitors[i].Car.GetUpgrade(1) == 1) ? true : false);
-					parent.transform.Find("zhuangbei_3").gameObject.active = ((competitors[i].Car.GetUpgrade(2) == 1) ? true : false);
-					parent.transform.Find("zhuangbei_4").gameObject.active = ((competitors[i].Car.GetUpgrade(3) == 1) ? true : false);
+					parent.transform.Find("mode_underground_u1_car" + index_s).GetComponent<UISprite>().spriteName = vehicleID;
+					parent.transform.Find("mode_underground_u1_vehicle" + index_s).GetComponent<UILabel>().text = DataManager.Instance.dataVehcile.getOneVehicle(vehicleID).m_Vehicle_name;
+					parent.transform.Find("mode_underground_u1_power" + index_s).GetComponent<UILabel>().text = "[" + DataManager.Instance.dataVehcile.getOneVehicle(vehicleID).m_Vehicle_level + "]" + competitors[i].Car.Score;
+					parent.transform.Find("zhuangbei_1").gameObject.active = competitors[i].Car.GetUpgrade(0) == 1;
+					parent.transform.Find("zhuangbei_2").gameObject.active = competitors[i].Car.GetUpgrade(1) == 1;
+					parent.transform.Find("zhuangbei_3").gameObject.active = competitors[i].Car.GetUpgrade(2) == 1;
+					parent.transform.Find("zhuangbei_4").gameObject.active = competitors[i].Car.GetUpgrade(3) == 1;
 					// The first competitor that has a car sets the starting minimum score. Using
 					// >= means that on a tie the later competitor is chosen.
-					if (num2 == -1)
+					if (lowestScore == -1)
 					{
-						num2 = competitors[i].Car.Score;
+						lowestScore = competitors[i].Car.Score;
 					}
-					if (num2 >= competitors[i].Car.Score)
+					if (lowestScore >= competitors[i].Car.Score)
 					{
-						num2 = competitors[i].Car.Score;
-						num = i;
+						lowestScore = competitors[i].Car.Score;
+						weakestIndex = i;
 					}
 				}
 			}
-			// If no competitor has a car, num stays -1, so nothing is preselected and the choose
+			// If no competitor has a car, weakestIndex stays -1, so nothing is preselected and the choose
 			// tip stays visible.
-			if (num >= 0)
+			if (weakestIndex >= 0)
 			{
-				this.OnRefreshContest(num);
+				this.OnRefreshContest(weakestIndex);
 			}
 		}
 
@@ -770,10 +769,10 @@ namespace belviren
 				{
 					int myRank = rankHelper.Rank;
 					int total = rankHelper.Total;
-					float rate = (float)myRank * 1f / (float)total;
+					float rate = (float)myRank / total;
 					Singleton<GameContext>.Instance.ac_underground_rank = rate;
 				}
-				this.uiPanel.transform.Find("mode_underground_underground3/Rank_n").GetComponent<UILabel>().text = rank.ToString();
+				this.uiPanel.transform.Find("mode_underground_underground3/Rank_n").GetComponent<UILabel>().text = rank;
 				this.uiPanel.transform.Find("mode_underground_underground3/RP_n").GetComponent<UILabel>().text = rankHelper.RP.ToString();
 				DataManager.Instance.dataPlayerInfo.m_Score = rankHelper.RP;
 				DataManager.Instance.dataPlayerInfo.UpdateScore();
@@ -784,28 +783,27 @@ namespace belviren
 				this.targetTime = SingletonObject<LocalDataManager>.Instance.UTCTime / 10000000L + rankHelper.TimeRemain;
 				this.isCanUpdateTime = true;
 			}
-			yield break;
 		}
 
 		private void UpdateTime()
 		{
 			if (this.isCanUpdateTime)
 			{
-				long num = this.targetTime - SingletonObject<LocalDataManager>.Instance.UTCTime / 10000000L;
+				long secondsLeft = this.targetTime - SingletonObject<LocalDataManager>.Instance.UTCTime / 10000000L;
 				string str = string.Empty;
-				if (num > 0L)
+				if (secondsLeft > 0L)
 				{
 					// One day or more shows only whole days. Example: 200,000 s is 2 days (2 ×
 					// 86,400 = 172,800), shown as "2Day Remaining".
-					if ((int)(num / 60L / 60L / 24L) >= 1)
+					if ((int)(secondsLeft / 60L / 60L / 24L) >= 1)
 					{
-						str = (int)(num / 60L / 60L / 24L) + "Day Remaining";
+						str = (int)(secondsLeft / 60L / 60L / 24L) + "Day Remaining";
 					}
 					else
 					{
-						int hours = (int)num / 60 / 60;
-						int minutes = (int)(num / 60L) % 60;
-						int seconds = (int)num % 60;
+						int hours = (int)secondsLeft / 60 / 60;
+						int minutes = (int)(secondsLeft / 60L) % 60;
+						int seconds = (int)secondsLeft % 60;
 						str = GameDefine.getTimeHMS(hours, minutes, seconds);
 					}
 				}
