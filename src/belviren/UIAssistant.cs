@@ -8,8 +8,8 @@ namespace belviren
         private GameObject _assistantSelect;
         private GameObject _mechanic;
         private GameObject _agent;
-        private UILabel _enginDamageProcess;
-        private UISprite _enginDamageSilder;
+        private UILabel _engineDamageProcess;
+        private UISprite _engineDamageSlider;
         private UILabel _assistantFinishWaitTime;
         private UILabel _mechanicFixUsedCash;
         private GameObject[] _agentGold = new GameObject[3];
@@ -37,8 +37,8 @@ namespace belviren
             _mechanic = panel.transform.Find("mode_assistant_mechanic").gameObject;
             _agent = panel.transform.Find("mode_assistant_agent").gameObject;
             _assistantFinishWaitTime = _mechanic.transform.Find("FixTimeContainer/Fixtime").GetComponent<UILabel>();
-            _enginDamageProcess = _mechanic.transform.Find("mode_assistant_e90").GetComponent<UILabel>();
-            _enginDamageSilder = _mechanic.transform.Find("mode_assistant_mechanic_pr").GetComponent<UISprite>();
+            _engineDamageProcess = _mechanic.transform.Find("mode_assistant_e90").GetComponent<UILabel>();
+            _engineDamageSlider = _mechanic.transform.Find("mode_assistant_mechanic_pr").GetComponent<UISprite>();
             _assistantSelect = panel.transform.Find("mode_assistant_assistart").gameObject;
             _mechanicFixUsedCash = _mechanic.transform.Find("FixWayContainer/mode_assistant_mechanic_cash/mode_assistant_mechanic_cash_t").GetComponent<UILabel>();
             _agentGold[0] = _agent.transform.Find("mode_assistant_agent_gold1").gameObject;
@@ -139,14 +139,14 @@ namespace belviren
                         DataManager.Instance.dataCarInfo.UpdateCarDamageInfo(0, car.m_Vehicle_ID);
                         fixWayContainer.SetActiveRecursively(false);
                         fixTimeContainer.SetActiveRecursively(false);
-                        _enginDamageProcess.text = car.m_Damage.ToString() + "%";
-                        _enginDamageSilder.fillAmount = car.m_Damage / 100f;
+                        _engineDamageProcess.text = car.m_Damage.ToString() + "%";
+                        _engineDamageSlider.fillAmount = car.m_Damage / 100f;
                         UITop.Instance.InitDamageInfo();
                     }
                     else
                     {
                         // Only the stored finish time moves earlier; the damage stays until the
-                        // countdown in RefeshEngineFixTime or this method reaches zero and clears
+                        // countdown in RefreshEngineFixTime or this method reaches zero and clears
                         // it.
                         car.m_Damage_time = car.m_Damage_time - 6000000000L;
                         DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdata(car.m_Damage_time,
@@ -182,13 +182,13 @@ namespace belviren
                     OnOpenAgentPanel();
                     break;
                 case "mode_assistant_agent_gold1_bt":
-                    this.OnRaisePrizeRewarf(1, 1);
+                    this.OnRaisePrizeReward(1, 1);
                     break;
                 case "mode_assistant_agent_gold2_bt":
-                    this.OnRaisePrizeRewarf(2, 5);
+                    this.OnRaisePrizeReward(2, 5);
                     break;
                 case "mode_assistant_agent_gold3_bt":
-                    this.OnRaisePrizeRewarf(3, 15);
+                    this.OnRaisePrizeReward(3, 15);
                     break;
                 case "mode_assistant_mechanic_gold_bt":
                     OnFixEngineByGold(type: 0);
@@ -216,10 +216,10 @@ namespace belviren
             _assistantSelect.SetActiveRecursively(false);
             _mechanic.SetActiveRecursively(true);
 
-            _enginDamageProcess.text = car.m_Damage.ToString("f1") + "%";
-            _enginDamageSilder.fillAmount = (car.m_Damage/100f);
+            _engineDamageProcess.text = car.m_Damage.ToString("f1") + "%";
+            _engineDamageSlider.fillAmount = (car.m_Damage/100f);
 
-            // With a repair timer running, neither container is set here; RefeshEngineFixTime
+            // With a repair timer running, neither container is set here; RefreshEngineFixTime
             // shows the countdown on the next UI update.
             if (car.m_Damage_time == 0)
             {
@@ -297,7 +297,7 @@ namespace belviren
             }
         }
 
-        private void OnRaisePrizeRewarf(int agentType, int racingCount)
+        private void OnRaisePrizeReward(int agentType, int racingCount)
         {
             // Only one agent can be active at a time. While one is hired, the buttons are hidden
             // and this does nothing.
@@ -385,7 +385,7 @@ namespace belviren
                 {
                     // type 0 is "repair at once" from the fix-way view and charges the immediate
                     // gold price. type 1 is "FixNow" during a running timer and charges the
-                    // cooldown cost that RefeshEngineFixTime writes every update.
+                    // cooldown cost that RefreshEngineFixTime writes every update.
                     cost = int.Parse(this.fixImmedGold.text);
                 }
                 else
@@ -469,8 +469,8 @@ namespace belviren
             float m_Hour = m/60f;
             _assistantFinishWaitTime.text = "Finish in " + m_Hour.ToString() + "min";
             _mechanicFixUsedCash.text = oneDamage.cash.ToString();
-            _enginDamageProcess.text = car.m_Damage.ToString() + "%";
-            _enginDamageSilder.fillAmount = car.m_Damage/100f;
+            _engineDamageProcess.text = car.m_Damage.ToString() + "%";
+            _engineDamageSlider.fillAmount = car.m_Damage/100f;
         }
 
         public override void Hide()
@@ -479,7 +479,7 @@ namespace belviren
             SingletonObject<UIManager>.Instance.remove_k_onUiUpdate(updateUI);
         }
 
-        private void RefeshEngineFixTime()
+        private void RefreshEngineFixTime()
         {
             var car = DataManager.Instance.dataCarInfo.getOneCar(
                 DataManager.Instance.dataPlayerInfo.m_Car_ID_Select);
@@ -538,8 +538,8 @@ namespace belviren
 
                     fixWayContainer.SetActiveRecursively(false);
                     fixTimeContainer.SetActiveRecursively(false);
-                    _enginDamageProcess.text = car.m_Damage.ToString() + "%";
-                    _enginDamageSilder.fillAmount = car.m_Damage / 100f;
+                    _engineDamageProcess.text = car.m_Damage.ToString() + "%";
+                    _engineDamageSlider.fillAmount = car.m_Damage / 100f;
                     UITop.Instance.InitDamageInfo();
                     this.videoAds.SetActiveRecursively(false);
                 }
@@ -548,7 +548,7 @@ namespace belviren
 
         public void updateUI()
         {
-            RefeshEngineFixTime();
+            RefreshEngineFixTime();
         }
     }
 }
