@@ -239,11 +239,10 @@ namespace belviren
                     // supplies the wait in seconds, the cash price and the immediate gold price.
                     var oneDamage = DataManager.Instance.dataDamage.getInfo(car.m_Vehicle.m_Vehicle_level,
                                                                             car.m_Damage);
-                    int m = oneDamage.time;
                     // The table time is in seconds, so it is divided by 60 to show minutes. For
                     // example, 90 s is shown as "1.5min".
-                    float m_Hour = m/60f;
-                    fixWayContainer.transform.Find("mode_assistant_finishTime").GetComponent<UILabel>().text = "Finish in " + m_Hour.ToString() + "min";
+                    float minutes = oneDamage.time/60f;
+                    fixWayContainer.transform.Find("mode_assistant_finishTime").GetComponent<UILabel>().text = "Finish in " + minutes.ToString() + "min";
                     _mechanicFixUsedCash.text = oneDamage.cash.ToString();
                     fixImmedGold.text = oneDamage.gold.ToString();
                 }
@@ -465,9 +464,8 @@ namespace belviren
 
             // Same minute conversion as in OnOpenMechanicPanel. This writes the finish label
             // inside the timer container, not the fix-way one.
-            int m = oneDamage.time;
-            float m_Hour = m/60f;
-            _assistantFinishWaitTime.text = "Finish in " + m_Hour.ToString() + "min";
+            float minutes = oneDamage.time/60f;
+            _assistantFinishWaitTime.text = "Finish in " + minutes.ToString() + "min";
             _mechanicFixUsedCash.text = oneDamage.cash.ToString();
             _engineDamageProcess.text = car.m_Damage.ToString() + "%";
             _engineDamageSlider.fillAmount = car.m_Damage/100f;
