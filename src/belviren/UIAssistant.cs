@@ -130,8 +130,8 @@ namespace belviren
                     // UTCTime and m_Damage_time are in 100 ns ticks, so 6000000000 ticks is 600
                     // seconds: each finished video takes ten minutes off the repair. If less than
                     // that is left, the repair completes now instead of storing a negative time.
-                    long l = car.m_Damage_time - SingletonObject<LocalDataManager>.Instance.UTCTime - 6000000000L;
-                    if (l <= 0)
+                    long remaining = car.m_Damage_time - SingletonObject<LocalDataManager>.Instance.UTCTime - 6000000000L;
+                    if (remaining <= 0)
                     {
                         videoAds.SetActiveRecursively(false);
                         car.m_Damage_time = 0;
