@@ -8,7 +8,7 @@ namespace belviren
 	/// </summary>
 	public class UICarDealer : UIBase<UICarDealer>
 	{
-		private string[] ss = { "D", "C", "B", "A", "S", "L" };
+		private string[] carLevels = { "D", "C", "B", "A", "S", "L" };
 		private string[] buttonStr = { "", "", "buy", "own", "started" };
 		private GameObject panel1;
 		private GameObject panel2;
@@ -32,9 +32,9 @@ namespace belviren
 			this.panel2 = this.uiPanel.transform.Find("CarDealer_CarDealer_02").gameObject;
 			this.panel3 = this.uiPanel.transform.Find("CarDealer_CarDealer_03").gameObject;
 			this.carLevelSelectBtnDic.Clear();
-			for (int i = 0; i < this.ss.Length; i++)
+			for (int i = 0; i < this.carLevels.Length; i++)
 			{
-				this.carLevelSelectBtnDic.Add(this.ss[i], this.panel1.transform.Find("CarDealer_CarDealer_" + this.ss[i]).gameObject);
+				this.carLevelSelectBtnDic.Add(this.carLevels[i], this.panel1.transform.Find("CarDealer_CarDealer_" + this.carLevels[i]).gameObject);
 			}
 			this.carSeceltBtnDic.Clear();
 			for (int i = 1; i <= 4; i++)
@@ -107,24 +107,24 @@ namespace belviren
 			}
 		}
 		/// <summary>
-		/// If m_carLevel is not in ss, num stays 0 and the next class is ss[1], not ss[0].
+		/// If m_carLevel is not in carLevels, num stays 0 and the next class is carLevels[1], not carLevels[0].
 		/// </summary>
 		private void CarLevelSelectNext()
 		{
 			int num = 0;
-			for (int i = 0; i < this.ss.Length; i++)
+			for (int i = 0; i < this.carLevels.Length; i++)
 			{
-				if (this.ss[i] == this.m_carLevel)
+				if (this.carLevels[i] == this.m_carLevel)
 				{
 					num = i;
 				}
 			}
 			num++;
-			if (num >= this.ss.Length)
+			if (num >= this.carLevels.Length)
 			{
 				num = 0;
 			}
-			this.CarLevelSelect(this.ss[num]);
+			this.CarLevelSelect(this.carLevels[num]);
 		}
 		/// <summary>
 		/// Wraps from the first class to the last. An unknown m_carLevel is treated as index 0, so
@@ -133,9 +133,9 @@ namespace belviren
 		private void CarLevelSelectPrivious()
 		{
 			int num = 0;
-			for (int i = 0; i < this.ss.Length; i++)
+			for (int i = 0; i < this.carLevels.Length; i++)
 			{
-				if (this.ss[i] == this.m_carLevel)
+				if (this.carLevels[i] == this.m_carLevel)
 				{
 					num = i;
 				}
@@ -143,9 +143,9 @@ namespace belviren
 			num--;
 			if (num < 0)
 			{
-				num = this.ss.Length - 1;
+				num = this.carLevels.Length - 1;
 			}
-			this.CarLevelSelect(this.ss[num]);
+			this.CarLevelSelect(this.carLevels[num]);
 		}
 		/// <summary>
 		/// Closing the screen puts the garage model and the top panel back to the car actually in
@@ -256,20 +256,20 @@ namespace belviren
 		}
 		public void InitCarLevelBtnState()
 		{
-			for (int i = 0; i < this.ss.Length; i++)
+			for (int i = 0; i < this.carLevels.Length; i++)
 			{
 				// Resets every class tab to its unselected look before CarLevelSelect highlights
 				// one. Tab "L" swaps between two label objects instead of replaying a tween.
-				this.carLevelSelectBtnDic[this.ss[i]].transform.Find("CarDealer_CarDealer_" + this.ss[i] + "_B02").gameObject.active = false;
-				this.carLevelSelectBtnDic[this.ss[i]].transform.Find("CarDealer_CarDealer_" + this.ss[i] + "New").gameObject.SetActiveRecursively(false);
-				if (this.ss[i] != "L")
+				this.carLevelSelectBtnDic[this.carLevels[i]].transform.Find("CarDealer_CarDealer_" + this.carLevels[i] + "_B02").gameObject.active = false;
+				this.carLevelSelectBtnDic[this.carLevels[i]].transform.Find("CarDealer_CarDealer_" + this.carLevels[i] + "New").gameObject.SetActiveRecursively(false);
+				if (this.carLevels[i] != "L")
 				{
-					this.carLevelSelectBtnDic[this.ss[i]].transform.Find("LevelLabel").GetComponent<UITweener>().ResetToBeginning();
+					this.carLevelSelectBtnDic[this.carLevels[i]].transform.Find("LevelLabel").GetComponent<UITweener>().ResetToBeginning();
 				}
 				else
 				{
-					this.carLevelSelectBtnDic[this.ss[i]].transform.Find("LevelLabel2").gameObject.active = true;
-					this.carLevelSelectBtnDic[this.ss[i]].transform.Find("LevelLabel").gameObject.active = false;
+					this.carLevelSelectBtnDic[this.carLevels[i]].transform.Find("LevelLabel2").gameObject.active = true;
+					this.carLevelSelectBtnDic[this.carLevels[i]].transform.Find("LevelLabel").gameObject.active = false;
 				}
 			}
 		}
