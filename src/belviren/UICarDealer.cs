@@ -102,7 +102,7 @@ namespace belviren
 				this.CarLevelSelectNext();
 				break;
 			case "CarDealer_card_sign_L":
-				this.CarLevelSelectPrivious();
+				this.CarLevelSelectPrevious();
 				break;
 			}
 		}
@@ -130,7 +130,7 @@ namespace belviren
 		/// Wraps from the first class to the last. An unknown m_carLevel is treated as index 0, so
 		/// it also lands on the last class.
 		/// </summary>
-		private void CarLevelSelectPrivious()
+		private void CarLevelSelectPrevious()
 		{
 			int num = 0;
 			for (int i = 0; i < this.carLevels.Length; i++)
