@@ -56,8 +56,7 @@ namespace belviren
 		}
 		public override void HandleAction(NGUIClick uiEvent)
 		{
-			string name = uiEvent.gameObject.name;
-			switch (name)
+			switch (uiEvent.gameObject.name)
 			{
 			case "CarDealer_CarDealer_A_B":
 				this.CarLevelSelect("A");
