@@ -404,7 +404,7 @@ namespace belviren
 				}
 				else
 				{
-					Singleton<UIShop>.Instance.Show(1);
+					Singleton<UIShop>.Instance.Show((int)UIShop.Category.Cash);
 					DataManager.Instance.SetCashPurchaseStateInWait(PurchaseCashReason.BuyCar);
 				}
 			}
@@ -425,7 +425,7 @@ namespace belviren
 			}
 			else
 			{
-				Singleton<UIShop>.Instance.Show(0);
+				Singleton<UIShop>.Instance.Show((int)UIShop.Category.Gold);
 				DataManager.Instance.SetGoldPurchaseStateInWait(UseGoldReason.BuyCar);
 			}
 		}
