@@ -55,8 +55,8 @@ namespace belviren
         /// <summary>
         /// 展示选定车辆的所有信息
         /// </summary>
-        /// <param name="selectCatID"></param>
-        public void ShowSelectCarInfo(string selectCatID)
+        /// <param name="selectCarID"></param>
+        public void ShowSelectCarInfo(string selectCarID)
         {
 
             // The tween replays on every selection, so switching cars animates the panel again.
@@ -71,10 +71,10 @@ namespace belviren
 
             //显示选中车辆的基本属性
 
-            DataCarInfoOne selsctCarInfo = DataManager.Instance.dataCarInfo.getOneCar(selectCatID);
+            DataCarInfoOne selectCarInfo = DataManager.Instance.dataCarInfo.getOneCar(selectCarID);
             // Each figure is clamped into its min/max range before display, so out-of-range data
             // never overflows or underfills the bars.
-            float value = selsctCarInfo.m_P;
+            float value = selectCarInfo.m_P;
 
             if (value > maxPower)
             {
@@ -94,7 +94,7 @@ namespace belviren
             panelPower.transform.Find("Car_Properties_power_red").gameObject.active=false;
             panelPower.transform.Find("Car_Properties_power_a").gameObject.active=false;
 
-            value = selsctCarInfo.m_M;
+            value = selectCarInfo.m_M;
             if (value > maxWeight)
             {
                 value = maxWeight;
@@ -112,7 +112,7 @@ namespace belviren
             panelWeight.transform.Find("Car_Properties_weight_red").gameObject.active=false;
             panelWeight.transform.Find("Car_Properties_weight_a").gameObject.active=false;
 
-            value = selsctCarInfo.m_S;
+            value = selectCarInfo.m_S;
             if (value > maxGrip)
             {
                 value = maxGrip;
@@ -127,7 +127,7 @@ namespace belviren
             panelGrip.transform.Find("Car_Properties_grip_red").gameObject.active=false;
             panelGrip.transform.Find("Car_Properties_grip_a").gameObject.active=false;
 
-            value = selsctCarInfo.m_C;
+            value = selectCarInfo.m_C;
             if (value > maxShiftTime)
             {
                 value = maxShiftTime;
@@ -148,7 +148,7 @@ namespace belviren
                 // Score and the "+n" label share the panel with the upgrade view. The "+n" label
                 // is hidden here so a leftover gain from an upgrade preview does not show on a
                 // dealer car.
-                int score = DataManager.Instance.dataVehcile.GetVehicleScoreByLevelUpdate(selectCatID);
+                int score = DataManager.Instance.dataVehcile.GetVehicleScoreByLevelUpdate(selectCarID);
                 //重置飘字动画，显示“分数n”
                 if (uiPanel.transform.Find("score_jia").gameObject.active)
                 {
