@@ -75,7 +75,7 @@ namespace belviren
                         DataManager.Instance.dataAchievement.UpdateRewardAchievement(item.achievementId, item.groupType);
                         // The table is rebuilt from the data after claiming so the row switches to
                         // the claimed look and the overall progress bar updates.
-                        this.RefreshAchievemnetTableData();
+                        this.RefreshAchievementTableData();
                     }
 
                     break;
@@ -188,7 +188,7 @@ namespace belviren
         }
         void InitGrid()
         {
-            this.RefreshAchievemnetTableData();
+            this.RefreshAchievementTableData();
             UIManager.Instance.StartCoroutine(this.RePositionTable());
         }
 
@@ -211,7 +211,7 @@ namespace belviren
             {"CUMULATIVE_RECEIVE_CREDIT",1},
         };
 
-        private void RefreshAchievemnetTableData()
+        private void RefreshAchievementTableData()
         {
             // Slots are filled by list position, so the group data must hold no more entries than
             // the 17 rows built in Init; a longer list runs past achItemList and throws. Rows
