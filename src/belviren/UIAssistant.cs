@@ -8,8 +8,8 @@ namespace belviren
         private GameObject _assistantSelect;
         private GameObject _mechanic;
         private GameObject _agent;
-        private UILabel _enginDamageProcess;
-        private UISprite _enginDamageSilder;
+        private UILabel _engineDamageProcess;
+        private UISprite _engineDamageSlider;
         private UILabel _assistantFinishWaitTime;
         private UILabel _mechanicFixUsedCash;
         private GameObject[] _agentGold = new GameObject[3];
@@ -37,8 +37,8 @@ namespace belviren
             _mechanic = panel.transform.Find("mode_assistant_mechanic").gameObject;
             _agent = panel.transform.Find("mode_assistant_agent").gameObject;
             _assistantFinishWaitTime = _mechanic.transform.Find("FixTimeContainer/Fixtime").GetComponent<UILabel>();
-            _enginDamageProcess = _mechanic.transform.Find("mode_assistant_e90").GetComponent<UILabel>();
-            _enginDamageSilder = _mechanic.transform.Find("mode_assistant_mechanic_pr").GetComponent<UISprite>();
+            _engineDamageProcess = _mechanic.transform.Find("mode_assistant_e90").GetComponent<UILabel>();
+            _engineDamageSlider = _mechanic.transform.Find("mode_assistant_mechanic_pr").GetComponent<UISprite>();
             _assistantSelect = panel.transform.Find("mode_assistant_assistart").gameObject;
             _mechanicFixUsedCash = _mechanic.transform.Find("FixWayContainer/mode_assistant_mechanic_cash/mode_assistant_mechanic_cash_t").GetComponent<UILabel>();
             _agentGold[0] = _agent.transform.Find("mode_assistant_agent_gold1").gameObject;
@@ -130,8 +130,8 @@ namespace belviren
                     // UTCTime and m_Damage_time are in 100 ns ticks, so 6000000000 ticks is 600
                     // seconds: each finished video takes ten minutes off the repair. If less than
                     // that is left, the repair completes now instead of storing a negative time.
-                    long l = car.m_Damage_time - SingletonObject<LocalDataManager>.Instance.UTCTime - 6000000000L;
-                    if (l <= 0)
+                    long remaining = car.m_Damage_time - SingletonObject<LocalDataManager>.Instance.UTCTime - 6000000000L;
+                    if (remaining <= 0)
                     {
                         videoAds.SetActiveRecursively(false);
                         car.m_Damage_time = 0;
@@ -139,14 +139,14 @@ namespace belviren
                         DataManager.Instance.dataCarInfo.UpdateCarDamageInfo(0, car.m_Vehicle_ID);
                         fixWayContainer.SetActiveRecursively(false);
                         fixTimeContainer.SetActiveRecursively(false);
-                        _enginDamageProcess.text = car.m_Damage.ToString() + "%";
-                        _enginDamageSilder.fillAmount = car.m_Damage / 100f;
+                        _engineDamageProcess.text = car.m_Damage.ToString() + "%";
+                        _engineDamageSlider.fillAmount = car.m_Damage / 100f;
                         UITop.Instance.InitDamageInfo();
                     }
                     else
                     {
                         // Only the stored finish time moves earlier; the damage stays until the
-                        // countdown in RefeshEngineFixTime or this method reaches zero and clears
+                        // countdown in RefreshEngineFixTime or this method reaches zero and clears
                         // it.
                         car.m_Damage_time = car.m_Damage_time - 6000000000L;
                         DataManager.Instance.dataCarInfo.DataEngineDamageFixTimeUpdate(car.m_Damage_time,
@@ -182,13 +182,13 @@ namespace belviren
                     OnOpenAgentPanel();
                     break;
                 case "mode_assistant_agent_gold1_bt":
-                    this.OnRaisePrizeRewarf(1, 1);
+                    this.OnRaisePrizeReward(1, 1);
                     break;
                 case "mode_assistant_agent_gold2_bt":
-                    this.OnRaisePrizeRewarf(2, 5);
+                    this.OnRaisePrizeReward(2, 5);
                     break;
                 case "mode_assistant_agent_gold3_bt":
-                    this.OnRaisePrizeRewarf(3, 15);
+                    this.OnRaisePrizeReward(3, 15);
                     break;
                 case "mode_assistant_mechanic_gold_bt":
                     OnFixEngineByGold(type: 0);
@@ -216,10 +216,10 @@ namespace belviren
             _assistantSelect.SetActiveRecursively(false);
             _mechanic.SetActiveRecursively(true);
 
-            _enginDamageProcess.text = car.m_Damage.ToString("f1") + "%";
-            _enginDamageSilder.fillAmount = (car.m_Damage/100f);
+            _engineDamageProcess.text = car.m_Damage.ToString("f1") + "%";
+            _engineDamageSlider.fillAmount = (car.m_Damage/100f);
 
-            // With a repair timer running, neither container is set here; RefeshEngineFixTime
+            // With a repair timer running, neither container is set here; RefreshEngineFixTime
             // shows the countdown on the next UI update.
             if (car.m_Damage_time == 0)
             {
@@ -239,11 +239,10 @@ namespace belviren
                     // supplies the wait in seconds, the cash price and the immediate gold price.
                     var oneDamage = DataManager.Instance.dataDamage.getInfo(car.m_Vehicle.m_Vehicle_level,
                                                                             car.m_Damage);
-                    int m = oneDamage.time;
                     // The table time is in seconds, so it is divided by 60 to show minutes. For
                     // example, 90 s is shown as "1.5min".
-                    float m_Hour = m/60f;
-                    fixWayContainer.transform.Find("mode_assistant_finishTime").GetComponent<UILabel>().text = "Finish in " + m_Hour.ToString() + "min";
+                    float minutes = oneDamage.time/60f;
+                    fixWayContainer.transform.Find("mode_assistant_finishTime").GetComponent<UILabel>().text = "Finish in " + minutes.ToString() + "min";
                     _mechanicFixUsedCash.text = oneDamage.cash.ToString();
                     fixImmedGold.text = oneDamage.gold.ToString();
                 }
@@ -297,7 +296,7 @@ namespace belviren
             }
         }
 
-        private void OnRaisePrizeRewarf(int agentType, int racingCount)
+        private void OnRaisePrizeReward(int agentType, int racingCount)
         {
             // Only one agent can be active at a time. While one is hired, the buttons are hidden
             // and this does nothing.
@@ -385,7 +384,7 @@ namespace belviren
                 {
                     // type 0 is "repair at once" from the fix-way view and charges the immediate
                     // gold price. type 1 is "FixNow" during a running timer and charges the
-                    // cooldown cost that RefeshEngineFixTime writes every update.
+                    // cooldown cost that RefreshEngineFixTime writes every update.
                     cost = int.Parse(this.fixImmedGold.text);
                 }
                 else
@@ -448,7 +447,7 @@ namespace belviren
             // The update hook is registered on Show and removed in Hide, so the countdown runs
             // only while this screen is open. Calling Show twice without Hide may register it
             // twice.
-            SingletonObject<UIManager>.Instance.add_k_onUiUpdate(updateUI);
+            SingletonObject<UIManager>.Instance.k_onUiUpdate += updateUI;
             _mechanic.SetActiveRecursively(false);
             _agent.SetActiveRecursively(false);
             // Each opening starts on the assistant choice, with both sub-views and the video offer
@@ -465,21 +464,20 @@ namespace belviren
 
             // Same minute conversion as in OnOpenMechanicPanel. This writes the finish label
             // inside the timer container, not the fix-way one.
-            int m = oneDamage.time;
-            float m_Hour = m/60f;
-            _assistantFinishWaitTime.text = "Finish in " + m_Hour.ToString() + "min";
+            float minutes = oneDamage.time/60f;
+            _assistantFinishWaitTime.text = "Finish in " + minutes.ToString() + "min";
             _mechanicFixUsedCash.text = oneDamage.cash.ToString();
-            _enginDamageProcess.text = car.m_Damage.ToString() + "%";
-            _enginDamageSilder.fillAmount = car.m_Damage/100f;
+            _engineDamageProcess.text = car.m_Damage.ToString() + "%";
+            _engineDamageSlider.fillAmount = car.m_Damage/100f;
         }
 
         public override void Hide()
         {
             base.Hide();
-            SingletonObject<UIManager>.Instance.remove_k_onUiUpdate(updateUI);
+            SingletonObject<UIManager>.Instance.k_onUiUpdate -= updateUI;
         }
 
-        private void RefeshEngineFixTime()
+        private void RefreshEngineFixTime()
         {
             var car = DataManager.Instance.dataCarInfo.getOneCar(
                 DataManager.Instance.dataPlayerInfo.m_Car_ID_Select);
@@ -538,8 +536,8 @@ namespace belviren
 
                     fixWayContainer.SetActiveRecursively(false);
                     fixTimeContainer.SetActiveRecursively(false);
-                    _enginDamageProcess.text = car.m_Damage.ToString() + "%";
-                    _enginDamageSilder.fillAmount = car.m_Damage / 100f;
+                    _engineDamageProcess.text = car.m_Damage.ToString() + "%";
+                    _engineDamageSlider.fillAmount = car.m_Damage / 100f;
                     UITop.Instance.InitDamageInfo();
                     this.videoAds.SetActiveRecursively(false);
                 }
@@ -548,7 +546,7 @@ namespace belviren
 
         public void updateUI()
         {
-            RefeshEngineFixTime();
+            RefreshEngineFixTime();
         }
     }
 }
