@@ -13,11 +13,9 @@ public class UIManager : SingletonObject<UIManager>
 	public delegate void OnUiUpdate();
 
 	/// <summary>
-	/// Raised once per frame. onUiUpdate is the same list under a second name.
+	/// Raised once per frame.
 	/// </summary>
-	public OnUiUpdate k_onUiUpdate;
-
-	public event OnUiUpdate onUiUpdate { add { k_onUiUpdate += value; } remove { k_onUiUpdate -= value; } }
+	public event OnUiUpdate onUiUpdate;
 
 	public MainRoot m_MainRoot;
 	public GameObject m_TopPanel, m_UpdatePanel, m_UndergroundPanel, m_RankPanel, m_AssistantPanel, m_AchievementPanel, m_ShopPanel,
@@ -43,16 +41,6 @@ public class UIManager : SingletonObject<UIManager>
 	/// upgrade page.
 	/// </summary>
 	public bool isNeedUpgrade { get { return s_needUpgrade; } set { s_needUpgrade = value; } }
-
-	public void add_k_onUiUpdate(OnUiUpdate h)
-	{
-		k_onUiUpdate += h;
-	}
-
-	public void remove_k_onUiUpdate(OnUiUpdate h)
-	{
-		k_onUiUpdate -= h;
-	}
 
 	void Start()
 	{
@@ -107,8 +95,8 @@ public class UIManager : SingletonObject<UIManager>
 
 	void Update()
 	{
-		if (k_onUiUpdate != null)
-			k_onUiUpdate();
+		if (onUiUpdate != null)
+			onUiUpdate();
 		if (Input.GetKeyDown(KeyCode.Escape) && m_ExitGamePanel != null && !UIExitGame.Instance.active)
 			UIExitGame.Instance.Show();
 	}

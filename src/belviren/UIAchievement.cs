@@ -140,7 +140,7 @@ namespace belviren
             // Update runs only through this hook, so it is subscribed while the page is shown and
             // removed in Hide; adding it without the matching removal would run it twice per frame
             // after a second Show.
-            UIManager.Instance.k_onUiUpdate += this.Update;
+            UIManager.Instance.onUiUpdate += this.Update;
             // Filling the rows and stats waits half a second after the page opens.
             Handler.Instance.HandleDelay((a) =>
             {
@@ -153,7 +153,7 @@ namespace belviren
         {
             base.Hide();
 
-            UIManager.Instance.k_onUiUpdate -= this.Update;
+            UIManager.Instance.onUiUpdate -= this.Update;
         }
 
         void InitPlayerDataInfo()

@@ -447,7 +447,7 @@ namespace belviren
             // The update hook is registered on Show and removed in Hide, so the countdown runs
             // only while this screen is open. Calling Show twice without Hide may register it
             // twice.
-            SingletonObject<UIManager>.Instance.k_onUiUpdate += updateUI;
+            SingletonObject<UIManager>.Instance.onUiUpdate += updateUI;
             _mechanic.SetActiveRecursively(false);
             _agent.SetActiveRecursively(false);
             // Each opening starts on the assistant choice, with both sub-views and the video offer
@@ -474,7 +474,7 @@ namespace belviren
         public override void Hide()
         {
             base.Hide();
-            SingletonObject<UIManager>.Instance.k_onUiUpdate -= updateUI;
+            SingletonObject<UIManager>.Instance.onUiUpdate -= updateUI;
         }
 
         private void RefreshEngineFixTime()

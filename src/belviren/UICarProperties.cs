@@ -164,7 +164,7 @@ namespace belviren
 
             // This subscription is paired with the unsubscribe in Hide. Calling Show twice without
             // Hide would register updateUI twice.
-            SingletonObject<UIManager>.Instance.k_onUiUpdate += updateUI;
+            SingletonObject<UIManager>.Instance.onUiUpdate += updateUI;
 
 
             // The upgrade preview is rebuilt each time the panel opens, so it reflects the
@@ -187,7 +187,7 @@ namespace belviren
         public override void Hide()
         {
             base.Hide();
-            SingletonObject<UIManager>.Instance.k_onUiUpdate -= updateUI;
+            SingletonObject<UIManager>.Instance.onUiUpdate -= updateUI;
         }
 
 
@@ -484,7 +484,7 @@ namespace belviren
         }
         /// <summary>
         /// This is the handler that Show and Hide attach to and detach from UIManager's
-        /// k_onUiUpdate. It does nothing here.
+        /// onUiUpdate. It does nothing here.
         /// </summary>
         public void updateUI()
         {

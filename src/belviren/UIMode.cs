@@ -831,7 +831,7 @@ namespace belviren
 
 			// The update hook added in Show must be removed here, or updateUI would keep running
 			// while the screen is hidden.
-			SingletonObject<UIManager>.Instance.remove_k_onUiUpdate(updateUI);
+			SingletonObject<UIManager>.Instance.onUiUpdate -= updateUI;
 			Singleton<UICourse>.Instance.ShowRegularModeGuid(false);
 			Singleton<UICourse>.Instance.ShowDailyModeGuid(false);
 			Singleton<UICourse>.Instance.ShowUndergroundModeGuid(false);
@@ -873,7 +873,7 @@ namespace belviren
 
 			this.SetCareerProcess(index);
 
-			SingletonObject<UIManager>.Instance.add_k_onUiUpdate(updateUI);
+			SingletonObject<UIManager>.Instance.onUiUpdate += updateUI;
 			
 			isCaUpdate = true;
 

@@ -414,7 +414,7 @@ public class UIPrompt : UIBase<UIPrompt> {
 	public void ShowMaintainTip(){
 		uiPanel.active = true;
 		Maintain.SetActiveRecursively(true);
-		SingletonObject<UIManager>.Instance.k_onUiUpdate += UpdateMaintainTime;
+		SingletonObject<UIManager>.Instance.onUiUpdate += UpdateMaintainTime;
 		// Video speed-ups are offered only when IsHigherThan23 is true; otherwise the ad section
 		// is hidden.
 		if(AndroidManager.Instance.IsHigherThan23()){
@@ -436,7 +436,7 @@ public class UIPrompt : UIBase<UIPrompt> {
 	public void HideMaintainTip(){
 		uiPanel.active = false;
 		Maintain.SetActiveRecursively(false);
-		SingletonObject<UIManager>.Instance.k_onUiUpdate -= UpdateMaintainTime;
+		SingletonObject<UIManager>.Instance.onUiUpdate -= UpdateMaintainTime;
 	}
 	
 	 /// <summary>
@@ -475,7 +475,7 @@ public class UIPrompt : UIBase<UIPrompt> {
 		promptChangeName.SetActiveRecursively(true);
 		nameText = promptChangeName.transform.Find("PlayerName").GetComponent<UILabel>();
 		nameText.text = "Racer_" + UnityEngine.Random.Range(0,1000);
-		SingletonObject<UIManager>.Instance.k_onUiUpdate += UpdateInput;
+		SingletonObject<UIManager>.Instance.onUiUpdate += UpdateInput;
 	}
 	
 	/// <summary>
@@ -491,7 +491,7 @@ public class UIPrompt : UIBase<UIPrompt> {
 			SingletonObject<ServerManager>.Instance.UpdataPlayerNameToServer();
 		}
 		Singleton<UIMode>.Instance.OnMatchePlayersAndConnectStateTest();
-		SingletonObject<UIManager>.Instance.k_onUiUpdate -= UpdateInput;
+		SingletonObject<UIManager>.Instance.onUiUpdate -= UpdateInput;
 	}
 	
 	

@@ -93,7 +93,7 @@ namespace belviren
             RefreshRanks();
             // Paired with the unsubscribe in Hide; showing twice without hiding would subscribe
             // OnUIUpdate twice.
-            UIManager.Instance.k_onUiUpdate += OnUIUpdate;
+            UIManager.Instance.onUiUpdate += OnUIUpdate;
         }
 
         public void RefreshRanks()
@@ -106,7 +106,7 @@ namespace belviren
         {
             base.Hide();
             isCanUpdateTime = false;
-            UIManager.Instance.k_onUiUpdate -= OnUIUpdate;
+            UIManager.Instance.onUiUpdate -= OnUIUpdate;
         }
 
         /// <summary>

@@ -339,7 +339,7 @@ namespace belviren
         public override void Hide()
         {
             base.Hide();
-            UIManager.Instance.k_onUiUpdate -= this.UIUpdate;
+            UIManager.Instance.onUiUpdate -= this.UIUpdate;
             // The feature view hidden in Show is shown again only when UIMode is active.
             if (UIMode.Instance.active)
             {
@@ -406,7 +406,7 @@ namespace belviren
             GalbevoPlatform.HideExitAds();
             // Car ownership is read before ShowContent so the right limited layout is picked.
             InitLimitTimeData();
-            UIManager.Instance.k_onUiUpdate += this.UIUpdate;
+            UIManager.Instance.onUiUpdate += this.UIUpdate;
             ShowContent(contentIndex);
         }
 

@@ -195,7 +195,7 @@ namespace belviren
 
             // Show and Hide must stay paired. Each Show adds one more handler, so without the
             // matching removal in Hide the money would step several times per update.
-            UIManager.Instance.k_onUiUpdate += updateUI;
+            UIManager.Instance.onUiUpdate += updateUI;
 
             ShowSelectCarInfo(DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle_ID);
 
@@ -247,7 +247,7 @@ namespace belviren
 
         public override void Hide()
         {
-            UIManager.Instance.k_onUiUpdate -= updateUI;
+            UIManager.Instance.onUiUpdate -= updateUI;
             base.Hide();
         }
         /*开机数字动画*/

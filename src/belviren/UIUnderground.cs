@@ -190,7 +190,7 @@ namespace belviren
 			}
 			// The per-frame update is removed before leaving for the racing scene, as Hide does,
 			// so the countdowns do not keep running.
-			SingletonObject<UIManager>.Instance.k_onUiUpdate -= this.OnUIUpdate;
+			SingletonObject<UIManager>.Instance.onUiUpdate -= this.OnUIUpdate;
 			UITop.Instance.Hide();
 			SingletonObject<GameManager>.Instance.InitRacingScene();
 		}
@@ -477,7 +477,7 @@ namespace belviren
 			this.InitMatchPlayerData();
 			// Hide and OnRacing remove this handler. Calling Show twice without either would add
 			// it twice.
-			SingletonObject<UIManager>.Instance.k_onUiUpdate += this.OnUIUpdate;
+			SingletonObject<UIManager>.Instance.onUiUpdate += this.OnUIUpdate;
 		}
 
 		private void InitUndergroundRewardData()
@@ -676,7 +676,7 @@ namespace belviren
 		public override void Hide()
 		{
 			base.Hide();
-			SingletonObject<UIManager>.Instance.k_onUiUpdate -= this.OnUIUpdate;
+			SingletonObject<UIManager>.Instance.onUiUpdate -= this.OnUIUpdate;
 		}
 
 		private void RefreshCompetitorsData()
