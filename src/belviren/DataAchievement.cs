@@ -74,7 +74,7 @@ namespace belviren{
             // Counts and flags are rebuilt on each call; condition 0 means open, 1 done but not
             // claimed, 2 claimed.
             achievementFinish = 0;
-            List<DataAchievementOne> AchievemnetInfo = new List<DataAchievementOne>();
+            List<DataAchievementOne> achievementInfo = new List<DataAchievementOne>();
 		    List<DataAchievementOne> notFinishCondition = new List<DataAchievementOne>();
             List<DataAchievementOne> finishCondition = new List<DataAchievementOne>();
 	        List<DataAchievementOne> rewardedCondition = new List<DataAchievementOne>();
@@ -113,7 +113,7 @@ namespace belviren{
 
 	            // Each group shows one entry: an unclaimed one first, then an open one, else the
 	            // group's last entry.
-	            DataAchievementOne dataAchievment = null;
+	            DataAchievementOne dataAchievement = null;
                 //必须查找满足条件的的成就
                 //优先级，完成没领取的优先级最高，当前成就的次之，所以没领取成就的
                 if (condition1 > 0)
@@ -123,7 +123,7 @@ namespace belviren{
 	                {
 	                    if (keyValuePair.Value[i].m_Condition == 1)
 	                    {
-	                        dataAchievment = keyValuePair.Value[i];
+	                        dataAchievement = keyValuePair.Value[i];
 	                    }
                     }
 	            }
@@ -133,29 +133,29 @@ namespace belviren{
 	                {
 	                    if (keyValuePair.Value[i].m_Condition == 0)
 	                    {
-	                        dataAchievment = keyValuePair.Value[i];
+	                        dataAchievement = keyValuePair.Value[i];
 	                    }
                     }
 	            }
 	            else
 	            {
                     //如果每个都完成就把数组的最后一个加进来
-	                dataAchievment = keyValuePair.Value[keyValuePair.Value.Count - 1];
+	                dataAchievement = keyValuePair.Value[keyValuePair.Value.Count - 1];
                 }
 
-	            if (dataAchievment.m_Condition == 0)
+	            if (dataAchievement.m_Condition == 0)
 	            {
-	                notFinishCondition.Add(dataAchievment);
+	                notFinishCondition.Add(dataAchievement);
 	            }
 
-	            if (dataAchievment.m_Condition == 1)
+	            if (dataAchievement.m_Condition == 1)
 	            {
-	                finishCondition.Add(dataAchievment);
+	                finishCondition.Add(dataAchievement);
 	            }
 
-	            if (dataAchievment.m_Condition == 2)
+	            if (dataAchievement.m_Condition == 2)
 	            {
-	                rewardedCondition.Add(dataAchievment);
+	                rewardedCondition.Add(dataAchievement);
 	            }
 	        }
 
@@ -165,12 +165,12 @@ namespace belviren{
 
             // The order is claimable, then open, then claimed, each sorted by ID as
             // ordinal-insensitive culture text.
-            AchievemnetInfo.AddRange(finishCondition);
-	        AchievemnetInfo.AddRange(notFinishCondition);
-	        AchievemnetInfo.AddRange(rewardedCondition);
+            achievementInfo.AddRange(finishCondition);
+	        achievementInfo.AddRange(notFinishCondition);
+	        achievementInfo.AddRange(rewardedCondition);
 
 
-            return AchievemnetInfo;
+            return achievementInfo;
 	    }
 
 	    public static int SortByAchievementID(DataAchievementOne a,DataAchievementOne b)
