@@ -80,7 +80,7 @@ public class CarMove : MonoBehaviour
         DataPlayerInfo player = data.dataPlayerInfo;
         game.m_gameInfo = new GameInfo();
         m_Course = !player.m_IsFinishCourse && player.m_CourseIndex < 8;
-        DataVehicleOne vehicle = data.dataVehcile.VehicleNow;
+        DataVehicleOne vehicle = data.dataVehicle.VehicleNow;
         CarShapeData shape = data.dataCarInfo.carInfoNow.m_carShapeData;
         CarShapeData match = null;
         m_PlayerName = player.m_Player_name;
@@ -90,7 +90,7 @@ public class CarMove : MonoBehaviour
         {
             PlayerCarDataForCourse p = game.playerDataCourseInfo;
             CompetitorCarDataForCourse c = game.competitorDataCourseInfo;
-            vehicle = data.dataVehcile.GetCourseVehicle();
+            vehicle = data.dataVehicle.GetCourseVehicle();
             shape = Shape(p.Vehicle_ID, p.Color_main, p.Hub, "Tail_01", p.License, p.License_txt);
             match = Shape(c.Vehicle_ID, c.Color_main, c.Hub, "Tail_01", c.License, c.License_txt);
             m_MatchTime = c.Time;
@@ -114,7 +114,7 @@ public class CarMove : MonoBehaviour
         else if (game.raceMode == RacingMode.Regular)
         {
             DataModeRegularOne row = game.RegularNow();
-            match = data.dataVehcile.getOneVehicle(row.m_Vehicle_id).m_carShapeData;
+            match = data.dataVehicle.getOneVehicle(row.m_Vehicle_id).m_carShapeData;
             m_MatchTime = game.m_reqularDegree == 1 ? row.m_Time_Easy : game.m_reqularDegree == 3 ? row.m_Time_Hard : row.m_Time_normal;
             m_Prize = game.m_reqularDegree == 1 ? row.m_Prize_Easy : game.m_reqularDegree == 3 ? row.m_Prize_Hard : row.m_Prize_Normal;
             m_Length = row.m_Mode_length;
@@ -127,7 +127,7 @@ public class CarMove : MonoBehaviour
         else if (game.raceMode == RacingMode.Daily)
         {
             DataModeDailyOne row = data.dataModeDaily.m_ModeDailyNow;
-            vehicle = data.dataVehcile.getOneVehicle(row.m_Vehicle_ID);
+            vehicle = data.dataVehicle.getOneVehicle(row.m_Vehicle_ID);
             shape = row.m_carShapeData;
             match = Shape(row.m_Vehicle_ID_OP, row.m_Color_Main_OP, row.m_Hub_OP, row.m_Tail_OP, row.m_License_OP, row.m_License_Text_OP);
             m_MatchTime = row.m_Time;
@@ -144,7 +144,7 @@ public class CarMove : MonoBehaviour
         }
         if (m_MatchName == null)
         {
-            m_MatchName = data.dataVehcile.getOneVehicle(match.m_Vehicle_ID).m_Vehicle_name;
+            m_MatchName = data.dataVehicle.getOneVehicle(match.m_Vehicle_ID).m_Vehicle_name;
         }
         m_PlayerCarId = shape.m_Vehicle_ID;
         m_MatchCarId = match.m_Vehicle_ID;

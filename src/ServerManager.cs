@@ -225,7 +225,7 @@ public class ServerManager : SingletonObject<ServerManager>
 						// Saving the id here means later launches skip registration.
 						PlayerPrefs.SetString ("uuid", playerUuid);
 						
-						UpdataPlayerInfoToServer ();
+						UpdatePlayerInfoToServer ();
 				}
 
 
@@ -236,14 +236,14 @@ public class ServerManager : SingletonObject<ServerManager>
     /// <summary>
     /// Packs the current car's look, parts and score into small integers for the server.
     /// </summary>
-    public void UpdataCarInfoToServer()
+    public void UpdateCarInfoToServer()
     {
         string carId = belviren.DataManager.Instance.dataPlayerInfo.m_Car_ID;
         // The whole number after "Vehicle_", so "Vehicle_03" gives 3 and "Vehicle_12" gives 12.
         int updateCarID = int.Parse(carId.Substring("Vehicle_".Length));
 
         //score
-        belviren.DataVehicleOne carScoreById = belviren.DataManager.Instance.dataVehcile.getOneVehicle(carId);
+        belviren.DataVehicleOne carScoreById = belviren.DataManager.Instance.dataVehicle.getOneVehicle(carId);
         belviren.DataCarInfoOne carInfoById = belviren.DataManager.Instance.dataCarInfo.getOneCar(carId);
         string updateLicenseText = carInfoById.m_carShapeData.m_License_text;
         int updateLicense = 0;
@@ -305,14 +305,14 @@ public class ServerManager : SingletonObject<ServerManager>
 
 		//默认车上传分数由等级决定
 		int updateScore=0; 
-		updateScore = belviren.DataManager.Instance.dataVehcile.GetVehicleScoreByLevelUpdate(carId);
+		updateScore = belviren.DataManager.Instance.dataVehicle.GetVehicleScoreByLevelUpdate(carId);
         CarInfo newCarInfo = new CarInfo(updateCarID, updateLicense, updateLicenseText, updateScore,
                                     updateCarColor, updateWheel, updateTail, upgrades);
 				
 		request.updateCar (playerUuid, newCarInfo);
     }
 
-    public void UpdataPlayerNameToServer()
+    public void UpdatePlayerNameToServer()
     {
         UserInfo loginInfo = new UserInfo(playerUuid);
         loginInfo.Name = belviren.DataManager.Instance.dataPlayerInfo.m_Player_name;
@@ -321,7 +321,7 @@ public class ServerManager : SingletonObject<ServerManager>
     /// <summary>
     /// Recomputes the score before sending, then uploads the car as well, so both go in one call.
     /// </summary>
-    public void UpdataPlayerInfoToServer()
+    public void UpdatePlayerInfoToServer()
     {
         belviren.DataPlayerInfo dataPlayerInfo = belviren.DataManager.Instance.dataPlayerInfo;
         dataPlayerInfo.UpdateScore();
@@ -334,7 +334,7 @@ public class ServerManager : SingletonObject<ServerManager>
 
 
 		request.updateUser(loginInfo);
-        UpdataCarInfoToServer();
+        UpdateCarInfoToServer();
     }
 
 	// Update is called once per frame

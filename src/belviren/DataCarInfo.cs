@@ -98,7 +98,7 @@ namespace belviren{
 		public int[] m_License;
 		public DataCarInfoOne(SqliteDataReader data){
 			m_Vehicle_ID = (string)data["Vehicle_ID"];
-			m_Vehicle = DataManager.Instance.dataVehcile.getOneVehicle(m_Vehicle_ID);
+			m_Vehicle = DataManager.Instance.dataVehicle.getOneVehicle(m_Vehicle_ID);
 			m_have = (int)data["have"];
 			m_Damage = (float)data["Damage"];
 			m_Damage_time = (long)data["Damage_time"];

@@ -14,7 +14,7 @@ namespace belviren{
 			}
 		}
 		public DataPlayerInfo dataPlayerInfo;
-		public DataVehicle dataVehcile;
+		public DataVehicle dataVehicle;
 		public DataUpgrad dataUpgrad;
 		public PartManager partManager;
 		public DataCarInfo dataCarInfo;
@@ -38,7 +38,7 @@ namespace belviren{
 			instance = this;
 			DbAccess db = new DbAccess();
 			dataPlayerInfo = new DataPlayerInfo(db);
-			dataVehcile = new DataVehicle(db);
+			dataVehicle = new DataVehicle(db);
 			dataUpgrad = new DataUpgrad(db);
 			partManager = new PartManager();
 			dataCarInfo = new DataCarInfo(db);

@@ -124,7 +124,7 @@ namespace belviren
                     // The name is saved locally either way; it is sent to the server only while a
                     // request object exists.
                     if (ServerManager.Instance.request != null)
-                        ServerManager.Instance.UpdataPlayerNameToServer();
+                        ServerManager.Instance.UpdatePlayerNameToServer();
                     // Clearing the text stops the same name from being applied and sent again on
                     // the next frames, since the keyboard object stays referenced.
                     this.nameKey.text = String.Empty;

@@ -14,7 +14,7 @@ namespace belviren
 		private GameObject panel2;
 		private GameObject panel3;
 		private Dictionary<string, GameObject> carLevelSelectBtnDic = new Dictionary<string, GameObject>();
-		private Dictionary<int, GameObject> carSeceltBtnDic = new Dictionary<int, GameObject>();
+		private Dictionary<int, GameObject> carSelectBtnDic = new Dictionary<int, GameObject>();
 		private Dictionary<int, string> carIDList = new Dictionary<int, string>();
 		private Dictionary<string, GameObject> carStateDic = new Dictionary<string, GameObject>();
 		private string m_carLevel;
@@ -36,10 +36,10 @@ namespace belviren
 			{
 				this.carLevelSelectBtnDic.Add(this.carLevels[i], this.panel1.transform.Find("CarDealer_CarDealer_" + this.carLevels[i]).gameObject);
 			}
-			this.carSeceltBtnDic.Clear();
+			this.carSelectBtnDic.Clear();
 			for (int i = 1; i <= 4; i++)
 			{
-				this.carSeceltBtnDic.Add(i, this.panel2.transform.Find("CarDealer_CarDealer_02_" + i).gameObject);
+				this.carSelectBtnDic.Add(i, this.panel2.transform.Find("CarDealer_CarDealer_02_" + i).gameObject);
 			}
 			this.carStateDic.Clear();
 			// Only buttonStr[2..4] are registered, so carStateDic has no entry for state 1.
@@ -163,14 +163,14 @@ namespace belviren
 			belviren.UICarProperties.Instance.Show();
 			belviren.UICarProperties.Instance.InitCarDealerBackgroundData();
 			// Reset to slot 1 before CarLevelSelect, because CarSelect first clears the highlight
-			// of the old m_carIndex and needs a valid key in carSeceltBtnDic.
+			// of the old m_carIndex and needs a valid key in carSelectBtnDic.
 			this.m_carIndex = 1;
-			this.CarLevelSelect(DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_level.ToString());
+			this.CarLevelSelect(DataManager.Instance.dataVehicle.VehicleNow.m_Vehicle_level.ToString());
 			// After the class tabs are rebuilt, this moves the highlight to the slot that holds
 			// the current vehicle. If no slot matches, slot 1 stays selected.
 			foreach (KeyValuePair<int, string> current in this.carIDList)
 			{
-				if (current.Value == DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_ID)
+				if (current.Value == DataManager.Instance.dataVehicle.VehicleNow.m_Vehicle_ID)
 				{
 					this.CarSelect(current.Key);
 				}
@@ -198,7 +198,7 @@ namespace belviren
 			// option and the "or" separator, leaving gold only.
 			if (t == 2)
 			{
-				DataVehicleOne oneVehicle = DataManager.Instance.dataVehcile.getOneVehicle(this.carIDList[this.m_carIndex]);
+				DataVehicleOne oneVehicle = DataManager.Instance.dataVehicle.getOneVehicle(this.carIDList[this.m_carIndex]);
 				if (oneVehicle.m_Price_cash > 0)
 				{
 					this.carStateDic[this.buttonStr[2]].transform.Find("CarDealer_CarDealer_cash").Find("CarDealer_CarDealer_cash_02").GetComponent<UILabel>().text = oneVehicle.m_Price_cash.ToString();
@@ -222,34 +222,34 @@ namespace belviren
 			switch (state)
 			{
 			case 1:
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_CarDealer_02_" + id + "02").gameObject.SetActiveRecursively(true);
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_car_equipped_0" + id).gameObject.SetActiveRecursively(false);
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_STARTED_b_0" + id).gameObject.SetActiveRecursively(false);
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_STARTED_t_0" + id).gameObject.SetActiveRecursively(false);
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_CarDealer_02_" + id + "04").gameObject.SetActiveRecursively(true);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_CarDealer_02_" + id + "02").gameObject.SetActiveRecursively(true);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_car_equipped_0" + id).gameObject.SetActiveRecursively(false);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_STARTED_b_0" + id).gameObject.SetActiveRecursively(false);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_STARTED_t_0" + id).gameObject.SetActiveRecursively(false);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_CarDealer_02_" + id + "04").gameObject.SetActiveRecursively(true);
 				break;
 			case 2:
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_CarDealer_02_" + id + "02").gameObject.SetActiveRecursively(false);
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_car_equipped_0" + id).gameObject.SetActiveRecursively(false);
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_STARTED_b_0" + id).gameObject.SetActiveRecursively(false);
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_STARTED_t_0" + id).gameObject.SetActiveRecursively(false);
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_CarDealer_02_" + id + "04").gameObject.SetActiveRecursively(true);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_CarDealer_02_" + id + "02").gameObject.SetActiveRecursively(false);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_car_equipped_0" + id).gameObject.SetActiveRecursively(false);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_STARTED_b_0" + id).gameObject.SetActiveRecursively(false);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_STARTED_t_0" + id).gameObject.SetActiveRecursively(false);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_CarDealer_02_" + id + "04").gameObject.SetActiveRecursively(true);
 				break;
 			case 3:
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_CarDealer_02_" + id + "02").gameObject.SetActiveRecursively(false);
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_car_equipped_0" + id).gameObject.SetActiveRecursively(true);
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_STARTED_b_0" + id).gameObject.SetActiveRecursively(false);
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_STARTED_t_0" + id).gameObject.SetActiveRecursively(true);
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_STARTED_t_0" + id).gameObject.GetComponent<UILabel>().text = "OWN";
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_CarDealer_02_" + id + "04").gameObject.SetActiveRecursively(false);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_CarDealer_02_" + id + "02").gameObject.SetActiveRecursively(false);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_car_equipped_0" + id).gameObject.SetActiveRecursively(true);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_STARTED_b_0" + id).gameObject.SetActiveRecursively(false);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_STARTED_t_0" + id).gameObject.SetActiveRecursively(true);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_STARTED_t_0" + id).gameObject.GetComponent<UILabel>().text = "OWN";
+				this.carSelectBtnDic[id].transform.Find("CarDealer_CarDealer_02_" + id + "04").gameObject.SetActiveRecursively(false);
 				break;
 			case 4:
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_CarDealer_02_" + id + "02").gameObject.SetActiveRecursively(false);
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_car_equipped_0" + id).gameObject.SetActiveRecursively(false);
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_STARTED_b_0" + id).gameObject.SetActiveRecursively(true);
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_STARTED_t_0" + id).gameObject.SetActiveRecursively(true);
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_STARTED_t_0" + id).gameObject.GetComponent<UILabel>().text = "STARTED";
-				this.carSeceltBtnDic[id].transform.Find("CarDealer_CarDealer_02_" + id + "04").gameObject.SetActiveRecursively(false);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_CarDealer_02_" + id + "02").gameObject.SetActiveRecursively(false);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_car_equipped_0" + id).gameObject.SetActiveRecursively(false);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_STARTED_b_0" + id).gameObject.SetActiveRecursively(true);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_STARTED_t_0" + id).gameObject.SetActiveRecursively(true);
+				this.carSelectBtnDic[id].transform.Find("CarDealer_STARTED_t_0" + id).gameObject.GetComponent<UILabel>().text = "STARTED";
+				this.carSelectBtnDic[id].transform.Find("CarDealer_CarDealer_02_" + id + "04").gameObject.SetActiveRecursively(false);
 				break;
 			}
 		}
@@ -312,18 +312,18 @@ namespace belviren
 		}
 		/// <summary>
 		/// Fills slots 1..n in the dictionary's order and hides the rest. A class with more than
-		/// four vehicles throws a KeyNotFoundException at carSeceltBtnDic[5].
+		/// four vehicles throws a KeyNotFoundException at carSelectBtnDic[5].
 		/// </summary>
 		public void CarSelectFrameInfoInit(string carLevel)
 		{
-			Dictionary<string, DataVehicleOne> vehicles = DataManager.Instance.dataVehcile.getVehicles(carLevel);
+			Dictionary<string, DataVehicleOne> vehicles = DataManager.Instance.dataVehicle.getVehicles(carLevel);
 			int num = 1;
 			// carIDList is rebuilt for each class, so its keys always match the visible slots.
 			this.carIDList.Clear();
 			foreach (KeyValuePair<string, DataVehicleOne> current in vehicles)
 			{
 				DataCarInfoOne oneCar = DataManager.Instance.dataCarInfo.getOneCar(current.Value.m_Vehicle_ID);
-				GameObject carButton = this.carSeceltBtnDic[num];
+				GameObject carButton = this.carSelectBtnDic[num];
 				carButton.SetActiveRecursively(true);
 				carButton.transform.Find("CarDealer_CarDealer_02_" + num + "04").GetComponent<UILabel>().text = current.Value.m_Score.ToString();
 				carButton.transform.Find("CarDealer_CarDealer_02_" + num + "05").GetComponent<UILabel>().text = current.Value.m_Vehicle_name;
@@ -336,7 +336,7 @@ namespace belviren
 			}
 			while (num <= 4)
 			{
-				this.carSeceltBtnDic[num].SetActiveRecursively(false);
+				this.carSelectBtnDic[num].SetActiveRecursively(false);
 				num++;
 			}
 		}
@@ -346,9 +346,9 @@ namespace belviren
 		/// </summary>
 		public void CarSelect(int index)
 		{
-			this.carSeceltBtnDic[this.m_carIndex].transform.Find("CarDealer_CarDealer_02_" + this.m_carIndex + "08").gameObject.active = false;
+			this.carSelectBtnDic[this.m_carIndex].transform.Find("CarDealer_CarDealer_02_" + this.m_carIndex + "08").gameObject.active = false;
 			this.m_carIndex = index;
-			this.carSeceltBtnDic[index].transform.Find("CarDealer_CarDealer_02_" + index + "08").gameObject.active = true;
+			this.carSelectBtnDic[index].transform.Find("CarDealer_CarDealer_02_" + index + "08").gameObject.active = true;
 			DataManager.Instance.dataPlayerInfo.m_Car_ID_Select = this.carIDList[index];
 			this.setButton(this.getCarState(this.carIDList[index]));
 			// During the course, step 12 shows the buy tip only on class D, slot 1. Steps above 12
@@ -382,7 +382,7 @@ namespace belviren
 		/// </summary>
 		public void buyCar(int d)
 		{
-			DataVehicleOne oneVehicle = DataManager.Instance.dataVehcile.getOneVehicle(this.carIDList[this.m_carIndex]);
+			DataVehicleOne oneVehicle = DataManager.Instance.dataVehicle.getOneVehicle(this.carIDList[this.m_carIndex]);
 			if (d == 1)
 			{
 				if (DataManager.Instance.dataPlayerInfo.costCash(oneVehicle.m_Price_cash))
@@ -400,7 +400,7 @@ namespace belviren
 					Singleton<FlurryLogger>.Instance.Cash_Consume("BuyCar", oneVehicle.m_Price_cash);
 					Singleton<FlurryLogger>.Instance.Vehicle_Consume(oneVehicle.m_Vehicle_ID, DataManager.Instance.dataModeCareer.m_ModeCareerNow.m_Mode_ID, "Cash");
 					this.startCar();
-					SingletonObject<ServerManager>.Instance.UpdataCarInfoToServer();
+					SingletonObject<ServerManager>.Instance.UpdateCarInfoToServer();
 				}
 				else
 				{
@@ -421,7 +421,7 @@ namespace belviren
 					DataManager.Instance.dataPlayerInfo.UpdateCourseIndex();
 				}
 				this.startCar();
-				SingletonObject<ServerManager>.Instance.UpdataCarInfoToServer();
+				SingletonObject<ServerManager>.Instance.UpdateCarInfoToServer();
 			}
 			else
 			{

@@ -36,7 +36,7 @@ namespace belviren
 		public void RefreshCarInfoData()
 		{
 			DataCarInfoOne carInfoNow = DataManager.Instance.dataCarInfo.carInfoNow;
-			DataVehicleOne vehicleNow = DataManager.Instance.dataVehcile.VehicleNow;
+			DataVehicleOne vehicleNow = DataManager.Instance.dataVehicle.VehicleNow;
 			// m_P is shown divided by 100 and rounded: 80140 gives "801".
 			this.power.text = (carInfoNow.m_P / 100f).ToString("f0");
 			this.weight.text = carInfoNow.m_M.ToString();

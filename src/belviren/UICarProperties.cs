@@ -148,7 +148,7 @@ namespace belviren
                 // Score and the "+n" label share the panel with the upgrade view. The "+n" label
                 // is hidden here so a leftover gain from an upgrade preview does not show on a
                 // dealer car.
-                int score = DataManager.Instance.dataVehcile.GetVehicleScoreByLevelUpdate(selectCarID);
+                int score = DataManager.Instance.dataVehicle.GetVehicleScoreByLevelUpdate(selectCarID);
                 //重置飘字动画，显示“分数n”
                 if (uiPanel.transform.Find("score_jia").gameObject.active)
                 {
@@ -224,7 +224,7 @@ namespace belviren
             // The lookup key is the vehicle level, the part name and the part's next level
             // (current + 1). The dictionary indexer below throws if no upgrade row exists for that
             // key.
-            car_part_level cpl = new car_part_level(DataManager.Instance.dataVehcile.getOneVehicle(DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle_ID).m_Vehicle_level, GameDefine.partName[UIUpdate.Instance.getSelectPart()], DataManager.Instance.dataCarInfo.carInfoNow.m_PartNow[UIUpdate.Instance.getSelectPart()] + 1);
+            car_part_level cpl = new car_part_level(DataManager.Instance.dataVehicle.getOneVehicle(DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle_ID).m_Vehicle_level, GameDefine.partName[UIUpdate.Instance.getSelectPart()], DataManager.Instance.dataCarInfo.carInfoNow.m_PartNow[UIUpdate.Instance.getSelectPart()] + 1);
             DataUpgradOne oneUpgrad = DataManager.Instance.dataUpgrad.upgradInfo[cpl];
             // The m_powerup order is 0 = weight, 1 = power, 2 = grip and 3 = gear, so the indices
             // here are not in display order.
@@ -240,7 +240,7 @@ namespace belviren
         {
             // The score comes from the player's current car (m_Car_ID), not from the car passed to
             // ShowSelectCarInfo.
-            int score = DataManager.Instance.dataVehcile.GetVehicleScoreByLevelUpdate(DataManager.Instance.dataPlayerInfo.m_Car_ID);
+            int score = DataManager.Instance.dataVehicle.GetVehicleScoreByLevelUpdate(DataManager.Instance.dataPlayerInfo.m_Car_ID);
 
             //重置飘字动画，显示“分数+d”----》成功升级的飘字动画部份
             if (!uiPanel.transform.Find("score_jia").gameObject.active)

@@ -239,14 +239,14 @@ namespace belviren{
 			// Parts are indexed 1 to 5 in partName, m_PartNow and m_PartTime; returns true at the
 			// first part that can be bought with cash or sped up with gold.
 			for(int i = 1;i <= 5;i++){
-                int maxLevel =  DataManager.Instance.dataUpgrad.partCount[new KeyValuePair<string,string>(DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_level,GameDefine.partName[i])];
+                int maxLevel =  DataManager.Instance.dataUpgrad.partCount[new KeyValuePair<string,string>(DataManager.Instance.dataVehicle.VehicleNow.m_Vehicle_level,GameDefine.partName[i])];
 				if(DataManager.Instance.dataCarInfo.carInfoNow.m_PartNow[i]<maxLevel){
 					// A part time of 0 means no install is in progress, so the next level is
 					// judged by its cash price.
 					if(DataManager.Instance.dataCarInfo.carInfoNow.m_PartTime[i] == 0){
 						int nLevel = DataManager.Instance.dataCarInfo.carInfoNow.m_PartNow[i]+1;
 						
-						car_part_level lev = new car_part_level(DataManager.Instance.dataVehcile.getOneVehicle(DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle_ID).m_Vehicle_level,GameDefine.partName[i],nLevel);
+						car_part_level lev = new car_part_level(DataManager.Instance.dataVehicle.getOneVehicle(DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle_ID).m_Vehicle_level,GameDefine.partName[i],nLevel);
 						DataUpgradOne dataUp = DataManager.Instance.dataUpgrad.upgradInfo[lev];
 						if(dataUp.m_Price_cash<=DataManager.Instance.dataPlayerInfo.m_Player_cash){
 							isCanUpgrade = true;

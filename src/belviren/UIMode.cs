@@ -247,12 +247,12 @@ namespace belviren
 				if(DataManager.Instance.dataCarInfo.carInfoNow.m_Damage > 90f){
 
 					//修理弹窗
-					Singleton<UIPrompt>.Instance.ShowDamageWarning(DataManager.Instance.dataCarInfo.carInfoNow.m_Damage,DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_name);
+					Singleton<UIPrompt>.Instance.ShowDamageWarning(DataManager.Instance.dataCarInfo.carInfoNow.m_Damage,DataManager.Instance.dataVehicle.VehicleNow.m_Vehicle_name);
 
 					return;
 				}
 						
-				int ticket = DataManager.Instance.dataModeUnderground.m_ModeUndergroundAll[DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_level].m_Ticket_Cash;
+				int ticket = DataManager.Instance.dataModeUnderground.m_ModeUndergroundAll[DataManager.Instance.dataVehicle.VehicleNow.m_Vehicle_level].m_Ticket_Cash;
 				// The first underground ticket is free. RefreshRacingData creates the key with
 				// value 1 when it is absent, and this branch consumes it by writing 0, so the free
 				// ticket is granted once.
@@ -260,7 +260,7 @@ namespace belviren
 				{
 					PlayerPrefs.SetInt("IsFirstUnderground",0);
 					ticket = 0;
-					Singleton<FlurryLogger>.Instance.Underground_Ticket(DataManager.Instance.dataModeCareer.m_ModeCareerNow.m_Mode_ID,DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_ID);
+					Singleton<FlurryLogger>.Instance.Underground_Ticket(DataManager.Instance.dataModeCareer.m_ModeCareerNow.m_Mode_ID,DataManager.Instance.dataVehicle.VehicleNow.m_Vehicle_ID);
 					
 				}
 				
@@ -277,7 +277,7 @@ namespace belviren
 
 						// The free ticket was logged above.
 						if(ticket > 0)
-							Singleton<FlurryLogger>.Instance.Underground_Ticket(DataManager.Instance.dataModeCareer.m_ModeCareerNow.m_Mode_ID,DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_ID);
+							Singleton<FlurryLogger>.Instance.Underground_Ticket(DataManager.Instance.dataModeCareer.m_ModeCareerNow.m_Mode_ID,DataManager.Instance.dataVehicle.VehicleNow.m_Vehicle_ID);
 
 					}
 					else
@@ -459,7 +459,7 @@ namespace belviren
 					}
 					else if(PlayerPrefs.GetInt("IsFirstUnderground") == 0)
 					{
-							m_mode_pmode[4].transform.Find("mode2_ticket_share/mode2_ticketnumber").GetComponent<UILabel>().text = DataManager.Instance.dataModeUnderground.m_ModeUndergroundAll[DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_level].m_Ticket_Cash.ToString();
+							m_mode_pmode[4].transform.Find("mode2_ticket_share/mode2_ticketnumber").GetComponent<UILabel>().text = DataManager.Instance.dataModeUnderground.m_ModeUndergroundAll[DataManager.Instance.dataVehicle.VehicleNow.m_Vehicle_level].m_Ticket_Cash.ToString();
 					}
 
 				}else{
@@ -480,7 +480,7 @@ namespace belviren
 			// display below.
 			int distance = 400;//distance
 			
-			int scoreNow = DataManager.Instance.dataVehcile.GetVehicleScoreByLevelUpdate(DataManager.Instance.dataPlayerInfo.m_Car_ID);
+			int scoreNow = DataManager.Instance.dataVehicle.GetVehicleScoreByLevelUpdate(DataManager.Instance.dataPlayerInfo.m_Car_ID);
 			
 			carLevelNeed.gameObject.active = false;
 			
@@ -519,7 +519,7 @@ namespace belviren
 				
 				string message = string.Empty;
 				
-				string vehicleLevel = DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_level;
+				string vehicleLevel = DataManager.Instance.dataVehicle.VehicleNow.m_Vehicle_level;
 				
 				string careerLevel = item.m_Mode_level;
 				
@@ -633,7 +633,7 @@ namespace belviren
 				// current vehicle level.
 				for(int i = 0;i < 6;i++)
 				{
-					cashTotal = cashTotal + DataManager.Instance.dataModeUnderground.getCash(DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_level,i);
+					cashTotal = cashTotal + DataManager.Instance.dataModeUnderground.getCash(DataManager.Instance.dataVehicle.VehicleNow.m_Vehicle_level,i);
 				}
 				
 				m_mode_pmode[4].transform.Find("mode2_prize_share").Find("mode2_prize_number").GetComponent<UILabel>().text = cashTotal.ToString();
@@ -974,7 +974,7 @@ namespace belviren
 				basescore = 177.2f;
 			}
 			
-			int scoreNow = DataManager.Instance.dataVehcile.GetVehicleScoreByLevelUpdate(DataManager.Instance.dataPlayerInfo.m_Car_ID);
+			int scoreNow = DataManager.Instance.dataVehicle.GetVehicleScoreByLevelUpdate(DataManager.Instance.dataPlayerInfo.m_Car_ID);
 			
 			float per = scoreNow / basescore;
 			
@@ -1026,7 +1026,7 @@ namespace belviren
 			if (SingletonObject<GameManager>.Instance.raceMode !=  RacingMode.Daily
 				&& DataManager.Instance.dataCarInfo.carInfoNow.m_Damage> 90f)
 			{
-				Singleton<UIPrompt>.Instance.ShowDamageWarning(DataManager.Instance.dataCarInfo.carInfoNow.m_Damage,DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_name);
+				Singleton<UIPrompt>.Instance.ShowDamageWarning(DataManager.Instance.dataCarInfo.carInfoNow.m_Damage,DataManager.Instance.dataVehicle.VehicleNow.m_Vehicle_name);
 				return;
 			}
 			

@@ -70,7 +70,7 @@ namespace belviren
 			Singleton<UITop>.Instance.ShowBackBtnIcon();
 			Transform transform = this.uiPanel.transform.Find("OnetimeOffer_OnetimeOffer_02");
 			
-			var list = DataManager.Instance.dataVehcile.m_VehicleAll.Values
+			var list = DataManager.Instance.dataVehicle.m_VehicleAll.Values
 				.Where(value => value.m_Vehicle_level == DataManager.Instance.dataModeCareer.m_ModeCareerNow.m_Mode_level)
 				.ToList();
 			// The first and last cars are the clamp bounds, so the ID order must match the order
@@ -134,7 +134,7 @@ namespace belviren
 			var rate = (shopPrice - this.goldCal) * 100 / shopPrice;
 			this.uiPanel.transform.Find("OnetimeOffer_n1").GetComponent<UILabel>().text = rate + "%OFF";
 			
-			var oneCar = DataManager.Instance.dataCarInfo.getOneCar(this.targetVehicle.m_Vehicle_ID);
+			DataCarInfoOne oneCar = DataManager.Instance.dataCarInfo.getOneCar(this.targetVehicle.m_Vehicle_ID);
 			SingletonObject<CarManager>.Instance.garageCar.RebuildGarageCar(oneCar.m_carShapeData);
 			
 			transform.Find("Car_Properties_Car_gear/Car_Properties_gear_number").GetComponent<UILabel>().text = oneCar.m_C.ToString();

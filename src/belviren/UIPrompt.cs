@@ -488,7 +488,7 @@ public class UIPrompt : UIBase<UIPrompt> {
 		DataManager.Instance.dataPlayerInfo.m_Player_name = nameText.text;
 		DataManager.Instance.dataPlayerInfo.UpdatePlayerName();
 		if(SingletonObject<ServerManager>.Instance.request != null){
-			SingletonObject<ServerManager>.Instance.UpdataPlayerNameToServer();
+			SingletonObject<ServerManager>.Instance.UpdatePlayerNameToServer();
 		}
 		Singleton<UIMode>.Instance.OnMatchePlayersAndConnectStateTest();
 		SingletonObject<UIManager>.Instance.onUiUpdate -= UpdateInput;

@@ -323,7 +323,7 @@ namespace belviren
         public void RefreshCarInfo()
         {
             //get vehcile infor
-            DataVehicleOne vehicleInfo = DataManager.Instance.dataVehcile.getOneVehicle(DataManager.Instance.dataPlayerInfo.m_Car_ID);
+            DataVehicleOne vehicleInfo = DataManager.Instance.dataVehicle.getOneVehicle(DataManager.Instance.dataPlayerInfo.m_Car_ID);
             //set vehcile name
             if (null != carName)
             {
@@ -332,7 +332,7 @@ namespace belviren
             //set vehcile score&level
             if (null != carScore)
             {
-                int score = DataManager.Instance.dataVehcile.GetVehicleScoreByLevelUpdate(vehicleInfo.m_Vehicle_ID);
+                int score = DataManager.Instance.dataVehicle.GetVehicleScoreByLevelUpdate(vehicleInfo.m_Vehicle_ID);
                 carScore.text = score.ToString();
                 // The class label is set inside the carScore check, so it assumes carLevel exists
                 // whenever carScore does.
@@ -376,7 +376,7 @@ namespace belviren
                 return;
             }
 
-            DataVehicleOne vehicleInfo = DataManager.Instance.dataVehcile.getOneVehicle(selectCarID);
+            DataVehicleOne vehicleInfo = DataManager.Instance.dataVehicle.getOneVehicle(selectCarID);
             //set vehcile name
             if (null != carName)
             {
@@ -385,7 +385,7 @@ namespace belviren
             //set vehcile score&level
             if (null != carScore)
             {
-                int score = DataManager.Instance.dataVehcile.GetVehicleScoreByLevelUpdate(vehicleInfo.m_Vehicle_ID);
+                int score = DataManager.Instance.dataVehicle.GetVehicleScoreByLevelUpdate(vehicleInfo.m_Vehicle_ID);
                 carScore.text = score.ToString();
                 carLevel.text = "CLASS " + vehicleInfo.m_Vehicle_level;
             }

@@ -125,7 +125,7 @@ namespace belviren
 				// as the next prize.
 				if (DataManager.Instance.dataPlayerInfo.m_Player_underNum <= 5)
 				{
-					int nextPrize = DataManager.Instance.dataModeUnderground.getCash(DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_level, DataManager.Instance.dataPlayerInfo.m_Player_underNum);
+					int nextPrize = DataManager.Instance.dataModeUnderground.getCash(DataManager.Instance.dataVehicle.VehicleNow.m_Vehicle_level, DataManager.Instance.dataPlayerInfo.m_Player_underNum);
 					UIPrompt.Instance.ShowBankTip(DataManager.Instance.dataPlayerInfo.m_Player_underCash, nextPrize);
 				}
 				else
@@ -488,7 +488,7 @@ namespace belviren
 			// it shows dashes.
 			if (DataManager.Instance.dataPlayerInfo.m_Player_underNum <= 5)
 			{
-				this._nextRaceCash.GetComponent<UILabel>().text = DataManager.Instance.dataModeUnderground.getCash(DataManager.Instance.dataVehcile.VehicleNow.m_Vehicle_level, DataManager.Instance.dataPlayerInfo.m_Player_underNum).ToString();
+				this._nextRaceCash.GetComponent<UILabel>().text = DataManager.Instance.dataModeUnderground.getCash(DataManager.Instance.dataVehicle.VehicleNow.m_Vehicle_level, DataManager.Instance.dataPlayerInfo.m_Player_underNum).ToString();
 			}
 			else
 			{
@@ -706,8 +706,8 @@ namespace belviren
 						vehicleID = "Vehicle_" + competitors[i].Car.CarID;
 					}
 					parent.transform.Find("mode_underground_u1_car" + index_s).GetComponent<UISprite>().spriteName = vehicleID;
-					parent.transform.Find("mode_underground_u1_vehicle" + index_s).GetComponent<UILabel>().text = DataManager.Instance.dataVehcile.getOneVehicle(vehicleID).m_Vehicle_name;
-					parent.transform.Find("mode_underground_u1_power" + index_s).GetComponent<UILabel>().text = "[" + DataManager.Instance.dataVehcile.getOneVehicle(vehicleID).m_Vehicle_level + "]" + competitors[i].Car.Score;
+					parent.transform.Find("mode_underground_u1_vehicle" + index_s).GetComponent<UILabel>().text = DataManager.Instance.dataVehicle.getOneVehicle(vehicleID).m_Vehicle_name;
+					parent.transform.Find("mode_underground_u1_power" + index_s).GetComponent<UILabel>().text = "[" + DataManager.Instance.dataVehicle.getOneVehicle(vehicleID).m_Vehicle_level + "]" + competitors[i].Car.Score;
 					parent.transform.Find("zhuangbei_1").gameObject.active = competitors[i].Car.GetUpgrade(0) == 1;
 					parent.transform.Find("zhuangbei_2").gameObject.active = competitors[i].Car.GetUpgrade(1) == 1;
 					parent.transform.Find("zhuangbei_3").gameObject.active = competitors[i].Car.GetUpgrade(2) == 1;

@@ -202,7 +202,7 @@ namespace belviren
 				selectShow(i,false);
 				// The number of levels for each part depends on the vehicle's level. It is cached
 				// in partNumMax, which is indexed 1 to 5 to match GameDefine.partName.
-				int count = DataManager.Instance.dataUpgrad.partCount[new KeyValuePair<string, string>(DataManager.Instance.dataVehcile.getOneVehicle(DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle_ID).m_Vehicle_level ,GameDefine.partName[i])];
+				int count = DataManager.Instance.dataUpgrad.partCount[new KeyValuePair<string, string>(DataManager.Instance.dataVehicle.getOneVehicle(DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle_ID).m_Vehicle_level ,GameDefine.partName[i])];
 				partNumMax[i] = count;
 				levelShow(i,count);
 			}
@@ -399,7 +399,7 @@ namespace belviren
 				else
 					level = DataManager.Instance.dataCarInfo.carInfoNow.m_PartNow[needFinishPart] + 1;
 				
-				car_part_level cpl = new car_part_level(DataManager.Instance.dataVehcile.getOneVehicle(DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle_ID).m_Vehicle_level,GameDefine.partName[needFinishPart == 0 ? m_iselectPart : needFinishPart],level);
+				car_part_level cpl = new car_part_level(DataManager.Instance.dataVehicle.getOneVehicle(DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle_ID).m_Vehicle_level,GameDefine.partName[needFinishPart == 0 ? m_iselectPart : needFinishPart],level);
 				DataUpgradOne oneUP = DataManager.Instance.dataUpgrad.upgradInfo[cpl];
 				switch (i)
 				{
@@ -543,7 +543,7 @@ namespace belviren
 			//付費
 			else
 			{
-				car_part_level cpl = new car_part_level(DataManager.Instance.dataVehcile.getOneVehicle(DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle_ID).m_Vehicle_level,GameDefine.partName[m_iselectPart],DataManager.Instance.dataCarInfo.carInfoNow.m_PartNow[m_iselectPart] + 1);
+				car_part_level cpl = new car_part_level(DataManager.Instance.dataVehicle.getOneVehicle(DataManager.Instance.dataCarInfo.carInfoNow.m_Vehicle_ID).m_Vehicle_level,GameDefine.partName[m_iselectPart],DataManager.Instance.dataCarInfo.carInfoNow.m_PartNow[m_iselectPart] + 1);
 				DataUpgradOne oneUP = DataManager.Instance.dataUpgrad.upgradInfo[cpl];
 				int cost = oneUP.m_Price_cash;
 				if( DataManager.Instance.dataPlayerInfo.costCash(cost) )
