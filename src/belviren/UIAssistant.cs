@@ -24,7 +24,6 @@ namespace belviren
         private GameObject[] raceStateLabel = new GameObject[3];
 
         private GameObject videoAds;
-        private static Dictionary<string, int> fd;
 
         public override void Init(GameObject panel)
         {

@@ -59,9 +59,6 @@ public class UIRacing : UIBase<UIRacing>
     public GameObject label_LL;
     private GameObject m_PromptGroup;
 
-    private static Dictionary<string, int> er;
-    private static Dictionary<string, int> es;
-
     public override void Init(GameObject root)
     {
         uiPanel = root;
