@@ -301,31 +301,31 @@ namespace belviren
             // and this does nothing.
             if (DataManager.Instance.dataPlayerInfo.m_AgentType == 0)
             {
-                int num = 0;
+                int goldCost = 0;
                 // The gold price for each tier is 1, 5 or 10 for 1, 5 or 15 races. Any other
                 // agentType costs 0 gold.
                 if (agentType == 1)
                 {
-                    num = 1;
+                    goldCost = 1;
                     FlurryLogger.Instance.Assistant_Use(DataManager.Instance.dataModeCareer.m_ModeCareerNow.m_Mode_ID, "1gold");
                 }
                 if (agentType == 2)
                 {
-                    num = 5;
+                    goldCost = 5;
                     FlurryLogger.Instance.Assistant_Use(DataManager.Instance.dataModeCareer.m_ModeCareerNow.m_Mode_ID, "5gold");
                 }
                 if (agentType == 3)
                 {
-                    num = 10;
+                    goldCost = 10;
                     FlurryLogger.Instance.Assistant_Use(DataManager.Instance.dataModeCareer.m_ModeCareerNow.m_Mode_ID, "10gold");
                 }
                 // The agent is recorded only after the gold is taken. If the player cannot afford
                 // it, the gold shop opens and the purchase is marked as waiting for this reason.
-                if (DataManager.Instance.dataPlayerInfo.costGold(num))
+                if (DataManager.Instance.dataPlayerInfo.costGold(goldCost))
                 {
                     DataManager.Instance.dataPlayerInfo.UpdateAgentTypeAndRacingCount(agentType, racingCount);
                     this.RefreshAgent();
-                    DataManager.Instance.ConsumeGold(UseGoldReason.Assistant, num);
+                    DataManager.Instance.ConsumeGold(UseGoldReason.Assistant, goldCost);
                 }
                 else
                 {

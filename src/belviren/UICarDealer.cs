@@ -106,24 +106,24 @@ namespace belviren
 			}
 		}
 		/// <summary>
-		/// If m_carLevel is not in carLevels, num stays 0 and the next class is carLevels[1], not carLevels[0].
+		/// If m_carLevel is not in carLevels, index stays 0 and the next class is carLevels[1], not carLevels[0].
 		/// </summary>
 		private void CarLevelSelectNext()
 		{
-			int num = 0;
+			int index = 0;
 			for (int i = 0; i < this.carLevels.Length; i++)
 			{
 				if (this.carLevels[i] == this.m_carLevel)
 				{
-					num = i;
+					index = i;
 				}
 			}
-			num++;
-			if (num >= this.carLevels.Length)
+			index++;
+			if (index >= this.carLevels.Length)
 			{
-				num = 0;
+				index = 0;
 			}
-			this.CarLevelSelect(this.carLevels[num]);
+			this.CarLevelSelect(this.carLevels[index]);
 		}
 		/// <summary>
 		/// Wraps from the first class to the last. An unknown m_carLevel is treated as index 0, so
@@ -131,20 +131,20 @@ namespace belviren
 		/// </summary>
 		private void CarLevelSelectPrevious()
 		{
-			int num = 0;
+			int index = 0;
 			for (int i = 0; i < this.carLevels.Length; i++)
 			{
 				if (this.carLevels[i] == this.m_carLevel)
 				{
-					num = i;
+					index = i;
 				}
 			}
-			num--;
-			if (num < 0)
+			index--;
+			if (index < 0)
 			{
-				num = this.carLevels.Length - 1;
+				index = this.carLevels.Length - 1;
 			}
-			this.CarLevelSelect(this.carLevels[num]);
+			this.CarLevelSelect(this.carLevels[index]);
 		}
 		/// <summary>
 		/// Closing the screen puts the garage model and the top panel back to the car actually in
@@ -317,27 +317,27 @@ namespace belviren
 		public void CarSelectFrameInfoInit(string carLevel)
 		{
 			Dictionary<string, DataVehicleOne> vehicles = DataManager.Instance.dataVehicle.getVehicles(carLevel);
-			int num = 1;
+			int slot = 1;
 			// carIDList is rebuilt for each class, so its keys always match the visible slots.
 			this.carIDList.Clear();
 			foreach (KeyValuePair<string, DataVehicleOne> current in vehicles)
 			{
 				DataCarInfoOne oneCar = DataManager.Instance.dataCarInfo.getOneCar(current.Value.m_Vehicle_ID);
-				GameObject carButton = this.carSelectBtnDic[num];
+				GameObject carButton = this.carSelectBtnDic[slot];
 				carButton.SetActiveRecursively(true);
-				carButton.transform.Find("CarDealer_CarDealer_02_" + num + "04").GetComponent<UILabel>().text = current.Value.m_Score.ToString();
-				carButton.transform.Find("CarDealer_CarDealer_02_" + num + "05").GetComponent<UILabel>().text = current.Value.m_Vehicle_name;
-				carButton.transform.Find("CarDealer_CarDealer_02_" + num + "06").GetComponent<UISprite>().spriteName = current.Value.m_Vehicle_ID;
-				carButton.transform.Find("CarDealer_CarDealer_02_" + num + "01").gameObject.SetActiveRecursively(false);
-				carButton.transform.Find("CarDealer_CarDealer_02_" + num + "08").gameObject.SetActiveRecursively(false);
-				this.carIDList.Add(num, current.Value.m_Vehicle_ID);
-				this.setPanel2(num, this.getCarState(current.Value.m_Vehicle_ID));
-				num++;
+				carButton.transform.Find("CarDealer_CarDealer_02_" + slot + "04").GetComponent<UILabel>().text = current.Value.m_Score.ToString();
+				carButton.transform.Find("CarDealer_CarDealer_02_" + slot + "05").GetComponent<UILabel>().text = current.Value.m_Vehicle_name;
+				carButton.transform.Find("CarDealer_CarDealer_02_" + slot + "06").GetComponent<UISprite>().spriteName = current.Value.m_Vehicle_ID;
+				carButton.transform.Find("CarDealer_CarDealer_02_" + slot + "01").gameObject.SetActiveRecursively(false);
+				carButton.transform.Find("CarDealer_CarDealer_02_" + slot + "08").gameObject.SetActiveRecursively(false);
+				this.carIDList.Add(slot, current.Value.m_Vehicle_ID);
+				this.setPanel2(slot, this.getCarState(current.Value.m_Vehicle_ID));
+				slot++;
 			}
-			while (num <= 4)
+			while (slot <= 4)
 			{
-				this.carSelectBtnDic[num].SetActiveRecursively(false);
-				num++;
+				this.carSelectBtnDic[slot].SetActiveRecursively(false);
+				slot++;
 			}
 		}
 		/// <summary>

@@ -260,9 +260,9 @@ namespace belviren
             rewards[3].text = goodShiftCash.ToString();
             rewards[4].text = assistCash.ToString();
 
-            int num = racingPrize + perfectLaunchCash + perfectShiftCash + goodShiftCash + assistCash;
-            rewardAll.GetComponent<UILabel>().text = num.ToString();
-            AdPayCallback.doubleCoin = num;
+            int totalReward = racingPrize + perfectLaunchCash + perfectShiftCash + goodShiftCash + assistCash;
+            rewardAll.GetComponent<UILabel>().text = totalReward.ToString();
+            AdPayCallback.doubleCoin = totalReward;
             AdVedioCallBack.Instance.SetCallback(UnityAdsHelper.DoubleRewardCallBack);
         }
 

@@ -506,14 +506,14 @@ namespace belviren
 
 				// Career IDs are grouped in tens. The last digit is the step within the class, and
 				// 0 maps to step 10. For example, ID 23 gives 3/10 and ID 30 gives 10/10.
-				int num = item.m_Mode_ID%10;
-				if(num == 0)
-					num = 10;
+				int step = item.m_Mode_ID%10;
+				if(step == 0)
+					step = 10;
 				
-				this.SetCareerProcess(num);
+				this.SetCareerProcess(step);
 				
 				m_mode_pmode[0].transform.Find("mode2_vehicleName").GetComponent<UILabel>().text = DataManager.Instance.dataCharacter.characterDic[item.m_Character_ID].m_Name;
-				m_mode_pmode[0].transform.Find("mode2_ProcessNum").GetComponent<UILabel>().text = num + "/10";
+				m_mode_pmode[0].transform.Find("mode2_ProcessNum").GetComponent<UILabel>().text = step + "/10";
 				
 				bool isNeedHighLevel = false;
 				
@@ -794,26 +794,26 @@ namespace belviren
 		
 		private void RefreshRegularProcessData(){
 			
-			int num = 0;
+			int completed = 0;
 			
 			if(racingDiff == RacingDifficulty.Easy)
 			{
-				num = DataManager.Instance.dataPlayerInfo.m_Player_easy;
+				completed = DataManager.Instance.dataPlayerInfo.m_Player_easy;
 			}
 			if(racingDiff == RacingDifficulty.Normal)
 			{
-				num = DataManager.Instance.dataPlayerInfo.m_Player_normal;
+				completed = DataManager.Instance.dataPlayerInfo.m_Player_normal;
 			}
 			if(racingDiff == RacingDifficulty.Hard)
 			{
-				num = DataManager.Instance.dataPlayerInfo.m_Player_hard;
+				completed = DataManager.Instance.dataPlayerInfo.m_Player_hard;
 			}
 			
 			// Five progress segments are shown. The completed count for the chosen difficulty
 			// lights that many, and counts of 5 or more light all of them.
 			for(int i= 0; i < 5; i ++)
 			{
-				if(i < num)
+				if(i < completed)
 				{
 					_regularProcess[i].active = true;
 				}
@@ -1058,10 +1058,10 @@ namespace belviren
 			{
 				
 				
-				long num = DataManager.Instance.dataPlayerInfo.m_Daily_Mode_TargetCDTime - SingletonObject<LocalDataManager>.Instance.UTCTime;
+				long ticksLeft = DataManager.Instance.dataPlayerInfo.m_Daily_Mode_TargetCDTime - SingletonObject<LocalDataManager>.Instance.UTCTime;
 				// Once the target time has passed, the cooldown is cleared to 0. The next tick
 				// then takes the else branch and restores the race controls.
-				if(num <= 0)
+				if(ticksLeft <= 0)
 				{
 					DataManager.Instance.dataPlayerInfo.UpdateDailyTargetCDTime(0);
 				}
@@ -1069,10 +1069,10 @@ namespace belviren
 				{
 					// The remaining time is divided as 100-nanosecond ticks to get seconds. For
 					// example, 36,610,000,000 ticks gives 3661 s, which is 1 h 1 min 1 s.
-					long num2 = num/10000000;
-					int hour = (int) num2 / 3600;
-					int minute = (int)(num2 / 60)%60;
-					int sec=(int)num2 % 60;
+					long secondsLeft = ticksLeft/10000000;
+					int hour = (int) secondsLeft / 3600;
+					int minute = (int)(secondsLeft / 60)%60;
+					int sec=(int)secondsLeft % 60;
 					m_mode_pmode[4].transform.Find("mode2_race_share").gameObject.SetActiveRecursively(false);
 					m_mode_pmode[1].transform.Find("timeLabel").GetComponent<UILabel>().text = GameDefine.getTimeHMS(hour,minute,sec);
 				}

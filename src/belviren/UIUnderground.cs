@@ -159,8 +159,8 @@ namespace belviren
 					{
 						this._playerContest[this.competitorIndex].active = false;
 					}
-					UISprite component = this._playerContest[this.competitorIndex].transform.parent.Find("mode_underground_u1_bt" + (this.competitorIndex + 1).ToString()).GetComponent<UISprite>();
-					component.spriteName = "b_u1bg";
+					UISprite buttonSprite = this._playerContest[this.competitorIndex].transform.parent.Find("mode_underground_u1_bt" + (this.competitorIndex + 1).ToString()).GetComponent<UISprite>();
+					buttonSprite.spriteName = "b_u1bg";
 				}
 				this._chooseTip.active = true;
 				this._raceBtn.SetActiveRecursively(false);
@@ -222,14 +222,14 @@ namespace belviren
 			}
 			for (int i = 0; i < this._playerContest.Length; i++)
 			{
-				UISprite component = this._playerContest[i].transform.parent.Find("mode_underground_u1_bt" + (i + 1).ToString()).GetComponent<UISprite>();
+				UISprite buttonSprite = this._playerContest[i].transform.parent.Find("mode_underground_u1_bt" + (i + 1).ToString()).GetComponent<UISprite>();
 				if (index == i)
 				{
 					if (!this._playerContest[i].active)
 					{
 						this._playerContest[i].active = true;
 					}
-					component.spriteName = "b_u1bg_p";
+					buttonSprite.spriteName = "b_u1bg_p";
 				}
 				else
 				{
@@ -237,7 +237,7 @@ namespace belviren
 					{
 						this._playerContest[i].active = false;
 					}
-					component.spriteName = "b_u1bg";
+					buttonSprite.spriteName = "b_u1bg";
 				}
 			}
 			// After six underground wins the slot highlight still changes, but the race button
@@ -292,10 +292,10 @@ namespace belviren
 			}
 			// Each boost state is -1 for a free first use, 0 when it must be bought with gold, and
 			// 1 when it is active. Single boosts cost 1 gold and the all-boost costs 10.
-			int num = 1;
+			int goldCost = 1;
 			if (index == 0)
 			{
-				num = 1;
+				goldCost = 1;
 				// The free use only turns the boost on. No gold is spent and nothing is logged.
 				if (DataManager.Instance.dataPlayerInfo.m_Player_item1 == -1)
 				{
@@ -304,11 +304,11 @@ namespace belviren
 				}
 				else if (DataManager.Instance.dataPlayerInfo.m_Player_item1 == 0)
 				{
-					if (DataManager.Instance.dataPlayerInfo.costGold(num))
+					if (DataManager.Instance.dataPlayerInfo.costGold(goldCost))
 					{
 						DataManager.Instance.dataPlayerInfo.m_Player_item1 = 1;
 						DataManager.Instance.dataPlayerInfo.DataPlayerInfoUpdate("Player_item1", DataManager.Instance.dataPlayerInfo.m_Player_item1.ToString());
-						DataManager.Instance.ConsumeGold(UseGoldReason.Underground, num);
+						DataManager.Instance.ConsumeGold(UseGoldReason.Underground, goldCost);
 						Singleton<FlurryLogger>.Instance.Underground_Power_Consume(DataManager.Instance.dataPlayerInfo.m_Player_underNum);
 					}
 					else
@@ -322,7 +322,7 @@ namespace belviren
 			}
 			if (index == 1)
 			{
-				num = 1;
+				goldCost = 1;
 				if (DataManager.Instance.dataPlayerInfo.m_Player_item2 == -1)
 				{
 					DataManager.Instance.dataPlayerInfo.m_Player_item2 = 1;
@@ -330,11 +330,11 @@ namespace belviren
 				}
 				else if (DataManager.Instance.dataPlayerInfo.m_Player_item2 == 0)
 				{
-					if (DataManager.Instance.dataPlayerInfo.costGold(num))
+					if (DataManager.Instance.dataPlayerInfo.costGold(goldCost))
 					{
 						DataManager.Instance.dataPlayerInfo.m_Player_item2 = 1;
 						DataManager.Instance.dataPlayerInfo.DataPlayerInfoUpdate("Player_item2", DataManager.Instance.dataPlayerInfo.m_Player_item2.ToString());
-						DataManager.Instance.ConsumeGold(UseGoldReason.Underground, num);
+						DataManager.Instance.ConsumeGold(UseGoldReason.Underground, goldCost);
 						Singleton<FlurryLogger>.Instance.Underground_Power_Consume(DataManager.Instance.dataPlayerInfo.m_Player_underNum);
 					}
 					else
@@ -346,7 +346,7 @@ namespace belviren
 			}
 			if (index == 2)
 			{
-				num = 1;
+				goldCost = 1;
 				if (DataManager.Instance.dataPlayerInfo.m_Player_item3 == -1)
 				{
 					DataManager.Instance.dataPlayerInfo.m_Player_item3 = 1;
@@ -354,11 +354,11 @@ namespace belviren
 				}
 				else if (DataManager.Instance.dataPlayerInfo.m_Player_item3 == 0)
 				{
-					if (DataManager.Instance.dataPlayerInfo.costGold(num))
+					if (DataManager.Instance.dataPlayerInfo.costGold(goldCost))
 					{
 						DataManager.Instance.dataPlayerInfo.m_Player_item3 = 1;
 						DataManager.Instance.dataPlayerInfo.DataPlayerInfoUpdate("Player_item3", DataManager.Instance.dataPlayerInfo.m_Player_item3.ToString());
-						DataManager.Instance.ConsumeGold(UseGoldReason.Underground, num);
+						DataManager.Instance.ConsumeGold(UseGoldReason.Underground, goldCost);
 						Singleton<FlurryLogger>.Instance.Underground_Power_Consume(DataManager.Instance.dataPlayerInfo.m_Player_underNum);
 					}
 					else
@@ -370,7 +370,7 @@ namespace belviren
 			}
 			if (index == 3)
 			{
-				num = 1;
+				goldCost = 1;
 				if (DataManager.Instance.dataPlayerInfo.m_Player_item4 == -1)
 				{
 					DataManager.Instance.dataPlayerInfo.m_Player_item4 = 1;
@@ -378,11 +378,11 @@ namespace belviren
 				}
 				else if (DataManager.Instance.dataPlayerInfo.m_Player_item4 == 0)
 				{
-					if (DataManager.Instance.dataPlayerInfo.costGold(num))
+					if (DataManager.Instance.dataPlayerInfo.costGold(goldCost))
 					{
 						DataManager.Instance.dataPlayerInfo.m_Player_item4 = 1;
 						DataManager.Instance.dataPlayerInfo.DataPlayerInfoUpdate("Player_item4", DataManager.Instance.dataPlayerInfo.m_Player_item4.ToString());
-						DataManager.Instance.ConsumeGold(UseGoldReason.Underground, num);
+						DataManager.Instance.ConsumeGold(UseGoldReason.Underground, goldCost);
 						Singleton<FlurryLogger>.Instance.Underground_Power_Consume(DataManager.Instance.dataPlayerInfo.m_Player_underNum);
 					}
 					else
@@ -394,7 +394,7 @@ namespace belviren
 			}
 			if (index == 4)
 			{
-				num = 10;
+				goldCost = 10;
 				if (DataManager.Instance.dataPlayerInfo.m_Player_itemAll == -1)
 				{
 					DataManager.Instance.dataPlayerInfo.m_Player_itemAll = 1;
@@ -404,13 +404,13 @@ namespace belviren
 				}
 				else if (DataManager.Instance.dataPlayerInfo.m_Player_itemAll == 0)
 				{
-					if (DataManager.Instance.dataPlayerInfo.costGold(num))
+					if (DataManager.Instance.dataPlayerInfo.costGold(goldCost))
 					{
 						DataManager.Instance.dataPlayerInfo.m_Player_itemAll = 1;
 						DataManager.Instance.dataPlayerInfo.DataPlayerInfoUpdate("Player_itemAll", DataManager.Instance.dataPlayerInfo.m_Player_itemAll.ToString());
 						DataManager.Instance.dataPlayerInfo.m_Player_itemTime = SingletonObject<LocalDataManager>.Instance.UTCTime + 864000000000L;
 						DataManager.Instance.dataPlayerInfo.UpdatePlayerItemTime();
-						DataManager.Instance.ConsumeGold(UseGoldReason.Underground, num);
+						DataManager.Instance.ConsumeGold(UseGoldReason.Underground, goldCost);
 						Singleton<FlurryLogger>.Instance.Underground_Power_Consume(DataManager.Instance.dataPlayerInfo.m_Player_underNum);
 					}
 					else
